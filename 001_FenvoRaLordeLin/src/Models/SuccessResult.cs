@@ -1,0 +1,10 @@
+/*
+ * Wraps a single payload of any type in a settable property.
+ */
+namespace FenvoRa.LordeLin.Models
+{
+    public class SuccessResult<T>
+    {
+        public T Payload { get; set; }
+    }
+}

@@ -1,0 +1,356 @@
+using FenvoRa.Application.Shared;
+using FenvoRa.Application.Shared.Common;
+using FenvoRa.Application.Shared.KycVerifications;
+using FenvoRa.AppResources;
+using FenvoRa.LordeLin.Contracts.Consumers;
+using FenvoRa.LordeLin.Contracts.Services;
+using FenvoRa.LordeLin.Helpers;
+using FenvoRa.LordeLin.Models;
+using FenvoRa.LordeLin.Pages.Admin.KYCSettings;
+using FenvoRa.LordeLin.Providers;
+using FenvoRa.LordeLin.Shared.Dialogs;
+using FenvoRa.Domain.Shared.Enums;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
+using MudBlazor;
+
+namespace FenvoRa.LordeLin.Pages.Admin.Administration;
+
+[Route("/pending-verifications")]
+public class PendingVerifications : ComponentBase
+{
+    private const string SearchIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M15.5 14h-.79l-.28-.27C15.41 12.59 16 11.11 16 9.5 16 5.91 13.09 3 9.5 3S3 5.91 3 9.5 5.91 16 9.5 16c1.61 0 3.09-.59 4.23-1.57l.27.28v.79l5 4.99L20.49 19l-4.99-5zm-6 0C7.01 14 5 11.99 5 9.5S7.01 5 9.5 5 14 7.01 14 9.5 11.99 14 9.5 14z\"/>";
+    private const string ViewIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M12 4.5C7 4.5 2.73 7.61 1 12c1.73 4.39 6 7.5 11 7.5s9.27-3.11 11-7.5c-1.73-4.39-6-7.5-11-7.5zM12 17c-2.76 0-5-2.24-5-5s2.24-5 5-5 5 2.24 5 5-2.24 5-5 5zm0-8c-1.66 0-3 1.34-3 3s1.34 3 3 3 3-1.34 3-3-1.34-3-3-3z\"/>";
+    private const string ApproveIcon = "<path d=\"M0 0h24v24H0V0z\" fill=\"none\"/><path d=\"M1 21h4V9H1v12zm22-11c0-1.1-.9-2-2-2h-6.31l.95-4.57.03-.32c0-.41-.17-.79-.44-1.06L14.17 1 7.59 7.59C7.22 7.95 7 8.45 7 9v10c0 1.1.9 2 2 2h9c.83 0 1.54-.5 1.84-1.22l3.02-7.05c.09-.23.14-.47.14-.73v-2z\"/>";
+    private const string RejectIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M15 3H6c-.83 0-1.54.5-1.84 1.22l-3.02 7.05c-.09.23-.14.47-.14.73v2c0 1.1.9 2 2 2h6.31l-.95 4.57-.03.32c0 .41.17.79.44 1.06L9.83 23l6.59-6.59c.36-.36.58-.86.58-1.41V5c0-1.1-.9-2-2-2zm4 0v12h4V3h-4z\"/>";
+
+    private GetAllRecordInput input { get; } = new();
+
+    [Inject] private SnackbarApiExceptionProvider SnackbarApiExceptionProvider { get; set; }
+    [Inject] private NavigationManager NavigationManager { get; set; }
+    [Inject] private ISnackbar Snackbar { get; set; }
+    [Inject] private IApplicantsClient ApplicantsClient { get; set; }
+    [Inject] private IBreadcrumbService BreadcrumbService { get; set; }
+    [Inject] private IDialogService DialogService { get; set; }
+    [Inject] private IKYCSettingsClient KYCSettingsClient { get; set; }
+    [Inject] private IKycVerificationClient KycVerificationClient { get; set; }
+
+    private MudTable<KycVerificationDto> Table { get; set; }
+    private PagedList<KycVerificationDto> GetKycVerificationsResponse { get; set; } = new();
+    private EditContextApiExceptionFallback EditContextApiExceptionFallback { get; set; }
+    private string SearchString { get; set; }
+    private string verificationStatus { get; set; } = "Recently Submitted";
+    
+    
+    protected override async Task OnInitializedAsync()
+    {
+        BreadcrumbService.SetBreadcrumbItems(new() 
+        { 
+            new BreadcrumbItem(Resource.Home, href: "/"), 
+            new BreadcrumbItem("User Management", href: "#", disabled: true), 
+            new BreadcrumbItem("KYC Verifications", href: "#", disabled: true)
+        });
+    }
+
+    private async Task EditKYCSettingDialog(KycVerificationDto KycVerificationDto)
+    {
+        DialogParameters parameters = new();
+        parameters.Add("KYCSettingId", KycVerificationDto.Id);
+        await DialogService.ShowAsync<EditKYCSettingDialog>("Edit KYC Settings", parameters);
+    }
+    
+    
+    private async Task<TableData<KycVerificationDto>> ServerReload(TableState state)
+    {
+        input.SearchText = SearchString;
+        input.PageNumber = state.Page + 1;
+        input.RowsPerPage = int.MaxValue;
+        input.SortBy = state.SortDirection == SortDirection.None ? string.Empty : $"{state.SortLabel} {state.SortDirection}";
+        input.Status = verificationStatus switch
+        {
+            "Recently Submitted" => (int)Domain.Shared.Enums.KycStatus.Pending,
+            "Approved" => (int)Domain.Shared.Enums.KycStatus.Approved,
+            "Rejected" => (int)Domain.Shared.Enums.KycStatus.Rejected,
+            "All" => 0,
+            _ => 0 
+        };
+
+        ApiResponseWrapper<PagedList<KycVerificationDto>> response = await KycVerificationClient.GetKycVerifications(input);
+        if (response.IsSuccessStatusCode)
+        {
+            GetKycVerificationsResponse = response.Payload;
+        }
+        else
+        {
+            SnackbarApiExceptionProvider.ShowErrors(response.ApiErrorResponse);
+            return new TableData<KycVerificationDto>();
+        }
+        return new TableData<KycVerificationDto>() { TotalItems = GetKycVerificationsResponse?.Items.Count ?? 0, Items = GetKycVerificationsResponse?.Items ?? new List<KycVerificationDto>() };
+    }
+    
+    private void FilterKYCSettings(string searchString)
+    {
+        if (GetKycVerificationsResponse == null)
+        {
+            return;
+        }
+        SearchString = searchString;
+        Table.ReloadServerData();
+    }
+    
+    private async Task OnClickEdit(string Id)
+    { 
+        var KycData = GetKycVerificationsResponse.Items.FirstOrDefault(x => x.Id.ToString() == Id);
+        DialogParameters parameters = new();
+        parameters.Add("Id", Id);
+        parameters.Add("KycData", KycData.KycData); 
+        await DialogService.ShowAsync<ViewKycImageDialog>("View KYC Image", parameters);
+    }
+    
+    private async Task OnClickApprove(string id)
+    { 
+        DialogParameters parameters = new();
+        parameters.Add("ContentText", "Are you sure you want to approve this KYC?");
+        parameters.Add("ButtonText", "Approve");
+        
+        var dialog = await DialogService.ShowAsync<GenericDialog>("Approve KYC", parameters);
+        var result = await dialog.Result;
+
+        if (!result.Canceled)
+        {
+            var response = await KycVerificationClient.ApproveKyc(id);
+            if (response.IsSuccessStatusCode)
+            {
+                Snackbar.Add(response.Payload, Severity.Success);
+                Table.ReloadServerData();
+            }
+            else
+            {
+                SnackbarApiExceptionProvider.ShowErrors(response.ApiErrorResponse); 
+            }
+        }
+    }
+    
+    private async Task OnClickDisprove(string id)
+    { 
+        DialogParameters parameters = new();
+        parameters.Add("ContentText", "Are you sure you want to reject this KYC?");
+        parameters.Add("ButtonText", "Disapprove");
+        
+        var dialog = await DialogService.ShowAsync<GenericDialog>("Reject KYC", parameters);
+        var result = await dialog.Result;
+
+        if (!result.Canceled)
+        {
+            var response = await KycVerificationClient.RejectKyc(id);
+            if (response.IsSuccessStatusCode)
+            {
+                Snackbar.Add(response.Payload, Severity.Success);
+                Table.ReloadServerData();
+            }
+            else
+            {
+                SnackbarApiExceptionProvider.ShowErrors(response.ApiErrorResponse); 
+            }
+
+            Table.ReloadServerData();
+        }
+    }
+    
+    private Task HandleStatusChange(string status)
+    {
+        verificationStatus = status;
+        Table.ReloadServerData();
+        return Task.CompletedTask;
+    }
+
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
+    {
+        builder.OpenComponent<MudTable<KycVerificationDto>>(0);
+        builder.AddAttribute(1, "ServerData", new Func<TableState, Task<TableData<KycVerificationDto>>>(ServerReload));
+        builder.AddAttribute(2, "Striped", true);
+        builder.AddAttribute(3, "Dense", true);
+        builder.AddAttribute(4, "Hover", true);
+        builder.AddAttribute(5, "FixedHeader", true);
+        builder.AddAttribute(6, "FixedFooter", true);
+        builder.AddAttribute(7, "RowClass", "cursor-pointer");
+        builder.AddAttribute(8, "ToolBarContent", (RenderFragment)BuildToolBar);
+        builder.AddAttribute(9, "HeaderContent", (RenderFragment)BuildHeader);
+        builder.AddAttribute(10, "RowTemplate", (RenderFragment<KycVerificationDto>)(context => rowBuilder => BuildRow(rowBuilder, context)));
+        builder.AddAttribute(11, "PagerContent", (RenderFragment)(pagerBuilder =>
+        {
+            pagerBuilder.OpenComponent<MudTablePager>(0);
+            pagerBuilder.AddAttribute(1, "RowsPerPageString", Resource.Rows_Per_Page);
+            pagerBuilder.CloseComponent();
+        }));
+        builder.AddAttribute(12, "FooterContent", (RenderFragment)(footerBuilder => { }));
+        builder.AddComponentReferenceCapture(13, value => Table = (MudTable<KycVerificationDto>)value);
+        builder.CloseComponent();
+    }
+
+    private void BuildToolBar(RenderTreeBuilder builder)
+    {
+        builder.OpenComponent<MudGrid>(0);
+        builder.AddAttribute(1, "ChildContent", (RenderFragment)(gridBuilder =>
+        {
+            gridBuilder.OpenComponent<MudItem>(0);
+            gridBuilder.AddAttribute(1, "xs", 4);
+            gridBuilder.AddAttribute(2, "md", 4);
+            gridBuilder.AddAttribute(3, "ChildContent", (RenderFragment)(itemBuilder =>
+            {
+                itemBuilder.OpenComponent<MudSelect<string>>(0);
+                itemBuilder.AddAttribute(1, "Label", "Status");
+                itemBuilder.AddAttribute(2, "Value", verificationStatus);
+                itemBuilder.AddAttribute(3, "ValueChanged", EventCallback.Factory.Create<string>(this, new Func<string, Task>(HandleStatusChange)));
+                itemBuilder.AddAttribute(4, "class", "pa-3");
+                itemBuilder.AddAttribute(5, "ChildContent", (RenderFragment)(selectBuilder =>
+                {
+                    BuildStatusItem(selectBuilder, 0, "Recently Submitted");
+                    BuildStatusItem(selectBuilder, 2, "Approved");
+                    BuildStatusItem(selectBuilder, 4, "Rejected");
+                    BuildStatusItem(selectBuilder, 6, "All");
+                }));
+                itemBuilder.CloseComponent();
+            }));
+            gridBuilder.CloseComponent();
+
+            gridBuilder.OpenComponent<MudItem>(4);
+            gridBuilder.AddAttribute(5, "xs", 8);
+            gridBuilder.AddAttribute(6, "md", 8);
+            gridBuilder.AddAttribute(7, "ChildContent", (RenderFragment)(itemBuilder =>
+            {
+                itemBuilder.OpenComponent<MudTextField<string>>(0);
+                itemBuilder.AddAttribute(1, "Immediate", true);
+                itemBuilder.AddAttribute(2, "ValueChanged", EventCallback.Factory.Create<string>(this, new Action<string>(FilterKYCSettings)));
+                itemBuilder.AddAttribute(3, "Placeholder", Resource.Search);
+                itemBuilder.AddAttribute(4, "Adornment", Adornment.Start);
+                itemBuilder.AddAttribute(5, "AdornmentIcon", SearchIcon);
+                itemBuilder.AddAttribute(6, "IconSize", Size.Small);
+                itemBuilder.AddAttribute(7, "Class", "mt-1");
+                itemBuilder.CloseComponent();
+            }));
+            gridBuilder.CloseComponent();
+        }));
+        builder.CloseComponent();
+    }
+
+    private static void BuildStatusItem(RenderTreeBuilder builder, int sequence, string value)
+    {
+        builder.OpenComponent<MudSelectItem<string>>(sequence);
+        builder.AddAttribute(sequence + 1, "Value", value);
+        builder.CloseComponent();
+    }
+
+    private void BuildHeader(RenderTreeBuilder builder)
+    {
+        builder.OpenComponent<MudTh>(0);
+        builder.AddAttribute(1, "ChildContent", (RenderFragment)(thBuilder =>
+        {
+            thBuilder.OpenComponent<MudTableSortLabel<KycVerificationDto>>(0);
+            thBuilder.AddAttribute(1, "SortLabel", "Name");
+            thBuilder.AddAttribute(2, "InitialDirection", SortDirection.Ascending);
+            thBuilder.AddAttribute(3, "ChildContent", (RenderFragment)(labelBuilder => labelBuilder.AddContent(0, Resource.Username)));
+            thBuilder.CloseComponent();
+        }));
+        builder.CloseComponent();
+
+        builder.OpenComponent<MudTh>(2);
+        builder.AddAttribute(3, "ChildContent", (RenderFragment)(thBuilder =>
+        {
+            thBuilder.OpenComponent<MudTableSortLabel<KycVerificationDto>>(0);
+            thBuilder.AddAttribute(1, "SortLabel", "Email");
+            thBuilder.AddAttribute(2, "ChildContent", (RenderFragment)(labelBuilder => labelBuilder.AddContent(0, Resource.Email)));
+            thBuilder.CloseComponent();
+        }));
+        builder.CloseComponent();
+
+        builder.OpenComponent<MudTh>(4);
+        builder.AddAttribute(5, "ChildContent", (RenderFragment)(thBuilder =>
+        {
+            thBuilder.OpenComponent<MudTableSortLabel<KycVerificationDto>>(0);
+            thBuilder.AddAttribute(1, "SortLabel", "Type");
+            thBuilder.AddAttribute(2, "ChildContent", (RenderFragment)(labelBuilder => labelBuilder.AddContent(0, "Type")));
+            thBuilder.CloseComponent();
+        }));
+        builder.CloseComponent();
+
+        builder.OpenComponent<MudTh>(6);
+        builder.AddAttribute(7, "ChildContent", (RenderFragment)(thBuilder =>
+        {
+            thBuilder.OpenComponent<MudTableSortLabel<KycVerificationDto>>(0);
+            thBuilder.AddAttribute(1, "SortLabel", "Status");
+            thBuilder.AddAttribute(2, "ChildContent", (RenderFragment)(labelBuilder => labelBuilder.AddContent(0, "Status")));
+            thBuilder.CloseComponent();
+        }));
+        builder.CloseComponent();
+
+        builder.OpenComponent<MudTh>(8);
+        builder.AddAttribute(9, "Class", "text-center");
+        builder.AddAttribute(10, "ChildContent", (RenderFragment)(thBuilder => thBuilder.AddContent(0, Resource.Actions)));
+        builder.CloseComponent();
+    }
+
+    private void BuildRow(RenderTreeBuilder builder, KycVerificationDto context)
+    {
+        builder.OpenComponent<MudTd>(0);
+        builder.AddAttribute(1, "DataLabel", "Name");
+        builder.AddAttribute(2, "ChildContent", (RenderFragment)(tdBuilder => tdBuilder.AddContent(0, context.UserName)));
+        builder.CloseComponent();
+
+        builder.OpenComponent<MudTd>(3);
+        builder.AddAttribute(4, "DataLabel", "Name");
+        builder.AddAttribute(5, "ChildContent", (RenderFragment)(tdBuilder => tdBuilder.AddContent(0, context.Email)));
+        builder.CloseComponent();
+
+        builder.OpenComponent<MudTd>(6);
+        builder.AddAttribute(7, "DataLabel", "Type");
+        builder.AddAttribute(8, "ChildContent", (RenderFragment)(tdBuilder => tdBuilder.AddContent(0, (KycType)context.KycType)));
+        builder.CloseComponent();
+
+        builder.OpenComponent<MudTd>(9);
+        builder.AddAttribute(10, "DataLabel", "IsActive");
+        builder.AddAttribute(11, "ChildContent", (RenderFragment)(tdBuilder =>
+        {
+            tdBuilder.OpenComponent<MudChip>(0);
+            tdBuilder.AddAttribute(1, "Color", context.Status == (int)KycStatus.Approved ? Color.Success : Color.Default);
+            tdBuilder.AddAttribute(2, "ChildContent", (RenderFragment)(chipBuilder => chipBuilder.AddContent(0, (KycStatus)context.Status)));
+            tdBuilder.CloseComponent();
+        }));
+        builder.CloseComponent();
+
+        builder.OpenComponent<MudTd>(12);
+        builder.AddAttribute(13, "Class", "text-center");
+        builder.AddAttribute(14, "ChildContent", (RenderFragment)(tdBuilder =>
+        {
+            tdBuilder.OpenComponent<MudTooltip>(0);
+            tdBuilder.AddAttribute(1, "Text", "View");
+            tdBuilder.AddAttribute(2, "ChildContent", (RenderFragment)(tooltipBuilder =>
+            {
+                tooltipBuilder.OpenComponent<MudIconButton>(0);
+                tooltipBuilder.AddAttribute(1, "Icon", ViewIcon);
+                tooltipBuilder.AddAttribute(2, "Color", Color.Primary);
+                tooltipBuilder.AddAttribute(3, "Size", Size.Small);
+                tooltipBuilder.AddAttribute(4, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnClickEdit(context.Id.ToString())));
+                tooltipBuilder.CloseComponent();
+
+                tooltipBuilder.OpenComponent<MudIconButton>(5);
+                tooltipBuilder.AddAttribute(6, "Icon", ApproveIcon);
+                tooltipBuilder.AddAttribute(7, "Color", Color.Success);
+                tooltipBuilder.AddAttribute(8, "Size", Size.Small);
+                tooltipBuilder.AddAttribute(9, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnClickApprove(context.Id.ToString())));
+                tooltipBuilder.CloseComponent();
+
+                tooltipBuilder.OpenComponent<MudIconButton>(10);
+                tooltipBuilder.AddAttribute(11, "Icon", RejectIcon);
+                tooltipBuilder.AddAttribute(12, "Color", Color.Error);
+                tooltipBuilder.AddAttribute(13, "Size", Size.Small);
+                tooltipBuilder.AddAttribute(14, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnClickDisprove(context.Id.ToString())));
+                tooltipBuilder.CloseComponent();
+            }));
+            tdBuilder.CloseComponent();
+        }));
+        builder.CloseComponent();
+    }
+
+}

@@ -1,0 +1,8 @@
+using Microsoft.AspNetCore.Components;
+
+namespace FenvoRa.LordeLin
+{
+    public class _Imports : ComponentBase
+    {
+    }
+}
