@@ -39,7 +39,7 @@ namespace FenvoRa.LordeLin
                 found.AddAttribute(6, "DefaultLayout", typeof(MainLayout));
                 found.AddAttribute(7, "Authorizing", (RenderFragment)(authorizing =>
                 {
-                    authorizing.OpenComponent<MudChip>(8);
+                    authorizing.OpenComponent<MudChip<string>>(8);
                     authorizing.AddAttribute(9, "ChildContent", (RenderFragment)(chip =>
                     {
                         chip.AddContent(10, Resource.Authorizing);

@@ -10,7 +10,7 @@ namespace FenvoRa.LordeLin.Models
     {
         public ApiResponseWrapper(ApiErrorResponse apiErrorResponse,
             bool isSuccessStatusCode,
-            HttpStatusCode httpStatusCode) : this(default, isSuccessStatusCode, httpStatusCode)
+            HttpStatusCode httpStatusCode) : this(default(T), isSuccessStatusCode, httpStatusCode)
         {
             ApiErrorResponse = apiErrorResponse;
         }

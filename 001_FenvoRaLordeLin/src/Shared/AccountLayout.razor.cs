@@ -3,11 +3,6 @@ using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;
-using FenvoRa.AppResources.Shared.Constants;
-using FenvoRa.LordeLin.Account;
-using FenvoRa.LordeLin.Account.Pages.Forgot;
-using FenvoRa.LordeLin.Account.Pages.Login;
-using FenvoRa.LordeLin.Account.Pages.Register;
 using FenvoRa.LordeLin.Theme;
 
 namespace FenvoRa.LordeLin.Shared
@@ -30,11 +25,14 @@ namespace FenvoRa.LordeLin.Shared
                 providerContent.OpenComponent<MudSnackbarProvider>(8);
                 providerContent.CloseComponent();
 
+                providerContent.OpenComponent<MudPopoverProvider>(9);
+                providerContent.CloseComponent();
+
                 providerContent.OpenComponent<MudDialogProvider>(10);
                 providerContent.AddComponentParameter(11, "FullWidth", false);
                 providerContent.AddComponentParameter(12, "MaxWidth", MaxWidth.Large);
                 providerContent.AddComponentParameter(13, "CloseButton", true);
-                providerContent.AddComponentParameter(14, "DisableBackdropClick", true);
+                providerContent.AddComponentParameter(14, "BackdropClick", false);
                 providerContent.AddComponentParameter(15, "NoHeader", false);
                 providerContent.AddComponentParameter(16, "Position", DialogPosition.Center);
                 providerContent.AddComponentParameter(17, "CloseOnEscapeKey", true);
@@ -81,6 +79,7 @@ namespace FenvoRa.LordeLin.Shared
                             {
                                 paperContent.OpenComponent<CascadingValue<INormevexPallete>>(47);
                                 paperContent.AddComponentParameter(48, "Value", CurrentPallete);
+                                paperContent.AddComponentParameter(51, "Name", "Pallete");
                                 paperContent.AddComponentParameter(49, "ChildContent",
                                     new RenderFragment(cascadeContent => cascadeContent.AddContent(50, Body)));
                                 paperContent.CloseComponent();

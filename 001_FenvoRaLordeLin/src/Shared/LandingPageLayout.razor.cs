@@ -14,6 +14,8 @@ namespace FenvoRa.LordeLin.Shared
             builder.CloseComponent();
             builder.OpenComponent<MudSnackbarProvider>(2);
             builder.CloseComponent();
+            builder.OpenComponent<MudPopoverProvider>(50);
+            builder.CloseComponent();
             builder.OpenComponent<MudLayout>(3);
             builder.AddAttribute(4, "ChildContent", (RenderFragment)(layout =>
             {

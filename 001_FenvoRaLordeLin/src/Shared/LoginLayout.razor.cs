@@ -20,12 +20,14 @@ namespace FenvoRa.LordeLin.Shared
                 __builder2.AddMarkupContent(7, "\n    ");
                 __builder2.OpenComponent<MudSnackbarProvider>(8);
                 __builder2.CloseComponent();
+                __builder2.OpenComponent<MudPopoverProvider>(48);
+                __builder2.CloseComponent();
                 __builder2.AddMarkupContent(9, "\n    ");
                 __builder2.OpenComponent<MudDialogProvider>(10);
                 __builder2.AddComponentParameter(11, "FullWidth", (bool?)false);
                 __builder2.AddComponentParameter(12, "MaxWidth", (MaxWidth?)MaxWidth.ExtraSmall);
                 __builder2.AddComponentParameter(13, "CloseButton", (bool?)true);
-                __builder2.AddComponentParameter(14, "DisableBackdropClick", (bool?)true);
+                __builder2.AddComponentParameter(14, "BackdropClick", (bool?)false);
                 __builder2.AddComponentParameter(15, "NoHeader", (bool?)false);
                 __builder2.AddComponentParameter(16, "Position", (DialogPosition?)DialogPosition.Center);
                 __builder2.AddComponentParameter(17, "CloseOnEscapeKey", (bool?)true);
@@ -62,6 +64,7 @@ namespace FenvoRa.LordeLin.Shared
                         __builder4.AddAttribute(40, "ChildContent", (RenderFragment)((__builder5) => {
                             __builder5.OpenComponent<CascadingValue<INormevexPallete>>(41);
                             __builder5.AddComponentParameter(42, "Value", CurrentPallete);
+                            __builder5.AddComponentParameter(49, "Name", "Pallete");
                             __builder5.AddComponentParameter(43, "ChildContent", (RenderFragment)((__builder6) => {
                                 __builder6.AddContent(44, Body);
                             }

@@ -61,7 +61,7 @@ namespace FenvoRa.LordeLin.Shared
                     __builder3.AddComponentParameter(23, "Class", "mb-2");
                     __builder3.CloseComponent();
                     __builder3.AddMarkupContent(24, "\n                ");
-                    __builder3.OpenComponent<MudListItem>(25);
+                    __builder3.OpenComponent<MudListItem<string>>(25);
                     __builder3.AddComponentParameter(26, "Text", Resource.Account);
                     __builder3.AddComponentParameter(27, "Icon", "<path d=\"M0 0h24v24H0V0z\" fill=\"none\"/><path d=\"M12 6c1.1 0 2 .9 2 2s-.9 2-2 2-2-.9-2-2 .9-2 2-2m0 10c2.7 0 5.8 1.29 6 2H6c.23-.72 3.31-2 6-2m0-12C9.79 4 8 5.79 8 8s1.79 4 4 4 4-1.79 4-4-1.79-4-4-4zm0 10c-2.67 0-8 1.34-8 4v2h16v-2c0-2.66-5.33-4-8-4z\"/>");
                     __builder3.AddComponentParameter(28, "Href", "/account/manage/index");
@@ -75,7 +75,7 @@ namespace FenvoRa.LordeLin.Shared
                             if (!context.User.HasClaim(c => c.Type == "IsHostUser" &&
                                 c.Value.ToLower() == (bool.TrueString.ToLower())))
                             {
-                                __builder3.OpenComponent<MudListItem>(29);
+                                __builder3.OpenComponent<MudListItem<string>>(29);
                                 __builder3.AddComponentParameter(30, "Text", Resource.My_Tenant);
                                 __builder3.AddComponentParameter(31, "Icon", "<path d=\"M0 0h24v24H0V0z\" fill=\"none\"/><path d=\"M16 6V4c0-1.11-.89-2-2-2h-4c-1.11 0-2 .89-2 2v2H2v13c0 1.11.89 2 2 2h16c1.11 0 2-.89 2-2V6h-6zm-6-2h4v2h-4V4zm10 15H4V8h16v11zM9 18l7.5-5L9 9z\"/>");
                                 __builder3.AddComponentParameter(32, "Href", editMyTenantHref);
@@ -83,7 +83,7 @@ namespace FenvoRa.LordeLin.Shared
                             }
                         }
                     }
-                    __builder3.OpenComponent<MudListItem>(33);
+                    __builder3.OpenComponent<MudListItem<string>>(33);
                     __builder3.AddComponentParameter(34, "Text", Resource.Logout);
                     __builder3.AddComponentParameter(35, "Icon", "<g><rect fill=\"none\" height=\"24\" width=\"24\"/></g><g><path d=\"M11,7L9.6,8.4l2.6,2.6H2v2h10.2l-2.6,2.6L11,17l5-5L11,7z M20,19h-8v2h8c1.1,0,2-0.9,2-2V5c0-1.1-0.9-2-2-2h-8v2h8V19z\"/></g>");
                     __builder3.AddComponentParameter(36, "Href", "/account/Logout");
@@ -97,7 +97,7 @@ namespace FenvoRa.LordeLin.Shared
             __builder.AddMarkupContent(37, "\n\n");
             __builder.OpenComponent<AuthorizeView>(38);
             __builder.AddAttribute(39, "NotAuthorized", (RenderFragment<AuthenticationState>)((context) => (__builder2) => {
-                __builder2.OpenComponent<MudChip>(40);
+                __builder2.OpenComponent<MudChip<string>>(40);
                 __builder2.AddComponentParameter(41, "Href", "/account/login");
                 __builder2.AddComponentParameter(42, "Icon", "<g><rect fill=\"none\" height=\"24\" width=\"24\"/></g><g><path d=\"M11,7L9.6,8.4l2.6,2.6H2v2h10.2l-2.6,2.6L11,17l5-5L11,7z M20,19h-8v2h8c1.1,0,2-0.9,2-2V5c0-1.1-0.9-2-2-2h-8v2h8V19z\"/></g>");
                 __builder2.AddComponentParameter(43, "Color", Color.Primary);
@@ -107,7 +107,7 @@ namespace FenvoRa.LordeLin.Shared
                 ));
                 __builder2.CloseComponent();
                 __builder2.AddMarkupContent(46, "\n            ");
-                __builder2.OpenComponent<MudChip>(47);
+                __builder2.OpenComponent<MudChip<string>>(47);
                 __builder2.AddComponentParameter(48, "Href", "/account/register");
                 __builder2.AddComponentParameter(49, "Icon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M15 12c2.21 0 4-1.79 4-4s-1.79-4-4-4-4 1.79-4 4 1.79 4 4 4zm-9-2V7H4v3H1v2h3v3h2v-3h3v-2H6zm9 4c-2.67 0-8 1.34-8 4v2h16v-2c0-2.66-5.33-4-8-4z\"/>");
                 __builder2.AddComponentParameter(50, "Color", Color.Primary);

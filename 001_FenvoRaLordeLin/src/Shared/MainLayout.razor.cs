@@ -1,5 +1,4 @@
 using FenvoRa.Application.Shared;
-using FenvoRa.LordeLin.Charts;
 using FenvoRa.LordeLin.Contracts.Managers;
 using FenvoRa.LordeLin.Contracts.Services;
 using FenvoRa.LordeLin.Providers;
@@ -18,8 +17,6 @@ using System.Globalization;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Timers;
-using FenvoRa.Application.Shared.Exceptions;
-using FenvoRa.Application.Shared.Services;
 
 using FenvoRa.Application.Shared.Notices;
 using FenvoRa.LordeLin.Helpers;
@@ -190,7 +187,7 @@ namespace FenvoRa.LordeLin.Shared
             if(IsDarkMode)
                 CurrentPallete = (INormevexPallete)DefaultTheme.PaletteDark;
             else
-                CurrentPallete = (INormevexPallete)DefaultTheme.Palette;
+                CurrentPallete = (INormevexPallete)DefaultTheme.PaletteLight;
 
 
         }
@@ -216,11 +213,14 @@ namespace FenvoRa.LordeLin.Shared
             builder.OpenComponent<MudSnackbarProvider>(4);
             builder.CloseComponent();
 
+            builder.OpenComponent<MudPopoverProvider>(17);
+            builder.CloseComponent();
+
             builder.OpenComponent<MudDialogProvider>(5);
             builder.AddAttribute(6, "FullWidth", (bool?)false);
             builder.AddAttribute(7, "MaxWidth", (MaxWidth?)MaxWidth.ExtraExtraLarge);
             builder.AddAttribute(8, "CloseButton", (bool?)true);
-            builder.AddAttribute(9, "DisableBackdropClick", (bool?)true);
+            builder.AddAttribute(9, "BackdropClick", (bool?)false);
             builder.AddAttribute(10, "NoHeader", (bool?)false);
             builder.AddAttribute(11, "Position", (DialogPosition?)DialogPosition.Center);
             builder.AddAttribute(12, "CloseOnEscapeKey", (bool?)true);
@@ -378,7 +378,7 @@ namespace FenvoRa.LordeLin.Shared
         private void RenderMainContent(RenderTreeBuilder builder)
         {
             builder.OpenComponent<MudToolBar>(0);
-            builder.AddAttribute(1, "DisableGutters", true);
+            builder.AddAttribute(1, "Gutters", false);
             builder.AddAttribute(2, "Class", "mx-4");
             builder.AddAttribute(3, "ChildContent", (RenderFragment)(toolbar =>
             {

@@ -6,7 +6,7 @@ namespace FenvoRa.LordeLin.Theme
     {
         public BpAdminDashboardTheme()
         {
-            Palette = new PaletteLight()
+            PaletteLight = new PaletteLight()
             {
                 Black = "#110e2d",
                 AppbarText = "#424242",
@@ -21,7 +21,7 @@ namespace FenvoRa.LordeLin.Theme
 
                 Primary = "#7e6fff",
                 Surface = "#rgba(26,26,39,0.8)",
-                BackgroundGrey = "#rgba(26,26,39,0.8)",
+                BackgroundGray = "#rgba(26,26,39,0.8)",
                 AppbarText = "#ffffff",
                 AppbarBackground = "#rgba(26,26,39,0.8)",
                 DrawerBackground = "#rgba(26,26,39,0.8)",

@@ -29,9 +29,7 @@ public class DarkTTTPalette : NormevexPalette, INormevexPallete
 
     public override MudColor DividerLight { get; set; } = "#A59179";
 
-    public override MudColor ChipDefault { get; set; } = "#51402C";
 
-    public override MudColor ChipDefaultHover { get; set; }= "#8D6E4A";
     
     /// <summary>
     /// This is declared without override or new, so it hides NormevexPalette.EquityGraphColor instead

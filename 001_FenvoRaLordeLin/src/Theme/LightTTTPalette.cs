@@ -40,7 +40,7 @@ public class LightTTTPalette : PaletteLight , INormevexPallete
     /// what lies behind visible.
     /// </summary>
     public override MudColor Background { get; set; } = "rgba(217, 217, 217, 0.1)";
-    public override MudColor BackgroundGrey { get; set; } = "rgba(217, 217, 217, 0.1)";
+    public override MudColor BackgroundGray { get; set; } = "rgba(217, 217, 217, 0.1)";
 
     /// <summary>
     /// AppbarText, TextPrimary, TextSecondary and DrawerText hold the same value as in the dark

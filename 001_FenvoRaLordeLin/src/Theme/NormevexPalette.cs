@@ -10,7 +10,7 @@ using MudBlazor;
 
 namespace FenvoRa.LordeLin.Theme;
 
-public abstract class NormevexPalette: Palette,  INormevexPallete
+public abstract class NormevexPalette: PaletteDark,  INormevexPallete
 {
     /// <summary>
     /// It has no initializer, so its value depends entirely on later assignment. DarkTTTPalette

@@ -11,7 +11,7 @@ public class PelveRelMudTheme : MudTheme
     
     public PelveRelMudTheme()
     {
-        Palette = new LightTTTPalette();
+        PaletteLight = new LightTTTPalette();
 
         PaletteDark = new DarkTTTPalette();
 

@@ -23,10 +23,10 @@ public partial class OfflineDetector : ComponentBase, IDisposable
     private IDialogReference? _offlineDialog;
     DialogOptions disableBackdropClick = new()
     {
-        DisableBackdropClick = true,
+        BackdropClick = false,
         CloseButton = false,
         CloseOnEscapeKey = false,
-        ClassBackground = "background-blur"
+        BackgroundClass = "background-blur"
     };
 
     protected override async Task OnInitializedAsync()

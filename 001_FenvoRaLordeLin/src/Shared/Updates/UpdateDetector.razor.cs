@@ -16,10 +16,10 @@ public partial class UpdateDetector : ComponentBase
 
     DialogOptions disableBackdropClick = new()
     {
-        DisableBackdropClick = true,
+        BackdropClick = false,
         CloseButton = false,
         CloseOnEscapeKey = false,
-        ClassBackground = "background-blur"
+        BackgroundClass = "background-blur"
     };
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)

@@ -1,0 +1,6 @@
+namespace FenvoRa.LordeLin.Contracts.Providers;
+
+public interface IAccessTokenProvider
+{
+    Task<string> TryGetAccessToken();
+}

@@ -1,0 +1,5 @@
+// Usings that the code-behind files rely on without naming them.
+global using Microsoft.AspNetCore.Components;
+global using MudBlazor;
+global using FenvoRa.LordeLin.Contracts.Providers;
+global using FenvoRa.LordeLin.Contracts.Services;

@@ -1,8 +1,0 @@
-using Microsoft.AspNetCore.Components;
-
-namespace FenvoRa.LordeLin
-{
-    public class _Imports : ComponentBase
-    {
-    }
-}

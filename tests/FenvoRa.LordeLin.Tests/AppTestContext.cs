@@ -1,0 +1,60 @@
+/*
+ * A bunit context holding the services Program registers, pointed at the in-process stand-in,
+ * with the browser's local storage kept in memory.
+ */
+using System.Text.Json;
+using Bunit;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Authorization;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.JSInterop;
+using MudBlazor;
+
+namespace FenvoRa.LordeLin.Tests;
+
+public abstract class AppTestContext : BunitContext
+{
+    protected StandIn StandIn => StandIn.Instance;
+
+    protected BrowserStorage Storage { get; }
+
+    protected AppTestContext()
+    {
+        JSInterop.Mode = JSRuntimeMode.Loose;
+        var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
+        {
+            ["Urls:BaseApiUrl"] = StandIn.BaseUrl + "/api/",
+            ["Urls:BaseHubApiUrl"] = StandIn.BaseUrl,
+            ["Urls:BaseClientUrl"] = "http://localhost",
+            ["ApiHealth"] = StandIn.BaseUrl + "/health",
+        }).Build();
+        Services.AddSingleton<IConfiguration>(configuration);
+        Program.AddServices(Services, configuration);
+        Storage = new BrowserStorage(JSInterop.JSRuntime);
+        Services.AddSingleton<IJSRuntime>(Storage);
+        Services.AddCascadingAuthenticationState();
+    }
+
+    /// <summary>
+    /// Stores a value in local storage as the app's local-storage service does.
+    /// </summary>
+    protected void SetStored(string key, string value) => Storage.Items[key] = JsonSerializer.Serialize(value);
+
+    protected string GetStored(string key) =>
+        Storage.Items.TryGetValue(key, out var json) ? JsonSerializer.Deserialize<string>(json) : null;
+
+    protected NavigationManager Navigation => Services.GetRequiredService<NavigationManager>();
+
+    /// <summary>
+    /// Renders a component with the popover and dialog providers the layouts hold beside it.
+    /// </summary>
+    protected IRenderedComponent<TComponent> RenderWithProviders<TComponent>(Action<ComponentParameterCollectionBuilder<TComponent>> parameters = null)
+        where TComponent : IComponent
+    {
+        Render<MudPopoverProvider>();
+        Render<MudDialogProvider>();
+        Render<MudSnackbarProvider>();
+        return Render(parameters ?? (_ => { }));
+    }
+}
