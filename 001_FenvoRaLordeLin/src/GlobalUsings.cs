@@ -1,5 +1,6 @@
 // Usings that the code-behind files rely on without naming them.
 global using Microsoft.AspNetCore.Components;
 global using MudBlazor;
+global using FenvoRa.LordeLin.Contracts.Consumers;
 global using FenvoRa.LordeLin.Contracts.Providers;
 global using FenvoRa.LordeLin.Contracts.Services;

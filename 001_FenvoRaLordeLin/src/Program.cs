@@ -2,6 +2,7 @@
  * The start: builds the WebAssembly host, registers the app's services and mounts App on #app.
  */
 using Blazored.LocalStorage;
+using FenvoRa.LordeLin.Consumers;
 using FenvoRa.LordeLin.Contracts.Managers;
 using FenvoRa.LordeLin.Hubs;
 using FenvoRa.LordeLin.Managers;
@@ -48,6 +49,9 @@ namespace FenvoRa.LordeLin
             services.AddHttpClient("DefaultClient", client => client.BaseAddress = new Uri(new UrlProvider(configuration).BaseApiUrl));
             services.AddScoped<IHttpService, HttpService>();
             services.AddScoped<IRefreshTokenService, RefreshTokenService>();
+            services.AddScoped<IAuthenticationService, AuthenticationService>();
+            services.AddScoped<IAccountsClient, AccountsClient>();
+            services.AddScoped<IApplicantsClient, ApplicantsClient>();
 
             services.AddScoped<IBreadcrumbService, BreadcrumbService>();
             services.AddScoped<IAppStateManager, AppStateManager>();

@@ -23,6 +23,7 @@ namespace FenvoRa.Api
 
             builder.Services.AddSingleton<Store>();
             builder.Services.AddSingleton<TokenService>();
+            builder.Services.AddSingleton<Mailer>();
             builder.Services.AddControllers();
             builder.Services.AddSignalR().AddMessagePackProtocol();
             builder.Services.AddCors(options => options.AddDefaultPolicy(policy => policy

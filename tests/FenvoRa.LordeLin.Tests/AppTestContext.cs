@@ -4,12 +4,15 @@
  */
 using System.Text.Json;
 using Bunit;
+using FenvoRa.LordeLin.Contracts.Consumers;
+using FenvoRa.LordeLin.Features.Identity.Account.Commands.Login;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.JSInterop;
 using MudBlazor;
+using Xunit;
 
 namespace FenvoRa.LordeLin.Tests;
 
@@ -43,6 +46,34 @@ public abstract class AppTestContext : BunitContext
 
     protected string GetStored(string key) =>
         Storage.Items.TryGetValue(key, out var json) ? JsonSerializer.Deserialize<string>(json) : null;
+
+    /// <summary>
+    /// Signs in through the stand-in as the program does, storing the tokens it answers with.
+    /// </summary>
+    protected void SignIn(string email, string password)
+    {
+        var login = Services.GetRequiredService<IAccountsClient>()
+            .Login(new LoginCommand { Email = email, Password = password }).GetAwaiter().GetResult();
+        Assert.True(login.IsSuccessStatusCode, login.ApiErrorResponse?.Title);
+        SetStored("AccessToken", login.Payload.AuthResponse.AccessToken);
+        SetStored("RefreshToken", login.Payload.AuthResponse.RefreshToken);
+    }
+
+    protected void SignInAsAdmin() => SignIn("admin@example.com", "Admin123!");
+
+    /// <summary>
+    /// Signs in as a trader of this test's own, so tests do not see each other's data.
+    /// </summary>
+    protected FenvoRa.Api.Data.User SignInAsNewTrader()
+    {
+        var email = $"trader-{Guid.NewGuid():N}@example.com";
+        FenvoRa.Api.Data.User user;
+        StandIn.Store.Gate.Wait();
+        try { user = StandIn.Store.AddUser(email, "Trader123!", "Test", "Trader", "Trader"); }
+        finally { StandIn.Store.Gate.Release(); }
+        SignIn(email, "Trader123!");
+        return user;
+    }
 
     protected NavigationManager Navigation => Services.GetRequiredService<NavigationManager>();
 

@@ -5,7 +5,6 @@
  */
 using Blazored.LocalStorage;
 using FenvoRa.LordeLin.Models.Identity;
-using FenvoRa.LordeLin.Providers;
 
 namespace FenvoRa.LordeLin.Services;
 
@@ -13,13 +12,13 @@ public class RefreshTokenService : IRefreshTokenService
 {
     private readonly ILocalStorageService _localStorage;
     private readonly IHttpService _httpService;
-    private readonly AuthStateProvider _authStateProvider;
+    private readonly IAuthenticationService _authenticationService;
 
-    public RefreshTokenService(ILocalStorageService localStorage, IHttpService httpService, AuthStateProvider authStateProvider)
+    public RefreshTokenService(ILocalStorageService localStorage, IHttpService httpService, IAuthenticationService authenticationService)
     {
         _localStorage = localStorage;
         _httpService = httpService;
-        _authStateProvider = authStateProvider;
+        _authenticationService = authenticationService;
     }
 
     public async Task<string> TryRefreshToken()
@@ -36,9 +35,7 @@ public class RefreshTokenService : IRefreshTokenService
         if (!response.IsSuccessStatusCode)
             return null;
 
-        await _localStorage.SetItemAsync(TokenType.AccessToken, response.Payload.AccessToken);
-        await _localStorage.SetItemAsync(TokenType.RefreshToken, response.Payload.RefreshToken);
-        _authStateProvider.NotifyUserAuthentication(response.Payload.AccessToken);
+        await _authenticationService.ReAuthenticate(response.Payload);
         return response.Payload.AccessToken;
     }
 }

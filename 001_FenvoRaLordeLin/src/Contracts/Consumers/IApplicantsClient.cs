@@ -1,0 +1,9 @@
+/*
+ * The applicants consumer the plan, broker, KYC and verification pages inject; none calls it.
+ */
+namespace FenvoRa.LordeLin.Contracts.Consumers
+{
+    public interface IApplicantsClient
+    {
+    }
+}

@@ -1,0 +1,16 @@
+/*
+ * Keeps the signed-in session: stores the tokens and tells the app who is signed in.
+ */
+using FenvoRa.LordeLin.Models.Identity;
+
+namespace FenvoRa.LordeLin.Contracts.Services;
+
+public interface IAuthenticationService
+{
+    /// <summary>
+    /// Stores a new pair of tokens, such as after signing in or after a change that renews them.
+    /// </summary>
+    Task ReAuthenticate(AuthResponse authResponse);
+
+    Task Logout();
+}
