@@ -16,8 +16,11 @@ using Xunit;
 
 namespace FenvoRa.LordeLin.Tests;
 
-public abstract class AppTestContext : BunitContext
+public abstract class AppTestContext : BunitContext, IDisposable
 {
+    // MudBlazor's services can only be disposed asynchronously.
+    void IDisposable.Dispose() => DisposeAsync().AsTask().GetAwaiter().GetResult();
+
     protected StandIn StandIn => StandIn.Instance;
 
     protected BrowserStorage Storage { get; }

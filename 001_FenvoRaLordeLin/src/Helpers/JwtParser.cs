@@ -1,5 +1,5 @@
 /*
- * Extracts claims from a JWT's middle segment: it restores Base64 padding, decodes it, parses a
+ * Extracts claims from a JWT's middle segment: it maps base64url to Base64, restores the padding, decodes it, parses a
  * JSON object, splits the role entry into one claim per role and maps every other key to a claim
  * holding the value's text.
  */
@@ -55,8 +55,9 @@ namespace FenvoRa.LordeLin.Helpers
 
         private static byte[] ParseBase64WithoutPadding(string base64)
         {
-            // A 6-character segment gets "==" to reach 8; a remainder of 1 gets nothing and
-            // FromBase64String throws.
+            // The segment is base64url: '-' and '_' stand for '+' and '/'. A 6-character segment
+            // gets "==" to reach 8; a remainder of 1 gets nothing and FromBase64String throws.
+            base64 = base64.Replace('-', '+').Replace('_', '/');
             switch (base64.Length % 4)
             {
                 case 2: base64 += "=="; break;

@@ -137,6 +137,8 @@ namespace FenvoRa.LordeLin.Hubs
             {
                 try
                 {
+                    // Closed is left to this method, so the connection is disposed and reported once.
+                    _hubConnection.Closed -= OnHubConnectionClosed;
                     await _hubConnection.StopAsync();
                 }
                 finally

@@ -3,6 +3,8 @@
  * authentication state that the user signed in or out.
  */
 using Blazored.LocalStorage;
+using FenvoRa.LordeLin.Features.Identity.Account.Commands.Login;
+using FenvoRa.LordeLin.Models;
 using FenvoRa.LordeLin.Models.Identity;
 using FenvoRa.LordeLin.Providers;
 
@@ -12,11 +14,21 @@ public class AuthenticationService : IAuthenticationService
 {
     private readonly ILocalStorageService _localStorage;
     private readonly AuthStateProvider _authStateProvider;
+    private readonly IAccountsClient _accountsClient;
 
-    public AuthenticationService(ILocalStorageService localStorage, AuthStateProvider authStateProvider)
+    public AuthenticationService(ILocalStorageService localStorage, AuthStateProvider authStateProvider, IAccountsClient accountsClient)
     {
         _localStorage = localStorage;
         _authStateProvider = authStateProvider;
+        _accountsClient = accountsClient;
+    }
+
+    public async Task<ApiResponseWrapper<LoginResponse>> Login(LoginCommand request)
+    {
+        var response = await _accountsClient.Login(request);
+        if (response.IsSuccessStatusCode && response.Payload.AuthResponse != null)
+            await ReAuthenticate(response.Payload.AuthResponse);
+        return response;
     }
 
     public async Task ReAuthenticate(AuthResponse authResponse)

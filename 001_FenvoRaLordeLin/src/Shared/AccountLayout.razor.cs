@@ -3,6 +3,10 @@ using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;
+using FenvoRa.LordeLin.Account;
+using FenvoRa.LordeLin.Account.Pages.Forgot;
+using FenvoRa.LordeLin.Account.Pages.Login;
+using FenvoRa.LordeLin.Account.Pages.Register;
 using FenvoRa.LordeLin.Theme;
 
 namespace FenvoRa.LordeLin.Shared

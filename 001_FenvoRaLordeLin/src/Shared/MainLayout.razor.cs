@@ -27,7 +27,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 
 namespace FenvoRa.LordeLin.Shared
 {
-    public class MainLayout : LayoutComponentBase
+    public class MainLayout : LayoutComponentBase, IDisposable
     {
         [Inject]
         protected IJSRuntime JSRuntime { get; set; }
@@ -74,11 +74,15 @@ namespace FenvoRa.LordeLin.Shared
 
             BreadcrumbService.BreadcrumbChanged += (object obj, EventArgs nav) =>
             {
+                if (_disposed)
+                    return;
 
                 StateHasChanged();
             };
             AppStateManager.LoaderOverlayChanged += (object obj, EventArgs nav) =>
             {
+                if (_disposed)
+                    return;
                 StateHasChanged();
             };
 
@@ -97,12 +101,16 @@ namespace FenvoRa.LordeLin.Shared
 
             DashboardHub.ConnectionInitialized += (object sender, HubConnection connection) =>
             {
+                if (_disposed)
+                    return;
 
                 Snackbar.Add("Initializing Trade Services", Severity.Info);
             };
 
             DashboardHub.Connected += async (object sender, HubConnection connection) =>
             {
+                if (_disposed)
+                    return;
 
                 Snackbar.Add("Tradeservices Initialized", Severity.Info);
 
@@ -136,6 +144,8 @@ namespace FenvoRa.LordeLin.Shared
 
             DashboardHub.ConnectionClosed += (object sender, HubConnection connection) =>
             {
+                if (_disposed)
+                    return;
 
                 Snackbar.Add("Tradeservice connection lost", Severity.Warning);
 
@@ -157,10 +167,25 @@ namespace FenvoRa.LordeLin.Shared
 
 
 
+        /// <summary>
+        /// Set when the layout is replaced by another; the services it listened to are app-wide,
+        /// so its handlers stop acting and only the layout on screen answers their events.
+        /// </summary>
+        private bool _disposed;
+
+        public void Dispose()
+        {
+            _disposed = true;
+            AuthStateProvider.AuthenticationStateChanged -= Logout;
+        }
+
         private async void Logout(Task<AuthenticationState> task)
         {
 
-            DashboardHub.StopConnectionAsync();
+            if ((await task).User.Identity.IsAuthenticated)
+                await DashboardHub.StartConnectionAsync();
+            else
+                await DashboardHub.StopConnectionAsync();
 
         }
 

@@ -21,6 +21,11 @@ namespace FenvoRa.Api.Controllers
         [HttpPost]
         public IActionResult Login([FromBody] LoginCommand command)
         {
+            var invalid = Invalid(
+                ("Email", "Email is required.", string.IsNullOrWhiteSpace(command.Email)),
+                ("Password", "Password is required.", string.IsNullOrEmpty(command.Password)));
+            if (invalid != null)
+                return invalid;
             var user = Store.FindUser(command.Email ?? string.Empty);
             if (user?.PasswordHash == null ||
                 Store.PasswordHasher.VerifyHashedPassword(user, user.PasswordHash, command.Password ?? string.Empty) == PasswordVerificationResult.Failed)

@@ -10,5 +10,17 @@ namespace FenvoRa.Api.Hubs
     [Authorize]
     public partial class DashboardHub : Hub
     {
+        /// <summary>
+        /// Greets the new connection once the client has had a moment to attach its handlers,
+        /// which it does only after the connection has started.
+        /// </summary>
+        public override Task OnConnectedAsync()
+        {
+            var hubContext = Context.GetHttpContext().RequestServices.GetRequiredService<IHubContext<DashboardHub>>();
+            var connectionId = Context.ConnectionId;
+            var message = $"Welcome, {Context.User?.FindFirst("FullName")?.Value}";
+            _ = Task.Delay(TimeSpan.FromSeconds(1)).ContinueWith(_ => hubContext.Clients.Client(connectionId).SendAsync("SnackBar", message));
+            return base.OnConnectedAsync();
+        }
     }
 }

@@ -1,5 +1,6 @@
 /*
- * Renders the page at /account/EmailConfirmed inside AccountLayout: a heading with the localized
+ * Renders the page at /account/EmailConfirmed inside AccountLayout. It first sends the user id and
+ * code of the mailed link to the server; once the server confirms, it shows a heading with the localized
  * confirmation text, then a justified paragraph that thanks the user and embeds a "here" link. The
  * link's href does nothing, so clicking it reaches the sign-in page only through the OnClick
  * callback, which calls RedirectToLogin.
@@ -15,6 +16,30 @@ public class EmailConfirmed : Microsoft.AspNetCore.Components.ComponentBase
 
     [global::Microsoft.AspNetCore.Components.InjectAttribute()] private global::Microsoft.AspNetCore.Components.NavigationManager NavigationManager { get; set; }
 
+    [global::Microsoft.AspNetCore.Components.SupplyParameterFromQuery]
+    public string UserId { get; set; }
+
+    [global::Microsoft.AspNetCore.Components.SupplyParameterFromQuery]
+    public string Code { get; set; }
+
+    [global::Microsoft.AspNetCore.Components.InjectAttribute()] private global::FenvoRa.LordeLin.Contracts.Consumers.IAccountsClient AccountsClient { get; set; }
+
+    [global::Microsoft.AspNetCore.Components.InjectAttribute()] private global::FenvoRa.LordeLin.Providers.SnackbarApiExceptionProvider SnackbarApiExceptionProvider { get; set; }
+
+    /// <summary>
+    /// Set once the server accepted the link's code; the text shows only then.
+    /// </summary>
+    private bool Confirmed { get; set; }
+
+    protected override async Task OnInitializedAsync()
+    {
+        var response = await AccountsClient.ConfirmEmail(new global::FenvoRa.LordeLin.Features.Identity.Account.Commands.ConfirmEmail.ConfirmEmailCommand { UserId = UserId, Code = Code });
+        if (response.IsSuccessStatusCode)
+            Confirmed = true;
+        else
+            SnackbarApiExceptionProvider.ShowErrors(response.ApiErrorResponse);
+    }
+
     void RedirectToLogin()
     {
         // The path has no leading slash, so NavigationManager resolves it against the app's base
@@ -28,6 +53,8 @@ public class EmailConfirmed : Microsoft.AspNetCore.Components.ComponentBase
     /// </summary>
     protected override void BuildRenderTree(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
     {
+        if (!Confirmed)
+            return;
         __builder.OpenComponent<global::MudBlazor.MudText>(0);
         __builder.AddComponentParameter(1, "Typo", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Typo>(global::MudBlazor.Typo.h4));
         __builder.AddComponentParameter(2, "GutterBottom", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(true));

@@ -46,7 +46,7 @@ namespace FenvoRa.LordeLin.Pages.Account
         /// </summary>
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            builder.OpenComponent<MudChip>(0);
+            builder.OpenComponent<MudChip<string>>(0);
             // Nested content is passed as a RenderFragment lambda. Its builder continues the outer
             // numbering.
             builder.AddAttribute(1, "ChildContent", (RenderFragment)(chip =>
