@@ -4,3 +4,5 @@ global using MudBlazor;
 global using FenvoRa.LordeLin.Contracts.Consumers;
 global using FenvoRa.LordeLin.Contracts.Providers;
 global using FenvoRa.LordeLin.Contracts.Services;
+global using FenvoRa.LordeLin.Features.Identity.Users.Queries.GetUsers;
+global using FenvoRa.LordeLin.Providers;

@@ -52,6 +52,7 @@ namespace FenvoRa.LordeLin
             services.AddScoped<IAuthenticationService, AuthenticationService>();
             services.AddScoped<IAccountsClient, AccountsClient>();
             services.AddScoped<IApplicantsClient, ApplicantsClient>();
+            services.AddScoped<IUsersClient, UsersClient>();
 
             services.AddScoped<IBreadcrumbService, BreadcrumbService>();
             services.AddScoped<IAppStateManager, AppStateManager>();

@@ -34,7 +34,7 @@ public class UsersLookupDialog : ComponentBase
         MudDialog.Close(DialogResult.Ok(tableRowClickEventArgs.Item));
     }
 
-    private async Task<TableData<UserItem>> ServerReload(TableState state)
+    private async Task<TableData<UserItem>> ServerReload(TableState state, CancellationToken cancellationToken)
     {
         GetUsersQuery.SearchText = SearchString;
         GetUsersQuery.PageNumber = state.Page + 1;
@@ -103,7 +103,7 @@ public class UsersLookupDialog : ComponentBase
             content.AddAttribute(12, "ChildContent", (RenderFragment)(container =>
             {
                 container.OpenComponent<MudTable<UserItem>>(13);
-                container.AddComponentParameter(14, "ServerData", new Func<TableState, Task<TableData<UserItem>>>(ServerReload));
+                container.AddComponentParameter(14, "ServerData", new Func<TableState, CancellationToken, Task<TableData<UserItem>>>(ServerReload));
                 container.AddComponentParameter(15, "Striped", true);
                 container.AddComponentParameter(16, "Dense", true);
                 container.AddComponentParameter(17, "Hover", true);
