@@ -52,6 +52,9 @@ namespace FenvoRa.LordeLin
             services.AddScoped<IAuthenticationService, AuthenticationService>();
             services.AddScoped<IAccountsClient, AccountsClient>();
             services.AddScoped<IApplicantsClient, ApplicantsClient>();
+            services.AddScoped<IKYCSettingsClient, KYCSettingsClient>();
+            services.AddScoped<IKycVerificationClient, KycVerificationClient>();
+            services.AddScoped<IFileUploadClient, FileUploadClient>();
 
             services.AddScoped<IBreadcrumbService, BreadcrumbService>();
             services.AddScoped<IAppStateManager, AppStateManager>();

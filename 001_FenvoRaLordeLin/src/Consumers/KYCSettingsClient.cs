@@ -9,8 +9,6 @@ using FenvoRa.Application.Shared.Common;
 using FenvoRa.Application.Shared.KycVerifications;
 using FenvoRa.LordeLin.Contracts.Consumers;
 using FenvoRa.LordeLin.Contracts.Services;
-using FenvoRa.LordeLin.Features.ProviderMappings;
-using FenvoRa.LordeLin.Features.Providers.Queries.GetProviders;
 using FenvoRa.LordeLin.Models;
 using System;
 using System.Collections.Generic;

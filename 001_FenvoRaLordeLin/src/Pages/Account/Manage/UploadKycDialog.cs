@@ -3,7 +3,6 @@ using FenvoRa.Application.Shared.KYCSetting;
 using FenvoRa.Application.Shared.KycVerifications;
 using FenvoRa.LordeLin.Contracts.Consumers;
 using FenvoRa.LordeLin.Features.FileUpload;
-using FenvoRa.LordeLin.Features.KycVerifications;
 using FenvoRa.LordeLin.Helpers;
 using FenvoRa.LordeLin.Models;
 using FenvoRa.LordeLin.Providers;
@@ -191,7 +190,6 @@ namespace FenvoRa.LordeLin.Pages.Account.Manage
                 }
                 else
                 {
-                    EditContextApiExceptionFallback.PopulateFormErrors(responseWrapper.ApiErrorResponse);
                     SnackbarApiExceptionProvider.ShowErrors(responseWrapper.ApiErrorResponse);
                 }
             }
@@ -246,7 +244,6 @@ namespace FenvoRa.LordeLin.Pages.Account.Manage
                 }
                 else
                 {
-                    EditContextApiExceptionFallback.PopulateFormErrors(responseWrapper.ApiErrorResponse);
                     SnackbarApiExceptionProvider.ShowErrors(responseWrapper.ApiErrorResponse);
                 }
             }
@@ -280,7 +277,6 @@ namespace FenvoRa.LordeLin.Pages.Account.Manage
                 }
                 else
                 {
-                    EditContextApiExceptionFallback.PopulateFormErrors(responseWrapper.ApiErrorResponse);
                     SnackbarApiExceptionProvider.ShowErrors(responseWrapper.ApiErrorResponse);
                 }
             }
@@ -451,7 +447,7 @@ namespace FenvoRa.LordeLin.Pages.Account.Manage
                 }));
                 cardBuilder.AddAttribute(10, "CardHeaderActions", (RenderFragment)(actionsBuilder =>
                 {
-                    actionsBuilder.OpenComponent<MudChip>(11);
+                    actionsBuilder.OpenComponent<MudChip<string>>(11);
                     actionsBuilder.AddComponentParameter(12, "Size", Size.Medium);
                     actionsBuilder.AddAttribute(13, "ChildContent", (RenderFragment)(chipBuilder =>
                         chipBuilder.AddContent(14, Enum.GetName((KycStatus)KycSettingData.Status))));
@@ -485,7 +481,7 @@ namespace FenvoRa.LordeLin.Pages.Account.Manage
                     actionBuilder.AddComponentParameter(32, "UploadFileButtonIcon", UploadIcon);
                     actionBuilder.AddComponentParameter(33, "UploadFileButtonName", buttonName);
                     actionBuilder.AddComponentParameter(34, "ShowRenameFileDialog", false);
-                    actionBuilder.AddComponentParameter(35, "AllowedExtensions", ".jpg,.png,.jpg,.bmp");
+                    actionBuilder.AddComponentParameter(35, "AllowedExtensions", ".jpg,.png,.jpeg,.bmp");
                     actionBuilder.AddComponentParameter(36, "AllowedFileSize", 5242880L);
                     actionBuilder.AddComponentParameter(37, "OnFileSelected", EventCallback.Factory.Create<StreamContent>(this, onFileSelected));
                     actionBuilder.AddComponentParameter(38, "OnFileUnSelected", EventCallback.Factory.Create<StreamContent>(this, onFileUnSelected));

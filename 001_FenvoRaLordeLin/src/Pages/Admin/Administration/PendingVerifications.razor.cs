@@ -61,11 +61,11 @@ public class PendingVerifications : ComponentBase
     }
     
     
-    private async Task<TableData<KycVerificationDto>> ServerReload(TableState state)
+    private async Task<TableData<KycVerificationDto>> ServerReload(TableState state, CancellationToken cancellationToken)
     {
         input.SearchText = SearchString;
         input.PageNumber = state.Page + 1;
-        input.RowsPerPage = int.MaxValue;
+        input.RowsPerPage = state.PageSize;
         input.SortBy = state.SortDirection == SortDirection.None ? string.Empty : $"{state.SortLabel} {state.SortDirection}";
         input.Status = verificationStatus switch
         {
@@ -86,7 +86,7 @@ public class PendingVerifications : ComponentBase
             SnackbarApiExceptionProvider.ShowErrors(response.ApiErrorResponse);
             return new TableData<KycVerificationDto>();
         }
-        return new TableData<KycVerificationDto>() { TotalItems = GetKycVerificationsResponse?.Items.Count ?? 0, Items = GetKycVerificationsResponse?.Items ?? new List<KycVerificationDto>() };
+        return new TableData<KycVerificationDto>() { TotalItems = GetKycVerificationsResponse?.TotalRows ?? 0, Items = GetKycVerificationsResponse?.Items ?? new List<KycVerificationDto>() };
     }
     
     private void FilterKYCSettings(string searchString)
@@ -168,7 +168,7 @@ public class PendingVerifications : ComponentBase
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         builder.OpenComponent<MudTable<KycVerificationDto>>(0);
-        builder.AddAttribute(1, "ServerData", new Func<TableState, Task<TableData<KycVerificationDto>>>(ServerReload));
+        builder.AddAttribute(1, "ServerData", new Func<TableState, CancellationToken, Task<TableData<KycVerificationDto>>>(ServerReload));
         builder.AddAttribute(2, "Striped", true);
         builder.AddAttribute(3, "Dense", true);
         builder.AddAttribute(4, "Hover", true);
@@ -312,7 +312,7 @@ public class PendingVerifications : ComponentBase
         builder.AddAttribute(10, "DataLabel", "IsActive");
         builder.AddAttribute(11, "ChildContent", (RenderFragment)(tdBuilder =>
         {
-            tdBuilder.OpenComponent<MudChip>(0);
+            tdBuilder.OpenComponent<MudChip<string>>(0);
             tdBuilder.AddAttribute(1, "Color", context.Status == (int)KycStatus.Approved ? Color.Success : Color.Default);
             tdBuilder.AddAttribute(2, "ChildContent", (RenderFragment)(chipBuilder => chipBuilder.AddContent(0, (KycStatus)context.Status)));
             tdBuilder.CloseComponent();

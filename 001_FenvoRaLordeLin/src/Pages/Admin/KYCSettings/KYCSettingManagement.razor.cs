@@ -5,7 +5,6 @@ using FenvoRa.LordeLin.Contracts.Consumers;
 using FenvoRa.LordeLin.Contracts.Services;
 using FenvoRa.LordeLin.Helpers;
 using FenvoRa.LordeLin.Models;
-using FenvoRa.LordeLin.Pages.Admin.Roles;
 using FenvoRa.LordeLin.Providers;
 using Microsoft.AspNetCore.Components;
 using MudBlazor;
@@ -48,11 +47,11 @@ public partial class KYCSettingManagement
 
         await DialogService.ShowAsync<EditKYCSettingDialog>("Edit KYC Settings", dialogParams);
     }
-    private async Task<TableData<KycSettingDto>> ServerReload(TableState state)
+    private async Task<TableData<KycSettingDto>> ServerReload(TableState state, CancellationToken cancellationToken)
     {
         input.SearchText = SearchString;
         input.PageNumber = state.Page + 1;
-        input.RowsPerPage = int.MaxValue;
+        input.RowsPerPage = state.PageSize;
         input.SortBy = state.SortDirection == SortDirection.None ? string.Empty : $"{state.SortLabel} {state.SortDirection}";
 
         var result = await KYCSettingsClient.GetKYCSettings(input);

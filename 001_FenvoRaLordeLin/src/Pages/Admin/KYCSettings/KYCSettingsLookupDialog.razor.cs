@@ -34,7 +34,7 @@ public class KYCSettingsLookupDialog : ComponentBase
         MudDialog.Close(DialogResult.Ok(tableRowClickEventArgs.Item));
     }
 
-    private async Task<TableData<KycSettingDto>> ServerReload(TableState state)
+    private async Task<TableData<KycSettingDto>> ServerReload(TableState state, CancellationToken cancellationToken)
     {
         input.SearchText = SearchString;
         input.PageNumber = state.Page + 1;
@@ -95,7 +95,7 @@ public class KYCSettingsLookupDialog : ComponentBase
             {
                 containerBuilder.OpenComponent<MudTable<KycSettingDto>>(12);
                 containerBuilder.AddComponentParameter(13, "ServerData",
-                    new System.Func<TableState, Task<TableData<KycSettingDto>>>(ServerReload));
+                    new System.Func<TableState, CancellationToken, Task<TableData<KycSettingDto>>>(ServerReload));
                 containerBuilder.AddComponentParameter(14, "Striped", true);
                 containerBuilder.AddComponentParameter(15, "Dense", true);
                 containerBuilder.AddComponentParameter(16, "Hover", true);
