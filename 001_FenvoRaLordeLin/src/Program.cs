@@ -53,6 +53,9 @@ namespace FenvoRa.LordeLin
             services.AddScoped<IAccountsClient, AccountsClient>();
             services.AddScoped<IApplicantsClient, ApplicantsClient>();
             services.AddScoped<IUsersClient, UsersClient>();
+            services.AddScoped<IKYCSettingsClient, KYCSettingsClient>();
+            services.AddScoped<IKycVerificationClient, KycVerificationClient>();
+            services.AddScoped<IFileUploadClient, FileUploadClient>();
 
             services.AddScoped<IBreadcrumbService, BreadcrumbService>();
             services.AddScoped<IAppStateManager, AppStateManager>();
