@@ -52,6 +52,9 @@ namespace FenvoRa.LordeLin
             services.AddScoped<IAuthenticationService, AuthenticationService>();
             services.AddScoped<IAccountsClient, AccountsClient>();
             services.AddScoped<IApplicantsClient, ApplicantsClient>();
+            services.AddScoped<IBrokerServersClient, BrokerServersClient>();
+            services.AddScoped<IPlanClient, PlanClient>();
+            services.AddScoped<IPlanStageClient, PlanStageClient>();
 
             services.AddScoped<IBreadcrumbService, BreadcrumbService>();
             services.AddScoped<IAppStateManager, AppStateManager>();

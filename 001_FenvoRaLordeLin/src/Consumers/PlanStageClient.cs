@@ -8,7 +8,6 @@ using FenvoRa.LordeLin.Contracts.Consumers;
 using FenvoRa.LordeLin.Contracts.Services;
 using FenvoRa.Application.Shared.Common;
 using FenvoRa.Application.Shared.PlanStages;
-using FenvoRa.Application.Shared.TradeAccounts;
 using FenvoRa.LordeLin.Models;
 
 namespace FenvoRa.LordeLin.Consumers

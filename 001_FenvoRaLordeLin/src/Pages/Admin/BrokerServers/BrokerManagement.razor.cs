@@ -1,18 +1,14 @@
-using FenvoRa.LordeLin.Contracts.Logging;
 using FenvoRa.LordeLin.Features.Normevex.BrokerServers.Queries.GetBrokerServers;
 using FenvoRa.LordeLin.Models;
 using MudBlazor;
-using LogLevel = FenvoRa.LordeLin.Constants.Logging.LogLevel;
 using FenvoRa.LordeLin.Contracts.Services;
 using System.Linq.Expressions;
-using FenvoRa.LordeLin.Constants.Logging;
 using FenvoRa.LordeLin.Shared.Dialogs;
 using FenvoRa.AppResources;
 using FenvoRa.LordeLin.Providers;
 using FenvoRa.LordeLin.Helpers;
 using FenvoRa.LordeLin.Contracts.Consumers;
 using FenvoRa.LordeLin.Extensions;
-using FenvoRa.LordeLin.Features.POC.Applicants.Commands.CreateApplicant;
 using FenvoRa.Application.Shared;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -48,8 +44,6 @@ namespace FenvoRa.LordeLin.Pages.Admin.BrokerServers
 
         private MudTable<BrokerServerItem> Table { get; set; }
 
-        private CreateApplicantCommand CreateApplicantCommand { get; set; } = new CreateApplicantCommand();
-
         private EditContextApiExceptionFallback EditContextApiExceptionFallback { get; set; }
 
         private string SearchString { get; set; }
@@ -75,7 +69,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.BrokerServers
             var dialAction = await DialogService.ShowAsync<EditBrokerServerDialog>("Edit Broker Server", parameters);
         }
 
-        private async Task<TableData<BrokerServerItem>> ServerReload(TableState state)
+        private async Task<TableData<BrokerServerItem>> ServerReload(TableState state, CancellationToken cancellationToken)
         {
             GetBrokerServersQuery.SearchText = SearchString;
             GetBrokerServersQuery.PageNumber = state.Page + 1;
@@ -196,7 +190,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.BrokerServers
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenComponent<MudTable<BrokerServerItem>>(0);
-            builder.AddAttribute(1, "ServerData", new Func<TableState, Task<TableData<BrokerServerItem>>>(ServerReload));
+            builder.AddAttribute(1, "ServerData", new Func<TableState, CancellationToken, Task<TableData<BrokerServerItem>>>(ServerReload));
             builder.AddAttribute(2, "Striped", true);
             builder.AddAttribute(3, "Dense", true);
             builder.AddAttribute(4, "Hover", true);
@@ -306,7 +300,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.BrokerServers
                 row.AddAttribute(80, "DataLabel", "Address");
                 row.AddAttribute(81, "ChildContent", (RenderFragment)(cell =>
                 {
-                    cell.OpenComponent<MudChip>(82);
+                    cell.OpenComponent<MudChip<string>>(82);
                     cell.AddAttribute(83, "Label", true);
                     cell.AddAttribute(84, "ChildContent", (RenderFragment)(chip => chip.AddContent(85, context.Address)));
                     cell.CloseComponent();
@@ -322,7 +316,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.BrokerServers
                 row.AddAttribute(93, "DataLabel", "Status");
                 row.AddAttribute(94, "ChildContent", (RenderFragment)(cell =>
                 {
-                    cell.OpenComponent<MudChip>(95);
+                    cell.OpenComponent<MudChip<string>>(95);
                     cell.AddAttribute(96, "Color", context.Status.ToColor());
                     cell.AddAttribute(97, "ChildContent", (RenderFragment)(chip => chip.AddContent(98, context.Status)));
                     cell.CloseComponent();

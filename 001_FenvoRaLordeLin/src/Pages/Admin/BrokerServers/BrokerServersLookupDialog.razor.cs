@@ -37,7 +37,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.BrokerServers
             MudDialog.Close(DialogResult.Ok(tableRowClickEventArgs.Item));
         }
 
-        private async Task<TableData<BrokerServerItem>> ServerReload(TableState state)
+        private async Task<TableData<BrokerServerItem>> ServerReload(TableState state, CancellationToken cancellationToken)
         {
             GetBrokerServersQuery.SearchText = SearchString;
             GetBrokerServersQuery.PageNumber = state.Page + 1;
@@ -118,7 +118,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.BrokerServers
         private void BuildBrokerServersTable(RenderTreeBuilder builder)
         {
             builder.OpenComponent<MudTable<BrokerServerItem>>(0);
-            builder.AddAttribute(1, "ServerData", new Func<TableState, Task<TableData<BrokerServerItem>>>(ServerReload));
+            builder.AddAttribute(1, "ServerData", new Func<TableState, CancellationToken, Task<TableData<BrokerServerItem>>>(ServerReload));
             builder.AddAttribute(2, "Striped", true);
             builder.AddAttribute(3, "Dense", true);
             builder.AddAttribute(4, "Hover", true);

@@ -8,7 +8,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using FenvoRa.LordeLin.Contracts.Consumers;
 using FenvoRa.LordeLin.Extensions;
-using FenvoRa.LordeLin.Factory;
 using FenvoRa.LordeLin.Features.Normevex.BrokerServers.Commands.UpdateBrokerServer;
 using FenvoRa.LordeLin.Features.Normevex.BrokerServers.Queries.GetBrokerServerForEdit;
 using FenvoRa.LordeLin.Helpers;

@@ -66,7 +66,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.PlanStages
             }
         }
 
-        private async Task<IEnumerable<DropDownDTO>> SearchBrokerServer(string value)
+        private async Task<IEnumerable<DropDownDTO>> SearchBrokerServer(string value, CancellationToken cancellationToken)
         {
             await Task.Delay(5);
             if (string.IsNullOrEmpty(value))
@@ -231,7 +231,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.PlanStages
             builder.OpenComponent<MudAutocomplete<DropDownDTO>>(0);
             builder.AddAttribute(1, "Label", "Default Broker");
             builder.AddAttribute(2, "ToStringFunc", new Func<DropDownDTO, string>(e => e == null ? "" : e.Text ?? ""));
-            builder.AddAttribute(3, "SearchFunc", new Func<string, Task<IEnumerable<DropDownDTO>>>(SearchBrokerServer));
+            builder.AddAttribute(3, "SearchFunc", new Func<string, CancellationToken, Task<IEnumerable<DropDownDTO>>>(SearchBrokerServer));
             builder.AddAttribute(4, "Variant", Variant.Outlined);
             builder.AddAttribute(5, "MaxItems", (int?)null);
             builder.AddAttribute(6, "Value", defaultBrokerServer);

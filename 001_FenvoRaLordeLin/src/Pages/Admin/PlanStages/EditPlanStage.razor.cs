@@ -63,7 +63,7 @@ public partial class EditPlanStage : ComponentBase
         }
     }
 
-    private async Task<IEnumerable<DropDownDTO>> SearchBrokerServer(string value)
+    private async Task<IEnumerable<DropDownDTO>> SearchBrokerServer(string value, CancellationToken cancellationToken)
     {
         await Task.Delay(5);
         if (string.IsNullOrEmpty(value))

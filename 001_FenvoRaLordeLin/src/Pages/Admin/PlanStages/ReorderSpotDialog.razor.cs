@@ -1,7 +1,5 @@
 using FenvoRa.Application.Shared.PlanStages;
 using FenvoRa.LordeLin.Contracts.Consumers;
-using FenvoRa.LordeLin.Contracts.Consumers.Iris;
-using FenvoRa.LordeLin.Contracts.Consumers.Iris.BatteryTest;
 using FenvoRa.LordeLin.Helpers;
 using FenvoRa.LordeLin.Providers;
 using Microsoft.AspNetCore.Components;
@@ -46,6 +44,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.PlanStages
             if (getOrderList.IsSuccessStatusCode)
             {
                 _dropzoneItems = getOrderList.Payload;
+                _dropzoneItems.ForEach(item => item.Selector = "Stages");
             }
             else
             {
@@ -114,8 +113,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.PlanStages
                     paperContent.AddAttribute(11, "Outlined", true);
                     paperContent.AddAttribute(12, "ChildContent", (RenderFragment)(listContent =>
                     {
-                        listContent.OpenComponent<MudList>(13);
-                        listContent.AddAttribute(14, "Clickable", true);
+                        listContent.OpenComponent<MudList<string>>(13);
                         listContent.AddAttribute(15, "Class", "d-flex flex-column mud-height-full");
                         listContent.AddAttribute(16, "ChildContent", (RenderFragment)(zoneContent =>
                         {
@@ -131,7 +129,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.PlanStages
                 }));
                 content.AddAttribute(21, "ItemRenderer", (RenderFragment<CreateOrEditPlanStageDto>)(context => itemContent =>
                 {
-                    itemContent.OpenComponent<MudListItem>(22);
+                    itemContent.OpenComponent<MudListItem<string>>(22);
                     itemContent.AddAttribute(23, "Text", $"{context.StageName} (order: {context.stage})");
                     itemContent.AddAttribute(24, "Style", "border-bottom: 1px solid var(--mud-palette-lines-inputs);");
                     itemContent.CloseComponent();

@@ -1,9 +1,6 @@
-using FenvoRa.Application.Shared.Batteries;
 using System.Threading.Tasks;
 using FenvoRa.Application.Shared.Common;
 using FenvoRa.LordeLin.Contracts.Consumers;
-using FenvoRa.LordeLin.Contracts.Consumers.Iris;
-using FenvoRa.LordeLin.Contracts.Consumers.Iris.BatteryTest;
 using FenvoRa.LordeLin.Helpers;
 using FenvoRa.LordeLin.Providers;
 using Blazored.FluentValidation;

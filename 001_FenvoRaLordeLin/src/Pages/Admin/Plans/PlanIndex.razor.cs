@@ -4,17 +4,10 @@ using FenvoRa.Application.Shared.Common;
 using FenvoRa.Application.Shared.Plans;
 using FenvoRa.LordeLin.Contracts.Consumers;
 using FenvoRa.LordeLin.Contracts.Services;
-using FenvoRa.LordeLin.Features.Common.Commands;
-using FenvoRa.LordeLin.Features.POC.Applicants.Commands.CreateApplicant;
-using FenvoRa.LordeLin.Features.POC.Applicants.Commands.DeleteApplicant;
-using FenvoRa.LordeLin.Features.POC.Applicants.Commands.UpdateApplicant;
-using FenvoRa.LordeLin.Features.POC.Applicants.Queries;
-using FenvoRa.LordeLin.Features.POC.Applicants.Validators;
 using FenvoRa.LordeLin.Helpers;
 using FenvoRa.LordeLin.Models;
 using FenvoRa.LordeLin.Providers;
 using FenvoRa.LordeLin.Services;
-using FenvoRa.LordeLin.Shared.Common;
 using FenvoRa.LordeLin.Shared.Dialogs;
 using FenvoRa.Domain.Shared;
 using Microsoft.AspNetCore.Components;
@@ -43,7 +36,6 @@ namespace FenvoRa.LordeLin.Pages.Admin.Plans
         private GetPlansResponse? GetPlanResponse { get; set; } = new GetPlansResponse();
         public GetAllRecordInput GetPlanQuery { get; set; } = new GetAllRecordInput();
 
-        private CreateApplicantCommand CreateApplicantCommand { get; set; } = new CreateApplicantCommand();
         private List<BrokerServerItem> brokers;
 
         private int _selectedRowNumber = -1;
@@ -71,7 +63,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.Plans
             };
         }
 
-        private async Task<TableData<PlanDto>> ServerReload(TableState state)
+        private async Task<TableData<PlanDto>> ServerReload(TableState state, CancellationToken cancellationToken)
         {
 
 
@@ -147,7 +139,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.Plans
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenComponent<MudTable<PlanDto>>(0);
-            builder.AddAttribute(1, "ServerData", new Func<TableState, Task<TableData<PlanDto>>>(ServerReload));
+            builder.AddAttribute(1, "ServerData", new Func<TableState, CancellationToken, Task<TableData<PlanDto>>>(ServerReload));
             builder.AddAttribute(2, "Striped", true);
             builder.AddAttribute(3, "Dense", true);
             builder.AddAttribute(4, "Hover", true);

@@ -1,0 +1,267 @@
+/*
+ * Plans and their stages: the plan list, its new and delete actions, the stage page (stage tabs
+ * saved with their default broker, edit plan, add, reorder and delete a stage), the plan tabs page;
+ * and the rules they rest on: list paging, sort and search, stage order, programs from plans.
+ */
+using Bunit;
+using FenvoRa.Application.Shared.Common;
+using FenvoRa.Application.Shared.Plans;
+using FenvoRa.Application.Shared.PlanStages;
+using FenvoRa.LordeLin.Contracts.Consumers;
+using FenvoRa.LordeLin.Pages.Admin.Plans;
+using FenvoRa.LordeLin.Pages.Admin.PlanStages;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+
+namespace FenvoRa.LordeLin.Tests;
+
+public class PlansTests : BrokerAndPlanTestContext
+{
+    private CreateOrEditPlanDto SeedPlan(string name, string program = "Student", params (string Name, int Type, double Balance, Guid? Broker)[] stages) =>
+        InStore(store =>
+        {
+            var plan = new CreateOrEditPlanDto { Id = Guid.NewGuid(), PlanName = name, SKU = "SKU", ProgramName = program };
+            store.Plans.Add(plan);
+            for (var i = 0; i < stages.Length; i++)
+                store.PlanStages.Add(new CreateOrEditPlanStageDto
+                {
+                    Id = Guid.NewGuid(), PlanId = plan.Id, stage = i, StageName = stages[i].Name, BrokerType = stages[i].Type,
+                    InitialBalance = stages[i].Balance, DefaultBrokerId = stages[i].Broker
+                });
+            return plan;
+        });
+
+    private List<string> StoredStages(Guid planId) => InStore(store => store.StagesOf(planId).Select(s => $"{s.stage}:{s.StageName}").ToList());
+
+    private IRenderedComponent<PlanStageManagement> RenderStages(CreateOrEditPlanDto plan)
+    {
+        var page = RenderPage<PlanStageManagement>(p => p.Add(x => x.planId, plan.Id.ToString()));
+        page.WaitForElement(".mud-tabs-panels form", TimeSpan.FromSeconds(10));
+        return page;
+    }
+
+    private List<string> Tabs(IRenderedComponent<PlanStageManagement> page) => page.FindAll(".mud-tab").Select(t => t.TextContent.Trim()).ToList();
+
+    /// <summary>
+    /// Types into a form's default-broker box and picks the broker from the list it opens; the form
+    /// loads its brokers as it opens, so typing is tried again until they are there.
+    /// </summary>
+    private void ChooseBroker<T>(IRenderedComponent<T> form, int input, string title) where T : Microsoft.AspNetCore.Components.IComponent
+    {
+        for (var attempt = 1; ; attempt++)
+        {
+            form.FindAll("input.mud-input-slot")[input].Input(attempt % 2 == 1 ? title : title[..^1]);
+            try
+            {
+                Popovers.WaitForAssertion(() => Click(Popovers, ".mud-list-item", title), TimeSpan.FromSeconds(2));
+                return;
+            }
+            catch (Bunit.Extensions.WaitForHelpers.WaitForFailedException) when (attempt < 5)
+            {
+            }
+        }
+    }
+
+    [Fact]
+    public void The_plan_list_finds_a_plan_and_opens_its_stages()
+    {
+        var plan = SeedPlan(Unique("Find"));
+        var page = RenderPage<PlansIndex>();
+        Search(page, plan.PlanName);
+
+        Click(page, "tbody tr button", "Stages");
+
+        Assert.EndsWith($"/plan/stages/{plan.Id}", Navigation.Uri);
+    }
+
+    [Fact]
+    public void New_plan_dialog_creates_the_plan()
+    {
+        var name = Unique("Created");
+        var page = RenderPage<PlansIndex>();
+        page.Find("button.mud-fab").Click();
+        Dialogs.WaitForElement(".mud-dialog form");
+
+        Fill(Dialog.QuerySelectorAll("input")[0], name);
+        Fill(Dialog.QuerySelectorAll("input")[1], "ST-1");
+        Fill(Dialog.QuerySelectorAll("input")[2], "Student");
+        Dialogs.Find(".mud-dialog form").Submit();
+
+        page.WaitForAssertion(() => Assert.Contains(InStore(s => s.Plans.ToList()), p => p.PlanName == name && p.SKU == "ST-1" && p.ProgramName == "Student"), TimeSpan.FromSeconds(10));
+        Search(page, name);
+    }
+
+    [Fact]
+    public void Delete_removes_the_plan_with_its_stages()
+    {
+        var plan = SeedPlan(Unique("Drop"), "Student", ("One", 1, 1000, null));
+        var page = RenderPage<PlansIndex>();
+        Search(page, plan.PlanName);
+        page.FindAll("tbody tr button").Last().Click();
+
+        Dialogs.WaitForElement(".mud-dialog");
+        Click(Dialogs, ".mud-dialog button", "Delete");
+
+        page.WaitForAssertion(() => Assert.False(InStore(s => s.Plans.Contains(plan))), TimeSpan.FromSeconds(10));
+        Assert.Empty(StoredStages(plan.Id));
+    }
+
+    [Fact]
+    public void The_stage_tabs_show_the_stages_in_order_and_save_a_stage_with_its_default_broker()
+    {
+        var first = SeedServer(Unique("First"));
+        var second = SeedServer(Unique("Second"));
+        var plan = SeedPlan(Unique("Tabs"), "Student", ("Phase 1", 1, 10000, first.Id), ("Phase 2", 2, 10000, null));
+        var page = RenderStages(plan);
+
+        Assert.Equal(new[] { "Phase 1", "Phase 2" }, Tabs(page));
+        var form = page.FindComponent<EditPlanStage>();
+        form.WaitForAssertion(() => Assert.Equal(first.Title, form.FindAll("input.mud-input-slot")[1].GetAttribute("value")), TimeSpan.FromSeconds(10));
+
+        ChooseBroker(form, 1, second.Title);
+        form.Find("form").Submit();
+
+        page.WaitForAssertion(() => Assert.Equal(second.Id, InStore(s => s.StagesOf(plan.Id)[0].DefaultBrokerId)), TimeSpan.FromSeconds(10));
+    }
+
+    [Fact]
+    public void Edit_plan_dialog_saves_the_plan_and_the_page_shows_it()
+    {
+        var plan = SeedPlan(Unique("Old"), "Student", ("One", 1, 1000, null));
+        var renamed = Unique("Renamed");
+        var page = RenderStages(plan);
+        Click(page, "button", "Edit");
+
+        Dialogs.WaitForAssertion(() => Assert.Equal(plan.PlanName, Dialogs.Find(".mud-dialog input").GetAttribute("value")), TimeSpan.FromSeconds(10));
+        Fill(Dialog.QuerySelector("input"), renamed);
+        Dialogs.Find(".mud-dialog form").Submit();
+
+        page.WaitForAssertion(() => Assert.Contains(renamed, page.Markup), TimeSpan.FromSeconds(10));
+        Assert.Equal(renamed, InStore(_ => plan.PlanName));
+    }
+
+    [Fact]
+    public void Add_stage_dialog_places_the_new_stage_last_with_its_platform_and_broker()
+    {
+        var broker = SeedServer(Unique("Default"));
+        var plan = SeedPlan(Unique("Grow"), "Student", ("Phase 1", 1, 10000, null));
+        var page = RenderStages(plan);
+        page.FindAll(".mud-tabs-header button")[0].Click();
+        Dialogs.WaitForElement(".mud-dialog form");
+
+        Fill(Dialog.QuerySelectorAll("input.mud-input-slot")[0], "Funded");
+        Dialogs.FindAll(".mud-radio").First(r => r.TextContent.Contains("MT5")).QuerySelector("input")!.Click();
+        ChooseBroker(Dialogs, 1, broker.Title);
+        Fill(Dialog.QuerySelectorAll("input.mud-input-slot")[3], "50000");
+        Dialogs.Find(".mud-dialog form").Submit();
+
+        page.WaitForAssertion(() => Assert.Equal(new[] { "Phase 1", "Funded" }, Tabs(page)), TimeSpan.FromSeconds(10));
+        var added = InStore(s => s.StagesOf(plan.Id)[1]);
+        Assert.Equal((1, 2, broker.Id, 50000d), (added.stage, added.BrokerType, added.DefaultBrokerId.Value, added.InitialBalance));
+    }
+
+    [Fact]
+    public void Reorder_dialog_saves_the_dragged_order()
+    {
+        var plan = SeedPlan(Unique("Order"), "Student", ("A", 1, 1, null), ("B", 1, 1, null), ("C", 1, 1, null));
+        var page = RenderStages(plan);
+        // The stand-in answers once the dialog stands, as a backend over a network does.
+        InStore(_ =>
+        {
+            page.FindAll(".mud-tabs-header button")[1].Click();
+            return Dialogs.WaitForElement(".mud-drop-zone", TimeSpan.FromSeconds(10));
+        });
+        Dialogs.WaitForAssertion(() => Assert.Equal(3, Dialogs.FindAll(".mud-dialog .mud-list-item").Count), TimeSpan.FromSeconds(10));
+
+        // C is dragged in front of A.
+        Dialogs.FindAll(".mud-drop-item").First(i => i.TextContent.StartsWith("C")).DragStart();
+        Dialogs.Find(".mud-drop-item-preview-start").DragEnter();
+        Dialogs.Find(".mud-drop-zone").Drop();
+        Click(Dialogs, ".mud-dialog button", "Submit");
+
+        page.WaitForAssertion(() => Assert.Equal(new[] { "0:C", "1:A", "2:B" }, StoredStages(plan.Id)), TimeSpan.FromSeconds(10));
+        page.WaitForAssertion(() => Assert.Equal(new[] { "C", "A", "B" }, Tabs(page)), TimeSpan.FromSeconds(10));
+    }
+
+    [Fact]
+    public void Deleting_a_stage_asks_and_renumbers_the_rest()
+    {
+        var plan = SeedPlan(Unique("Cut"), "Student", ("A", 1, 1, null), ("B", 1, 1, null), ("C", 1, 1, null));
+        var page = RenderStages(plan);
+        page.FindAll(".mud-tab")[0].QuerySelector("button")!.Click();
+
+        Dialogs.WaitForElement(".mud-dialog");
+        Click(Dialogs, ".mud-dialog button", "Delete");
+
+        page.WaitForAssertion(() => Assert.Equal(new[] { "B", "C" }, Tabs(page)), TimeSpan.FromSeconds(10));
+        Assert.Equal(new[] { "0:B", "1:C" }, StoredStages(plan.Id));
+    }
+
+    [Fact]
+    public void The_plan_tabs_page_adds_and_removes_tabs()
+    {
+        var page = RenderPage<PlanManagement>();
+        Assert.Equal(new[] { "Tab A", "Tab B", "Tab C" }, page.FindAll(".mud-tab").Select(t => t.TextContent.Trim()));
+
+        page.Find(".mud-tabs-header button").Click();
+        page.FindAll(".mud-tab")[0].QuerySelectorAll("button").Last().Click();
+
+        Assert.Equal(new[] { "Tab B", "Tab C", "Tab D" }, page.FindAll(".mud-tab").Select(t => t.TextContent.Trim()));
+    }
+
+    [Fact]
+    public void Programs_and_a_programs_plans_come_from_the_stored_plans_and_their_stage_platforms()
+    {
+        var both = Unique("Both");
+        var mt4Only = Unique("Mt4");
+        var small = SeedPlan(Unique("Small"), both, ("P1", 1, 10000, null), ("P2", 2, 10000, null));
+        var large = SeedPlan(Unique("Large"), both, ("P1", 1, 100000, null));
+        SeedPlan(Unique("Other"), mt4Only, ("P1", 1, 5000, null));
+        SeedPlan(Unique("Empty"), Unique("None"));
+        var client = Services.GetRequiredService<IPlanClient>();
+
+        var mt5 = client.GetPrograms("MT5").GetAwaiter().GetResult().Payload.Programs;
+        Assert.Contains(both, mt5);
+        Assert.DoesNotContain(mt4Only, mt5);
+        Assert.Contains(mt4Only, client.GetPrograms("").GetAwaiter().GetResult().Payload.Programs);
+
+        var plans = client.GetPlansByProgram(new GetAllRecordInput { Type = "MT4", SearchText = both }).GetAwaiter().GetResult().Payload.Plans.Items;
+        Assert.Equal(new[] { (small.Id, 10000d), (large.Id, 100000d) }, plans.Select(p => (p.Id, p.InitialBalance)).OrderBy(p => p.Item2));
+        Assert.Equal(small.Id, Assert.Single(client.GetPlansByProgram(new GetAllRecordInput { Type = "MT5", SearchText = both }).GetAwaiter().GetResult().Payload.Plans.Items).Id);
+    }
+
+    [Fact]
+    public void The_plan_list_pages_sorts_searches_and_keeps_to_a_platform()
+    {
+        var tag = Unique("List");
+        SeedPlan($"{tag} b", "Student", ("P", 2, 1, null));
+        SeedPlan($"{tag} a", "Student", ("P", 1, 1, null));
+        SeedPlan($"{tag} c", "Student", ("P", 1, 1, null));
+        var client = Services.GetRequiredService<IPlanClient>();
+        GetPlansResponse Page(string type, string sortBy, int page) => client.GetPlans(new GetAllRecordInput
+        {
+            SearchText = tag, Type = type, SortBy = sortBy, PageNumber = page, RowsPerPage = 2
+        }).GetAwaiter().GetResult().Payload;
+
+        var first = Page(null, "PlanName Ascending", 1).Plans;
+        Assert.Equal(3, first.TotalRows);
+        Assert.Equal(new[] { $"{tag} a", $"{tag} b" }, first.Items.Select(p => p.PlanName));
+        Assert.Equal(new[] { $"{tag} a" }, Page(null, "PlanName Descending", 2).Plans.Items.Select(p => p.PlanName));
+        var mt4 = Page("MT4", "PlanName Descending", 1).Plans;
+        Assert.Equal(2, mt4.TotalRows);
+        Assert.Equal(new[] { $"{tag} c", $"{tag} a" }, mt4.Items.Select(p => p.PlanName));
+    }
+
+    [Fact]
+    public void A_plan_or_a_stage_is_refused_without_its_name_and_a_stage_without_a_platform()
+    {
+        var plans = Services.GetRequiredService<IPlanClient>();
+        var plan = plans.CreatePlan(new CreateOrEditPlanDto { PlanName = "", ProgramName = "Student" }).GetAwaiter().GetResult();
+        Assert.Equal("PlanName", Assert.Single(plan.ApiErrorResponse.ValidationErrors).Name);
+
+        var owner = SeedPlan(Unique("Rules"));
+        var stage = Services.GetRequiredService<IPlanStageClient>().CreatePlanStage(new CreateOrEditPlanStageDto { PlanId = owner.Id, StageName = " " }).GetAwaiter().GetResult();
+        Assert.Equal(new[] { "StageName", "BrokerType" }, stage.ApiErrorResponse.ValidationErrors.Select(e => e.Name));
+        Assert.Empty(StoredStages(owner.Id));
+    }
+}
