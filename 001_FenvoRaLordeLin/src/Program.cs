@@ -56,6 +56,9 @@ namespace FenvoRa.LordeLin
             services.AddScoped<IKYCSettingsClient, KYCSettingsClient>();
             services.AddScoped<IKycVerificationClient, KycVerificationClient>();
             services.AddScoped<IFileUploadClient, FileUploadClient>();
+            services.AddScoped<IBrokerServersClient, BrokerServersClient>();
+            services.AddScoped<IPlanClient, PlanClient>();
+            services.AddScoped<IPlanStageClient, PlanStageClient>();
 
             services.AddScoped<IBreadcrumbService, BreadcrumbService>();
             services.AddScoped<IAppStateManager, AppStateManager>();
