@@ -2,6 +2,9 @@
  * The start: builds the WebAssembly host, registers the app's services and mounts App on #app.
  */
 using Blazored.LocalStorage;
+using FenvoRa.LordeLin.Features.Tenants.Commands.UpdateTenant;
+using FenvoRa.LordeLin.Features.Tenants.Queries.GetTenantForEdit;
+using FluentValidation;
 using FenvoRa.LordeLin.Consumers;
 using FenvoRa.LordeLin.Contracts.Managers;
 using FenvoRa.LordeLin.Hubs;
@@ -52,6 +55,9 @@ namespace FenvoRa.LordeLin
             services.AddScoped<IAuthenticationService, AuthenticationService>();
             services.AddScoped<IAccountsClient, AccountsClient>();
             services.AddScoped<IApplicantsClient, ApplicantsClient>();
+            services.AddScoped<IManageClient, ManageClient>();
+            services.AddScoped<ITenantsClient, TenantsClient>();
+            services.AddScoped<IValidator<TenantForEdit>, TenantForEditValidator>();
 
             services.AddScoped<IBreadcrumbService, BreadcrumbService>();
             services.AddScoped<IAppStateManager, AppStateManager>();

@@ -27,8 +27,8 @@ namespace FenvoRa.Api.Auth
                 new("JobTitle", user.JobTitle ?? string.Empty),
                 new("AvatarUri", user.AvatarUri ?? string.Empty),
                 new("HasPassword", user.PasswordHash != null ? "true" : "false"),
-                new("TenantMode", "SingleTenant"),
-                new("IsSuperAdmin", "false"),
+                new("TenantMode", "MultiTenant"),
+                new("IsSuperAdmin", user.IsSuperAdmin ? "true" : "false"),
                 new("IsHostUser", "false"),
             };
             claims.AddRange(user.Roles.Select(role => new Claim(RoleClaim, role)));

@@ -27,11 +27,14 @@ namespace FenvoRa.Api.Data
             AddUser("trader@example.com", "Trader123!", "Tom", "Trader", "Trader");
             SeedKycSettings();
             SeedEmailTemplates();
+            SeedTenants();
         }
 
         partial void SeedKycSettings();
 
         partial void SeedEmailTemplates();
+
+        partial void SeedTenants();
 
         public User AddUser(string email, string password, string name, string surname, string role)
         {
@@ -64,6 +67,9 @@ namespace FenvoRa.Api.Data
         public bool TwoFactorEnabled { get; set; }
         public string AuthenticatorKey { get; set; }
         public List<string> RecoveryCodes { get; set; } = [];
+        public bool IsSuperAdmin { get; set; }
+        public byte[] AvatarImage { get; set; }
+        public string AvatarContentType { get; set; }
 
         public string FullName => $"{Name} {Surname}".Trim();
     }

@@ -52,7 +52,7 @@ public class DisableTwoFactorAuthenticationDialog : ComponentBase
         SnackbarApiExceptionProvider.ShowErrors(disableTwoFactor.ApiErrorResponse);
         // A property pattern is false when ApiErrorResponse is null, so a failure without an error
         // body leaves the dialog open.
-        if (disableTwoFactor.ApiErrorResponse is { Status: StatusCodes.Status401Unauthorized })
+        if (disableTwoFactor.ApiErrorResponse is { Status: 401 })
             MudDialog.Cancel();
     }
 

@@ -2,9 +2,12 @@
  * Builds a confirmation page by hand as a render tree, shown in the account layout: a heading,
  * then a paragraph with an inline link in the middle of its sentence. Clicking the link calls
  * RedirectToLogin, which uses the injected NavigationManager to move to the login route inside the
- * running app.
+ * running app. The page is the target of the e-mail change link: it first confirms the change
+ * with the link's user, address and code, and shows the text once the backend accepts them.
  */
 using FenvoRa.AppResources;
+using FenvoRa.LordeLin.Features.Identity.Manage.Commands.ConfirmEmailChange;
+using FenvoRa.LordeLin.Providers;
 using FenvoRa.LordeLin.Shared;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -19,6 +22,23 @@ public class EmailChangeConfirmed : ComponentBase
 {
     [Parameter] public string ReturnUrl { get; set; }
     [Inject] private NavigationManager NavigationManager {get; set;}
+    [Inject] private IManageClient ManageClient { get; set; }
+    [Inject] private SnackbarApiExceptionProvider SnackbarApiExceptionProvider { get; set; }
+
+    [SupplyParameterFromQuery] public string UserId { get; set; }
+    [SupplyParameterFromQuery] public string Email { get; set; }
+    [SupplyParameterFromQuery] public string Code { get; set; }
+
+    private bool Confirmed { get; set; }
+
+    protected override async Task OnInitializedAsync()
+    {
+        var response = await ManageClient.ConfirmEmailChange(new ConfirmEmailChangeCommand { UserId = UserId, Email = Email, Code = Code });
+        if (response.IsSuccessStatusCode)
+            Confirmed = true;
+        else
+            SnackbarApiExceptionProvider.ShowErrors(response.ApiErrorResponse);
+    }
 
     private void RedirectToLogin()
     {
@@ -29,6 +49,9 @@ public class EmailChangeConfirmed : ComponentBase
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
+        if (!Confirmed)
+            return;
+
         // Sequence numbers are fixed literals so Blazor's diffing can match frames between
         // renders, and they must keep increasing within each builder.
         builder.OpenComponent<MudText>(0);

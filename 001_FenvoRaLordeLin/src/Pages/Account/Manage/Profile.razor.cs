@@ -22,6 +22,9 @@ public partial class Profile
     [Inject]
     private IManageClient ManageClient { get; set; } = null!;
 
+    [Inject]
+    private IRefreshTokenService RefreshTokenService { get; set; } = null!;
+
     private EditContextApiExceptionFallback? EditContextApiExceptionFallback { get; set; }
 
     private CurrentUserForEdit? UserForEdit { get; set; }
@@ -55,6 +58,8 @@ public partial class Profile
         if (updateUserResponse.IsSuccessStatusCode)
         {
             Snackbar.Add(updateUserResponse.Payload, Severity.Success);
+            // New tokens carry the new name to the account menu.
+            await RefreshTokenService.TryRefreshToken();
 
         }
         else

@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using FenvoRa.AppResources;
+using FenvoRa.LordeLin.Providers;
 
 namespace FenvoRa.LordeLin.Pages.Account.Manage;
 
@@ -72,24 +73,26 @@ public class RecoveryCodesDialog : ComponentBase
                 containerBuilder.AddComponentParameter(20, "Width", "100%");
                 containerBuilder.AddAttribute(21, "ChildContent", (RenderFragment)(paperBuilder =>
                 {
-                    paperBuilder.OpenComponent<MudList>(22);
-                    paperBuilder.AddComponentParameter(23, "Clickable", true);
+                    paperBuilder.OpenComponent<MudList<string>>(22);
                     paperBuilder.AddAttribute(24, "ChildContent", (RenderFragment)(listBuilder =>
                     {
                         if (RecoveryCodes != null)
                         {
                             for (var i = 0; i < RecoveryCodes.Length; i += 2)
                             {
-                                listBuilder.OpenComponent<MudListItem>(25);
+                                listBuilder.OpenComponent<MudListItem<string>>(25);
                                 listBuilder.AddComponentParameter(26, "Text", RecoveryCodes[i]);
                                 listBuilder.AddComponentParameter(27, "Icon", KeyIcon);
                                 listBuilder.CloseComponent();
                                 listBuilder.AddMarkupContent(28, "\n                            <br>\n                            ");
-                                listBuilder.OpenComponent<MudListItem>(29);
-                                listBuilder.AddComponentParameter(30, "Text", RecoveryCodes[i + 1]);
-                                listBuilder.AddComponentParameter(31, "Icon", KeyIcon);
-                                listBuilder.CloseComponent();
-                                listBuilder.AddMarkupContent(32, "\n                            <br>");
+                                if (i + 1 < RecoveryCodes.Length)
+                                {
+                                    listBuilder.OpenComponent<MudListItem<string>>(29);
+                                    listBuilder.AddComponentParameter(30, "Text", RecoveryCodes[i + 1]);
+                                    listBuilder.AddComponentParameter(31, "Icon", KeyIcon);
+                                    listBuilder.CloseComponent();
+                                    listBuilder.AddMarkupContent(32, "\n                            <br>");
+                                }
                             }
                         }
                     }));

@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using FenvoRa.AppResources;
+using FenvoRa.LordeLin.Providers;
 
 namespace FenvoRa.LordeLin.Pages.Account.Manage;
 
@@ -49,7 +50,7 @@ public class ResetAuthenticatorDialog : ComponentBase
         {
             SnackbarApiExceptionProvider.ShowErrors(responseWrapper.ApiErrorResponse);
 
-            if (responseWrapper.ApiErrorResponse?.Status == StatusCodes.Status401Unauthorized)
+            if (responseWrapper.ApiErrorResponse?.Status == 401)
             {
                 MudDialog.Cancel();
             }
