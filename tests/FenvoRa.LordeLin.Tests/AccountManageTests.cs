@@ -74,13 +74,13 @@ public class AccountManageTests : AppTestContext, IAsyncLifetime
     private User SignInWithAuthenticator()
     {
         var user = SignInAsNewTrader();
-        InStore(_ =>
+        return InStore(_ =>
         {
             user.AuthenticatorKey = Authenticator.NewKey();
             user.TwoFactorEnabled = true;
-            return user.RecoveryCodes = ["CODE1", "CODE2"];
+            user.RecoveryCodes = ["CODE1", "CODE2"];
+            return user;
         });
-        return user;
     }
 
     private Task<Models.ApiResponseWrapper<LoginResponse>> Login(string email, string password, string code = null) =>
