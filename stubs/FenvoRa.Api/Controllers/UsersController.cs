@@ -25,7 +25,7 @@ namespace FenvoRa.Api.Controllers
             });
             return Ok(new GetUsersResponse
             {
-                Users = Paging.Page(rows, query.SearchText, u => [u.FullName, u.UserName, u.JobTitle], query.SortBy, query.PageNumber, query.RowsPerPage)
+                Users = SortedPage.Of(rows, query.SearchText, u => [u.FullName, u.UserName, u.JobTitle], query.SortBy, query.PageNumber, query.RowsPerPage)
             });
         }
     }

@@ -16,7 +16,7 @@ namespace FenvoRa.Api.Data
                 rows = rows.Where(row => searched(row).Any(text => text?.Contains(searchText.Trim(), StringComparison.OrdinalIgnoreCase) == true));
 
             var sort = (sortBy ?? string.Empty).Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            var column = sort.Length > 0 ? typeof(T).GetProperty(sort[0]) : null;
+            var column = sort.Length > 0 ? typeof(T).GetProperty(sort[0], System.Reflection.BindingFlags.IgnoreCase | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance) : null;
             if (column != null)
             {
                 var descending = sort.Length > 1 && sort[1].StartsWith("desc", StringComparison.OrdinalIgnoreCase);
