@@ -56,6 +56,10 @@ namespace FenvoRa.LordeLin
             services.AddScoped<IBreadcrumbService, BreadcrumbService>();
             services.AddScoped<IAppStateManager, AppStateManager>();
             services.AddSingleton<IDashboardHub, DashboardHub>();
+            services.AddScoped<IRolesClient, RolesClient>();
+            services.AddScoped<IPermissionsClient, PermissionsClient>();
+            services.AddScoped<IDashboardClient, DashboardClient>();
+            services.AddScoped<INavigationService, NavigationService>();
         }
     }
 }

@@ -73,7 +73,12 @@ namespace FenvoRa.LordeLin.Shared
                             cardContent.AddComponentParameter(43, "ChildContent", new RenderFragment(rowContent =>
                             {
                                 rowContent.OpenComponent<MudAvatar>(44);
-                                rowContent.AddComponentParameter(45, "Image", "/images/mt4.png");
+                                rowContent.AddComponentParameter(45, "ChildContent", new RenderFragment(avatarContent =>
+                                {
+                                    avatarContent.OpenComponent<MudImage>(0);
+                                    avatarContent.AddComponentParameter(1, "Src", "/images/mt4.png");
+                                    avatarContent.CloseComponent();
+                                }));
                                 rowContent.AddComponentParameter(46, "Size", Size.Large);
                                 rowContent.CloseComponent();
 

@@ -33,10 +33,9 @@ namespace FenvoRa.LordeLin.Shared
                         __builder4.AddComponentParameter(11, "ToggledChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Boolean>(this, OnSoundToggledChanged));
                         __builder4.AddComponentParameter(12, "Icon", "<g><rect fill=\"none\" height=\"24\" width=\"24\"/></g><g><path d=\"M12,2C6.48,2,2,6.48,2,12s4.48,10,10,10s10-4.48,10-10S17.52,2,12,2z M12,20c-4.41,0-8-3.59-8-8s3.59-8,8-8s8,3.59,8,8 S16.41,20,12,20z M9.5,16.5l7-4.5l-7-4.5V16.5z\"/></g>");
                         __builder4.AddComponentParameter(13, "Color", Color.Info);
-                        __builder4.AddComponentParameter(14, "Title", Resource.Play);
+                        __builder4.AddAttribute(14, "title", AppStateManager.PlayAudio ? Resource.Stop : Resource.Play);
                         __builder4.AddComponentParameter(15, "ToggledIcon", "<rect fill=\"none\" height=\"24\" width=\"24\"/><path d=\"M12,2C6.48,2,2,6.48,2,12c0,5.52,4.48,10,10,10s10-4.48,10-10C22,6.48,17.52,2,12,2z M12,20c-4.42,0-8-3.58-8-8s3.58-8,8-8 s8,3.58,8,8S16.42,20,12,20z M16,16H8V8h8V16z\"/>");
                         __builder4.AddComponentParameter(16, "ToggledColor", Color.Secondary);
-                        __builder4.AddComponentParameter(17, "ToggledTitle", Resource.Stop);
                         __builder4.CloseComponent();
                     }
                     ));

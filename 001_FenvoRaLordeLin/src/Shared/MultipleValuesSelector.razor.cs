@@ -35,9 +35,9 @@ namespace FenvoRa.LordeLin.Shared
             {
                 foreach (var item in Items)
                 {
-                    __builder.OpenComponent<MudChip>(0);
+                    __builder.OpenComponent<MudChip<string>>(0);
                     __builder.AddComponentParameter(1, "Color", Color.Error);
-                    __builder.AddComponentParameter(2, "OnClose", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::MudBlazor.MudChip>(this, () => RemoveItem(item)));
+                    __builder.AddComponentParameter(2, "OnClose", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::MudBlazor.MudChip<string>>(this, () => RemoveItem(item)));
                     __builder.AddAttribute(3, "ChildContent", (RenderFragment)((__builder2) => {
                         __builder2.AddContent(4, ItemTemplate(item));
                     }

@@ -242,7 +242,7 @@ namespace FenvoRa.LordeLin.Pages.Competitions
                     item.AddAttribute(147, "ChildContent", (RenderFragment)(card =>
                     {
                         card.OpenComponent<MudCardMedia>(148);
-                        card.AddComponentParameter(149, "Image", "images/comingsoon.png");
+                        card.AddComponentParameter(149, "Image", "images/eventend.png");
                         card.AddComponentParameter(150, "Height", 200);
                         card.CloseComponent();
                         card.AddMarkupContent(151, "\n            ");
@@ -257,7 +257,7 @@ namespace FenvoRa.LordeLin.Pages.Competitions
                             content.CloseComponent();
                             content.AddMarkupContent(159, "\n                ");
 
-                            content.OpenComponent<MudChip>(160);
+                            content.OpenComponent<MudChip<string>>(160);
                             content.AddComponentParameter(161, "Variant", Variant.Outlined);
                             content.AddComponentParameter(162, "Size", Size.Small);
                             content.AddComponentParameter(163, "Color", Color.Error);
@@ -311,7 +311,7 @@ namespace FenvoRa.LordeLin.Pages.Competitions
                             content.CloseComponent();
                             content.AddMarkupContent(195, "\n                ");
 
-                            content.OpenComponent<MudChip>(196);
+                            content.OpenComponent<MudChip<string>>(196);
                             content.AddComponentParameter(197, "Variant", Variant.Outlined);
                             content.AddComponentParameter(198, "Size", Size.Small);
                             content.AddComponentParameter(199, "Color", Color.Success);
@@ -348,7 +348,7 @@ namespace FenvoRa.LordeLin.Pages.Competitions
                     item.AddAttribute(217, "ChildContent", (RenderFragment)(card =>
                     {
                         card.OpenComponent<MudCardMedia>(218);
-                        card.AddComponentParameter(219, "Image", "images/eventend.png");
+                        card.AddComponentParameter(219, "Image", "images/comingsoon.png");
                         card.AddComponentParameter(220, "Height", 200);
                         card.CloseComponent();
                         card.AddMarkupContent(221, "\n            ");
@@ -363,7 +363,7 @@ namespace FenvoRa.LordeLin.Pages.Competitions
                             content.CloseComponent();
                             content.AddMarkupContent(229, "\n                ");
 
-                            content.OpenComponent<MudChip>(230);
+                            content.OpenComponent<MudChip<string>>(230);
                             content.AddComponentParameter(231, "Variant", Variant.Outlined);
                             content.AddComponentParameter(232, "Size", Size.Small);
                             content.AddComponentParameter(233, "Color", Color.Info);

@@ -275,7 +275,7 @@ public class EditEmailTemplates : ComponentBase
         var items = new List<BreadcrumbItem>
         {
             new BreadcrumbItem(Resource.Home, href: "/"),
-            new BreadcrumbItem(Resource.Settings, href: "/email-templates"),
+            new BreadcrumbItem(Resource.Settings, href: "/settings/email-templates"),
             new BreadcrumbItem("Email Templates", href: "#", disabled: true),
         };
         BreadcrumbService.SetBreadcrumbItems(items);

@@ -80,7 +80,7 @@ namespace FenvoRa.LordeLin.Pages.Identity.Roles
             }
         }
 
-        private async Task<TableData<RoleItem>> ServerReload(TableState state)
+        private async Task<TableData<RoleItem>> ServerReload(TableState state, CancellationToken cancellationToken)
         {
             GetRolesQuery.SearchText = SearchString;
             GetRolesQuery.PageNumber = state.Page + 1;
@@ -137,7 +137,7 @@ namespace FenvoRa.LordeLin.Pages.Identity.Roles
             MudDialog.Close(DialogResult.Ok(SelectedUserRoles));
         }
 
-        private void Closed(MudChip chip)
+        private void Closed(MudChip<string> chip)
         {
             SelectedUserRoles.RemoveAll(sr => sr.Name.Trim() == chip.Text.Trim());
 
@@ -180,7 +180,7 @@ namespace FenvoRa.LordeLin.Pages.Identity.Roles
             builder.AddAttribute(12, "ChildContent", (RenderFragment)(container =>
             {
                 container.OpenComponent<MudTable<RoleItem>>(13);
-                container.AddAttribute(14, "ServerData", new Func<TableState, Task<TableData<RoleItem>>>(ServerReload));
+                container.AddAttribute(14, "ServerData", new Func<TableState, CancellationToken, Task<TableData<RoleItem>>>(ServerReload));
                 container.AddAttribute(15, "Dense", true);
                 container.AddAttribute(16, "Hover", true);
                 container.AddAttribute(17, "Bordered", true);
@@ -228,7 +228,7 @@ namespace FenvoRa.LordeLin.Pages.Identity.Roles
             builder.AddAttribute(42, "ChildContent", (RenderFragment)(cell =>
             {
                 cell.OpenComponent<MudCheckBox<bool>>(43);
-                cell.AddAttribute(44, "CheckedChanged", EventCallback.Factory.Create<bool>(this, SelectAllVisibleRows));
+                cell.AddAttribute(44, "ValueChanged", EventCallback.Factory.Create<bool>(this, SelectAllVisibleRows));
                 cell.CloseComponent();
             }));
             builder.CloseComponent();
@@ -266,8 +266,8 @@ namespace FenvoRa.LordeLin.Pages.Identity.Roles
             builder.AddAttribute(77, "ChildContent", (RenderFragment)(cell =>
             {
                 cell.OpenComponent<MudCheckBox<bool>>(78);
-                cell.AddAttribute(79, "Checked", context.Checked);
-                cell.AddAttribute(80, "CheckedChanged", EventCallback.Factory.Create<bool>(this, () => AddToSelectedUserRoles(context)));
+                cell.AddAttribute(79, "Value", context.Checked);
+                cell.AddAttribute(80, "ValueChanged", EventCallback.Factory.Create<bool>(this, () => AddToSelectedUserRoles(context)));
                 cell.CloseComponent();
             }));
             builder.CloseComponent();
@@ -303,14 +303,14 @@ namespace FenvoRa.LordeLin.Pages.Identity.Roles
             builder.AddAttribute(106, "Elevation", 5);
             builder.AddAttribute(107, "ChildContent", (RenderFragment)(card =>
             {
-                card.OpenComponent<MudChipSet>(108);
+                card.OpenComponent<MudChipSet<string>>(108);
                 card.AddAttribute(109, "AllClosable", true);
-                card.AddAttribute(110, "OnClose", EventCallback.Factory.Create<MudChip>(this, Closed));
+                card.AddAttribute(110, "OnClose", EventCallback.Factory.Create<MudChip<string>>(this, Closed));
                 card.AddAttribute(111, "ChildContent", (RenderFragment)(chips =>
                 {
                     foreach (RoleItem role in SelectedUserRoles)
                     {
-                        chips.OpenComponent<MudChip>(112);
+                        chips.OpenComponent<MudChip<string>>(112);
                         chips.AddAttribute(113, "Text", role.Name);
                         chips.CloseComponent();
                     }

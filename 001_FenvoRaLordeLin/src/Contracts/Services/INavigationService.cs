@@ -1,0 +1,8 @@
+/*
+ * Navigation service the mobile buttons inject; they use none of its members.
+ */
+namespace FenvoRa.LordeLin.Contracts.Services;
+
+public interface INavigationService
+{
+}

@@ -1,0 +1,9 @@
+/*
+ * One row of the applicant list.
+ */
+namespace FenvoRa.LordeLin.Features.POC.Applicants.Queries.GetApplicants
+{
+    public class ApplicantItem
+    {
+    }
+}

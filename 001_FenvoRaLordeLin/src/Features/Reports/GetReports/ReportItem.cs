@@ -1,0 +1,9 @@
+/*
+ * One row of the report list.
+ */
+namespace FenvoRa.LordeLin.Features.Reports.GetReports
+{
+    public class ReportItem
+    {
+    }
+}

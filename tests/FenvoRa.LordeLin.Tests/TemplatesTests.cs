@@ -1,0 +1,166 @@
+/*
+ * E-mail templates, the template test page, and the offline and update prompts: editing and
+ * saving a template with its preview filled from the example data, the hub filling a template,
+ * the rules the template routes keep, the health check's state changes and the update dialog.
+ */
+using Bunit;
+using Bunit.TestDoubles;
+using System.Reflection;
+using FenvoRa.Api.Data;
+using FenvoRa.Application.Shared.Emails;
+using FenvoRa.Application.Shared.Extensions;
+using FenvoRa.LordeLin.Contracts.Services;
+using FenvoRa.LordeLin.Models;
+using FenvoRa.LordeLin.Pages;
+using FenvoRa.LordeLin.Pages.Email;
+using FenvoRa.LordeLin.Shared.Updates;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using MudBlazor;
+using Xunit;
+
+namespace FenvoRa.LordeLin.Tests;
+
+public class TemplatesTests : AppTestContext, IAsyncLifetime
+{
+    // MudBlazor's services dispose asynchronously only.
+    Task IAsyncLifetime.InitializeAsync() => Task.CompletedTask;
+
+    Task IAsyncLifetime.DisposeAsync() => DisposeAsync().AsTask();
+
+    private IRenderedComponent<MudPopoverProvider> _popovers;
+    private IRenderedComponent<MudSnackbarProvider> _snackbars;
+
+    private IRenderedComponent<EditEmailTemplates> RenderTemplatesPage()
+    {
+        _popovers ??= Render<MudPopoverProvider>();
+        _snackbars ??= Render<MudSnackbarProvider>();
+        var page = Render<EditEmailTemplates>();
+        page.WaitForAssertion(() => Assert.Single(page.FindComponents<MudSelect<EmailTypeDto>>()));
+        return page;
+    }
+
+    private void Choose(IRenderedComponent<EditEmailTemplates> page, EmailType emailType)
+    {
+        page.Find("div.mud-input-control.mud-select").Click();
+        _popovers.WaitForAssertion(() => Assert.NotEmpty(_popovers.FindAll(".mud-list-item")));
+        _popovers.FindAll(".mud-list-item").Single(i => i.TextContent.Contains(emailType.GetDescription())).Click();
+    }
+
+    private static void Save(IRenderedComponent<EditEmailTemplates> page) =>
+        page.FindAll("button").Single(b => b.TextContent.Contains("Save Template")).Click();
+
+    private EmailTemplate Stored(EmailType emailType) => StandIn.Store.EmailTemplates.Single(t => t.EmailType == emailType);
+
+    [Fact]
+    public void Admin_edits_a_template_saves_it_and_sees_it_kept_with_the_preview_filled()
+    {
+        SignInAsAdmin();
+        var mark = Guid.NewGuid().ToString("N");
+        var subject = "Hi {{FirstName}} " + mark;
+        var page = RenderTemplatesPage();
+        Choose(page, EmailType.ResetPassword);
+        page.WaitForAssertion(() => Assert.Equal(Stored(EmailType.ResetPassword).Message, page.Find("textarea").GetAttribute("value")));
+
+        page.FindComponent<MudTextField<string>>().Find("input").Change(subject);
+        page.Find("textarea").Change("<p>Dear {{LastName}}, {{Link}} " + mark + "</p>");
+        Save(page);
+
+        _snackbars.WaitForAssertion(() => Assert.Contains("Template saved successfully!", _snackbars.Markup));
+        Assert.Equal(subject, Stored(EmailType.ResetPassword).Subject);
+
+        var reloaded = RenderTemplatesPage();
+        Choose(reloaded, EmailType.ResetPassword);
+        reloaded.WaitForAssertion(() =>
+        {
+            Assert.Equal(subject, reloaded.FindComponent<MudTextField<string>>().Instance.Value);
+            Assert.Contains($"Hi John {mark}", reloaded.Markup);
+            Assert.Contains($"<p>Dear Doe, https://example.com/account/link {mark}</p>", reloaded.Markup);
+        });
+    }
+
+    [Fact]
+    public void An_empty_subject_is_refused_and_its_message_shown()
+    {
+        SignInAsAdmin();
+        var page = RenderTemplatesPage();
+        Choose(page, EmailType.ChangeEmail);
+        var before = Stored(EmailType.ChangeEmail).Subject;
+        page.WaitForAssertion(() => Assert.Equal(before, page.FindComponent<MudTextField<string>>().Instance.Value));
+
+        page.FindComponent<MudTextField<string>>().Find("input").Change("");
+        Save(page);
+
+        _snackbars.WaitForAssertion(() => Assert.Contains("Subject is required.", _snackbars.Markup));
+        Assert.Equal(before, Stored(EmailType.ChangeEmail).Subject);
+    }
+
+    [Fact]
+    public async Task Template_routes_are_for_admins_fill_the_example_and_refuse_what_does_not_parse()
+    {
+        var http = Services.GetRequiredService<IHttpService>();
+        SignInAsNewTrader();
+        Assert.Equal(403, (await http.Get<List<EmailTypeDto>>("AppSettings/GetEmailTemplates")).ApiErrorResponse.Status);
+
+        SignInAsAdmin();
+        var confirm = (await http.Get<List<EmailTypeDto>>("AppSettings/GetEmailTemplates")).Payload.Single(t => t.EmailType == EmailType.ConfirmEmail);
+        var url = $"AppSettings/GetEmailTemplate?id={confirm.Id}&emailType={(int)confirm.EmailType}";
+        var stored = (await http.Get<EmailTemplateDto>(url)).Payload;
+        var filled = (await http.Get<EmailTemplateDto>(url + "&parseExample=true")).Payload;
+        Assert.Contains("{{FirstName}}", stored.Message);
+        Assert.DoesNotContain("{{", filled.Message);
+        Assert.Contains("Hello John Doe,", filled.Message);
+
+        var broken = await http.Put<EmailTemplateDto, ApiResponseWrapper<EmailTemplateDto>>("AppSettings/UpdateEmailTemplate",
+            new EmailTemplateDto { EmailType = EmailType.ConfirmEmail, Subject = "Hi {{ FirstName", Message = "{% if %}" });
+        Assert.Equal(400, broken.ApiErrorResponse.Status);
+        Assert.Equal(["Subject", "Message"], broken.ApiErrorResponse.ValidationErrors.Select(e => e.Name));
+        Assert.Equal(stored.Message, Stored(EmailType.ConfirmEmail).Message);
+    }
+
+    [Fact]
+    public void The_test_page_shows_the_template_the_hub_filled()
+    {
+        SignInAsNewTrader();
+        var page = Render<Test>();
+        page.WaitForAssertion(() => Assert.Equal("Hello John Doe. You are 42 years old.", page.Markup), TimeSpan.FromSeconds(10));
+    }
+
+    [Fact]
+    public async Task The_offline_dialog_shows_while_the_health_url_fails_and_the_page_reloads_when_it_answers()
+    {
+        var configuration = Services.GetRequiredService<IConfiguration>();
+        configuration["ApiHealth"] = StandIn.BaseUrl + "/no-health";
+        var navigation = Services.GetRequiredService<BunitNavigationManager>();
+        var dialogs = Render<MudDialogProvider>();
+        var detector = Render<OfflineDetector>();
+
+        dialogs.WaitForAssertion(() => Assert.Contains("We are currently offline!", dialogs.Markup), TimeSpan.FromSeconds(10));
+        Assert.Empty(navigation.History);
+
+        // The browser runs the timer's next check on the renderer's one thread; here it is run on
+        // the renderer's dispatcher.
+        configuration["ApiHealth"] = StandIn.BaseUrl + "/health";
+        var check = typeof(OfflineDetector).GetMethod("CheckApiHealth", BindingFlags.NonPublic | BindingFlags.Instance);
+        await detector.InvokeAsync(() => (Task)check.Invoke(detector.Instance, null));
+
+        Assert.DoesNotContain("offline", dialogs.Markup);
+        Assert.True(Assert.Single(navigation.History).Options.ForceLoad);
+    }
+
+    [Fact]
+    public async Task An_available_update_shows_the_dialog_whose_button_reloads()
+    {
+        var dialogs = Render<MudDialogProvider>();
+        var detector = Render<UpdateDetector>();
+        JSInterop.VerifyInvoke("registerForUpdateAvailableNotification");
+
+        var shown = detector.InvokeAsync(() => detector.Instance.OnUpdateAvailable());
+        dialogs.WaitForAssertion(() => Assert.Contains("A Fresh Dashboard Experience Awaits!", dialogs.Markup));
+        Assert.Empty(JSInterop.Invocations["location.reload"]);
+
+        dialogs.FindAll("button").Single(b => b.TextContent == "Ok").Click();
+        await shown;
+        JSInterop.VerifyInvoke("location.reload");
+    }
+}
