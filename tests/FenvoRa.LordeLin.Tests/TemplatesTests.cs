@@ -40,37 +40,45 @@ public class TemplatesTests : AppTestContext, IAsyncLifetime
         return page;
     }
 
-    private void Choose(IRenderedComponent<EditEmailTemplates> page, EmailType emailType)
+    private async Task Choose(IRenderedComponent<EditEmailTemplates> page, EmailType emailType)
     {
-        page.Find("div.mud-input-control.mud-select").Click();
+        await page.InvokeAsync(() => page.Find("div.mud-input-control.mud-select").Click());
         _popovers.WaitForAssertion(() => Assert.NotEmpty(_popovers.FindAll(".mud-list-item")));
-        _popovers.FindAll(".mud-list-item").Single(i => i.TextContent.Contains(emailType.GetDescription())).Click();
+        await _popovers.InvokeAsync(() => _popovers.FindAll(".mud-list-item").Single(i => i.TextContent.Contains(emailType.GetDescription())).Click());
     }
 
-    private static void Save(IRenderedComponent<EditEmailTemplates> page) =>
-        page.FindAll("button").Single(b => b.TextContent.Contains("Save Template")).Click();
+    private static Task Save(IRenderedComponent<EditEmailTemplates> page) =>
+        page.InvokeAsync(() => page.FindAll("button").Single(b => b.TextContent.Contains("Save Template")).Click());
+
+    // Each event is raised on the renderer's dispatcher, so no render comes between finding an
+    // element and raising its event.
+    private static Task Change(IRenderedComponent<EditEmailTemplates> page, Func<IRenderedComponent<EditEmailTemplates>, AngleSharp.Dom.IElement> find, string value) =>
+        page.InvokeAsync(() => find(page).Change(value));
+
+    private static AngleSharp.Dom.IElement SubjectInput(IRenderedComponent<EditEmailTemplates> page) =>
+        page.FindComponent<MudTextField<string>>().Find("input");
 
     private EmailTemplate Stored(EmailType emailType) => StandIn.Store.EmailTemplates.Single(t => t.EmailType == emailType);
 
     [Fact]
-    public void Admin_edits_a_template_saves_it_and_sees_it_kept_with_the_preview_filled()
+    public async Task Admin_edits_a_template_saves_it_and_sees_it_kept_with_the_preview_filled()
     {
         SignInAsAdmin();
         var mark = Guid.NewGuid().ToString("N");
         var subject = "Hi {{FirstName}} " + mark;
         var page = RenderTemplatesPage();
-        Choose(page, EmailType.ResetPassword);
+        await Choose(page, EmailType.ResetPassword);
         page.WaitForAssertion(() => Assert.Equal(Stored(EmailType.ResetPassword).Message, page.Find("textarea").GetAttribute("value")));
 
-        page.FindComponent<MudTextField<string>>().Find("input").Change(subject);
-        page.Find("textarea").Change("<p>Dear {{LastName}}, {{Link}} " + mark + "</p>");
-        Save(page);
+        await Change(page, SubjectInput, subject);
+        await Change(page, p => p.Find("textarea"), "<p>Dear {{LastName}}, {{Link}} " + mark + "</p>");
+        await Save(page);
 
         _snackbars.WaitForAssertion(() => Assert.Contains("Template saved successfully!", _snackbars.Markup));
         Assert.Equal(subject, Stored(EmailType.ResetPassword).Subject);
 
         var reloaded = RenderTemplatesPage();
-        Choose(reloaded, EmailType.ResetPassword);
+        await Choose(reloaded, EmailType.ResetPassword);
         reloaded.WaitForAssertion(() =>
         {
             Assert.Equal(subject, reloaded.FindComponent<MudTextField<string>>().Instance.Value);
@@ -80,16 +88,16 @@ public class TemplatesTests : AppTestContext, IAsyncLifetime
     }
 
     [Fact]
-    public void An_empty_subject_is_refused_and_its_message_shown()
+    public async Task An_empty_subject_is_refused_and_its_message_shown()
     {
         SignInAsAdmin();
         var page = RenderTemplatesPage();
-        Choose(page, EmailType.ChangeEmail);
+        await Choose(page, EmailType.ChangeEmail);
         var before = Stored(EmailType.ChangeEmail).Subject;
         page.WaitForAssertion(() => Assert.Equal(before, page.FindComponent<MudTextField<string>>().Instance.Value));
 
-        page.FindComponent<MudTextField<string>>().Find("input").Change("");
-        Save(page);
+        await Change(page, SubjectInput, "");
+        await Save(page);
 
         _snackbars.WaitForAssertion(() => Assert.Contains("Subject is required.", _snackbars.Markup));
         Assert.Equal(before, Stored(EmailType.ChangeEmail).Subject);
@@ -159,7 +167,7 @@ public class TemplatesTests : AppTestContext, IAsyncLifetime
         dialogs.WaitForAssertion(() => Assert.Contains("A Fresh Dashboard Experience Awaits!", dialogs.Markup));
         Assert.Empty(JSInterop.Invocations["location.reload"]);
 
-        dialogs.FindAll("button").Single(b => b.TextContent == "Ok").Click();
+        await dialogs.InvokeAsync(() => dialogs.FindAll("button").Single(b => b.TextContent == "Ok").Click());
         await shown;
         JSInterop.VerifyInvoke("location.reload");
     }
