@@ -69,6 +69,10 @@ namespace FenvoRa.LordeLin
             services.AddScoped<IBreadcrumbService, BreadcrumbService>();
             services.AddScoped<IAppStateManager, AppStateManager>();
             services.AddSingleton<IDashboardHub, DashboardHub>();
+            services.AddScoped<IRolesClient, RolesClient>();
+            services.AddScoped<IPermissionsClient, PermissionsClient>();
+            services.AddScoped<IDashboardClient, DashboardClient>();
+            services.AddScoped<INavigationService, NavigationService>();
         }
     }
 }

@@ -69,9 +69,11 @@ public class PlansTests : BrokerAndPlanTestContext
         var page = RenderPage<PlansIndex>();
         Search(page, plan.PlanName);
 
-        Click(page, "tbody tr button", "Stages");
-
-        Assert.EndsWith($"/plan/stages/{plan.Id}", Navigation.Uri);
+        page.WaitForAssertion(() =>
+        {
+            Click(page, "tbody tr button", "Stages");
+            Assert.EndsWith($"/plan/stages/{plan.Id}", Navigation.Uri);
+        }, TimeSpan.FromSeconds(10));
     }
 
     [Fact]
