@@ -62,6 +62,7 @@ namespace FenvoRa.LordeLin
             services.AddScoped<IBrokerServersClient, BrokerServersClient>();
             services.AddScoped<IPlanClient, PlanClient>();
             services.AddScoped<IPlanStageClient, PlanStageClient>();
+            services.AddScoped<ITradeAccountsClient, TradeAccountsClient>();
             services.AddScoped<IManageClient, ManageClient>();
             services.AddScoped<ITenantsClient, TenantsClient>();
             services.AddScoped<IValidator<TenantForEdit>, TenantForEditValidator>();

@@ -9,11 +9,9 @@
 using FenvoRa.LordeLin.Contracts.Consumers;
 using FenvoRa.LordeLin.Contracts.Services;
 using FenvoRa.LordeLin.Features.Normevex.TradeAccounts.Commands.CreateTradeAccount;
-using FenvoRa.LordeLin.Features.Normevex.TradeAccounts.Commands.DeleteTradeAccount;
 using FenvoRa.LordeLin.Features.Normevex.TradeAccounts.Commands.UpdateTradeAccount;
 using FenvoRa.LordeLin.Features.Normevex.TradeAccounts.Queries.GetTradeAccountForEdit;
 using FenvoRa.LordeLin.Features.Normevex.TradeAccounts.Queries.GetTradeAccounts;
-using FenvoRa.LordeLin.Features.Normevex.TradeAccounts.Queries.GetWithdrawAbleAccounts;
 using FenvoRa.Application.Shared.Common;
 using FenvoRa.Application.Shared.TradeAccounts;
 using FenvoRa.LordeLin.Models;

@@ -10,6 +10,7 @@ public interface INormevexPallete
 {
     MudColor EquityGraphColor { get; set; }
     MudColor BalanceGraphColor { get; set; }
+    MudColor TextPrimary { get; set; }
     string PrimaryDarken { get; set; }
     string PrimaryLighten { get; set; }
     string SecondaryDarken { get; set; }

@@ -399,7 +399,7 @@ public class PlanConfigPage : ComponentBase
             builder.AddAttribute(12, "ChildContent", (RenderFragment)(content =>
             {
                 content.AddContent(0, "Account Size ");
-                content.AddContent(1, (selectedPlan.InitialBalance / 1000d).ToString("C0"));
+                content.AddContent(1, selectedPlan.InitialBalance.ToString("C0"));
             }));
             builder.CloseComponent();
         }
@@ -418,14 +418,6 @@ public class PlanConfigPage : ComponentBase
             if (firstStage != null && firstStage.ProfitTarget > 0)
             {
                 RenderRuleRow(rules, 2, ProfitTargetString());
-            }
-            if (firstStage != null && firstStage.MaxDrawdown > 0)
-            {
-                RenderRuleRow(rules, 3, MaxLossString());
-            }
-            if (firstStage != null && firstStage.DailyDrawdown > 0)
-            {
-                RenderRuleRow(rules, 4, DailyLossLimitString());
             }
         }));
         builder.CloseComponent();

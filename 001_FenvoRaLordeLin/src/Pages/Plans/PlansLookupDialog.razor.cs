@@ -33,7 +33,7 @@ public partial class PlansLookupDialog
         MudDialog.Close(DialogResult.Ok(tableRowClickEventArgs.Item));
     }
 
-    private async Task<TableData<PlanDto>> ServerReload(TableState state)
+    private async Task<TableData<PlanDto>> ServerReload(TableState state, CancellationToken cancellationToken)
     {
         // MudTable pages start at zero, so the table's page 0 is sent as PageNumber 1.
         var getAllInput = new GetAllRecordInput

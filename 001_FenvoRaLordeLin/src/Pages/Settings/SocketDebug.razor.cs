@@ -29,7 +29,7 @@ public class SocketDebug : ComponentBase
     
     private List<LogEntry> logs = new List<LogEntry>();
     private string buttonText = "Start Stream";
-    private string selectedUpdateType = "DealUpdate";
+    private string selectedUpdateType = "OnDealUpdate";
     private string accountNumber = "";
 
 
@@ -124,6 +124,7 @@ public class SocketDebug : ComponentBase
             buttonText = "Stop Stream";
             var hub = await hubConnection.HubConnection();
             await hub.SendAsync("SubscribeTradeSocketEvents", selectedUpdateType, accountNumber == "" ? "0" : accountNumber);
+            hub.Remove("ReceiveTradeSocketNotification");
             hub.On<string, string>("ReceiveTradeSocketNotification", (socketName, message) =>
             {
                 if (socketName != selectedUpdateType)

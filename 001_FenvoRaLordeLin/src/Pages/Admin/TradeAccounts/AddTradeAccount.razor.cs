@@ -20,7 +20,6 @@ using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
 using FenvoRa.Application.Shared.PlanStages;
 using FenvoRa.Application.Shared.TradeAccounts;
-using FenvoRa.LordeLin.Pages.Plans.Outcomes;
 
 namespace FenvoRa.LordeLin.Pages.Admin.TradeAccounts;
 
@@ -72,7 +71,7 @@ public class AddTradeAccount : ComponentBase
         BreadcrumbService.SetBreadcrumbItems(new List<BreadcrumbItem>
         {
             new(Resource.Home, "/"),
-            new("Trade Accounts", "admin/tradeAccounts"),
+            new("Trade Accounts", "admin/accounts"),
             new("Add TradeAccount", "#", disabled: true),
         });
         
@@ -276,7 +275,7 @@ public class AddTradeAccount : ComponentBase
         {
             panels.OpenComponent<MudExpansionPanel>(0);
             panels.AddComponentParameter(1, "Text", Resource.Validation_Summary);
-            panels.AddComponentParameter(2, "IsExpanded", true);
+            panels.AddComponentParameter(2, "Expanded", true);
             panels.AddComponentParameter(3, "Disabled", true);
             panels.AddComponentParameter(4, "HideIcon", true);
             panels.AddAttribute(5, "ChildContent", (RenderFragment)(panel =>
@@ -316,19 +315,17 @@ public class AddTradeAccount : ComponentBase
             CreateTradeAccountCommand.Title, value => CreateTradeAccountCommand.Title = value);
 
         builder.OpenComponent<MudRadioGroup<bool>>(8);
-        builder.AddComponentParameter(9, "SelectedOption", IsNew);
-        builder.AddComponentParameter(10, "SelectedOptionChanged", EventCallback.Factory.Create<bool>(this, newValue => ChangeIsNew(newValue)));
         builder.AddComponentParameter(11, "Value", IsNew);
-        builder.AddComponentParameter(12, "ValueChanged", EventCallback.Factory.Create<bool>(this, value => IsNew = value));
+        builder.AddComponentParameter(12, "ValueChanged", EventCallback.Factory.Create<bool>(this, newValue => ChangeIsNew(newValue)));
         builder.AddAttribute(13, "ChildContent", (RenderFragment)(options =>
         {
             options.OpenComponent<MudRadio<bool>>(0);
-            options.AddComponentParameter(1, "Option", true);
+            options.AddComponentParameter(1, "Value", true);
             options.AddAttribute(2, "ChildContent", (RenderFragment)(radio => radio.AddMarkupContent(0, "<span>New Account</span>")));
             options.CloseComponent();
 
             options.OpenComponent<MudRadio<bool>>(3);
-            options.AddComponentParameter(4, "Option", false);
+            options.AddComponentParameter(4, "Value", false);
             options.AddAttribute(5, "ChildContent", (RenderFragment)(radio => radio.AddMarkupContent(0, "<span>Existing Account</span>")));
             options.CloseComponent();
         }));
@@ -339,8 +336,8 @@ public class AddTradeAccount : ComponentBase
             builder.OpenComponent<MudSwitch<bool>>(14);
             builder.AddComponentParameter(15, "Color", Color.Primary);
             builder.AddComponentParameter(16, "Label", "Set Custom Initial Balance");
-            builder.AddComponentParameter(17, "Checked", setInitialBalance);
-            builder.AddComponentParameter(18, "CheckedChanged", EventCallback.Factory.Create<bool>(this, value => setInitialBalance = value));
+            builder.AddComponentParameter(17, "Value", setInitialBalance);
+            builder.AddComponentParameter(18, "ValueChanged", EventCallback.Factory.Create<bool>(this, value => setInitialBalance = value));
             builder.CloseComponent();
 
             if (setInitialBalance)

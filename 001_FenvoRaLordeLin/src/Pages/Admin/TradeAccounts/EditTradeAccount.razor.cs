@@ -6,8 +6,6 @@ using FenvoRa.LordeLin.Extensions;
 using FenvoRa.LordeLin.Features.Identity.Users.Queries.GetUsers;
 using FenvoRa.LordeLin.Features.Normevex.TradeAccounts.Queries.GetTradeAccountForEdit;
 using FenvoRa.LordeLin.Features.Normevex.TradeAccounts.Commands.UpdateTradeAccount;
-using FenvoRa.LordeLin.Features.POC.Applicants.Commands.CreateApplicant;
-using FenvoRa.LordeLin.Features.POC.Applicants.Commands.UpdateApplicant;
 using FenvoRa.LordeLin.Helpers;
 using FenvoRa.LordeLin.Models;
 using FenvoRa.LordeLin.Pages.Admin.BrokerServers;
@@ -39,10 +37,6 @@ public partial class EditTradeAccount
 
     private EditContextApiExceptionFallback EditContextApiExceptionFallback { get; set; }
 
-    public List<ReferenceItemForAdd> AddedTradeAccountReferencesList { get; set; } = new List<ReferenceItemForAdd>();
-    public List<ReferenceItemForEdit> ModifiedTradeAccountReferencesList { get; set; } = new List<ReferenceItemForEdit>();
-    public List<string> RemovedTradeAccountReferencesList { get; set; } = new List<string>();
-
     private UpdateTradeAccountCommand UpdateTradeAccountCommand { get; set; }
     private UserItem UserItem { get; set; } = new UserItem();
     private BrokerServerItem BrokerServerItem { get; set; } = new BrokerServerItem();
@@ -54,7 +48,7 @@ public partial class EditTradeAccount
         BreadcrumbService.SetBreadcrumbItems(new List<BreadcrumbItem> {
             new BreadcrumbItem(Resource.Home, href: "/", disabled: false),
             new BreadcrumbItem(Resource.Proof_of_Concepts, href: "#", disabled: true),
-            new BreadcrumbItem("Trade Accounts", href: "/admin/tradeAccounts"),
+            new BreadcrumbItem("Trade Accounts", href: "/admin/accounts"),
             new BreadcrumbItem("Edit Trade Account", href: "#", disabled: true)
         });
 
@@ -145,20 +139,5 @@ public partial class EditTradeAccount
                 SnackbarApiExceptionProvider.ShowErrors(response.ApiErrorResponse);
             }
         }
-    }
-
-    private void RefreshNewTradeAccountReferencesList(List<ReferenceItemForAdd> referenceItems)
-    {
-        AddedTradeAccountReferencesList = referenceItems;
-    }
-
-    private void RefreshModifiedTradeAccountReferencesList(List<ReferenceItemForEdit> referenceItems)
-    {
-        ModifiedTradeAccountReferencesList = referenceItems;
-    }
-
-    private void RefreshRemovedTradeAccountReferencesList(List<string> referenceItemsIds)
-    {
-        RemovedTradeAccountReferencesList = referenceItemsIds;
     }
 }

@@ -15,7 +15,7 @@ using MudBlazor;
 namespace FenvoRa.LordeLin.Pages.Admin.TradeAccounts;
 
 [Route("/admin/accounts")]
-public class TradeAccounts : ComponentBase
+public class TradeAccounts : ComponentBase, IAsyncDisposable
 {
     private const string SearchIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M15.5 14h-.79l-.28-.27C15.41 12.59 16 11.11 16 9.5 16 5.91 13.09 3 9.5 3S3 5.91 3 9.5 5.91 16 9.5 16c1.61 0 3.09-.59 4.23-1.57l.27.28v.79l5 4.99L20.49 19l-4.99-5zm-6 0C7.01 14 5 11.99 5 9.5S7.01 5 9.5 5 14 7.01 14 9.5 11.99 14 9.5 14z\"/>";
 
@@ -50,6 +50,8 @@ public class TradeAccounts : ComponentBase
     public int ActivePanelIndex { get; set; } = 0;
 
     private MudTable<TradeAccountItemDto> Table { get; set; }
+
+    private IDisposable accountEventHandler, equityEventHandler;
 
     protected override void OnInitialized()
     {
@@ -102,7 +104,7 @@ public class TradeAccounts : ComponentBase
         Table.ReloadServerData();
     }
 
-    private async Task<TableData<TradeAccountItemDto>> ServerReload(TableState state)
+    private async Task<TableData<TradeAccountItemDto>> ServerReload(TableState state, CancellationToken cancellationToken)
     {
         ActivePanelIndex = 0;
 
@@ -149,7 +151,8 @@ public class TradeAccounts : ComponentBase
 
                 _ = hubConnection.SendAsync("SubscribeTradeAccountEvents", accountGuids);
 
-                hubConnection.On<TradeAccountItemDto>("ReceiveAccountEvent", (tradeAccountDto) =>
+                accountEventHandler?.Dispose();
+                accountEventHandler = hubConnection.On<TradeAccountItemDto>("ReceiveAccountEvent", (tradeAccountDto) =>
                 {
                     var dataSource = data.Items.ToList();
                     var matchedItem = dataSource.FirstOrDefault(item => item.Id == tradeAccountDto.Id.ToString());
@@ -169,7 +172,8 @@ public class TradeAccounts : ComponentBase
                     }
                 });
 
-                hubConnection.On<EquityUpdateDto>("ReceiveEquityEvent", (equityUpdateDto) =>
+                equityEventHandler?.Dispose();
+                equityEventHandler = hubConnection.On<EquityUpdateDto>("ReceiveEquityEvent", (equityUpdateDto) =>
                 {
                     var dataSource = data.Items.ToList();
                     var matchedItem = dataSource.FirstOrDefault(item => item.Number == equityUpdateDto.accountNumber 
@@ -217,6 +221,8 @@ public class TradeAccounts : ComponentBase
 
     public async ValueTask DisposeAsync()
     {
+        accountEventHandler?.Dispose();
+        equityEventHandler?.Dispose();
         var hubConn = await dashboardHub.HubConnection();
         _ = hubConn.SendAsync("UnsubscribeTradeAccountEvents");
     }
@@ -224,7 +230,7 @@ public class TradeAccounts : ComponentBase
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         builder.OpenComponent<MudTable<TradeAccountItemDto>>(0);
-        builder.AddAttribute(1, "ServerData", new Func<TableState, Task<TableData<TradeAccountItemDto>>>(ServerReload));
+        builder.AddAttribute(1, "ServerData", new Func<TableState, CancellationToken, Task<TableData<TradeAccountItemDto>>>(ServerReload));
         builder.AddAttribute(2, "Dense", true);
         builder.AddAttribute(3, "Hover", true);
         builder.AddAttribute(4, "Bordered", true);
@@ -318,7 +324,7 @@ public class TradeAccounts : ComponentBase
             cell.AddAttribute(1, "md", 12);
             cell.AddAttribute(2, "ChildContent", (RenderFragment)(itemBuilder =>
             {
-                itemBuilder.OpenComponent<MudChip>(0);
+                itemBuilder.OpenComponent<MudChip<string>>(0);
                 itemBuilder.AddAttribute(1, "Color", tradeAccount.Status.ToColor());
                 itemBuilder.AddAttribute(2, "ChildContent", (RenderFragment)(chipBuilder => chipBuilder.AddContent(0, (object)tradeAccount.Status)));
                 itemBuilder.CloseComponent();

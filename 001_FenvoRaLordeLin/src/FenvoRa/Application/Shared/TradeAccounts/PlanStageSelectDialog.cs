@@ -60,17 +60,6 @@ namespace FenvoRa.Application.Shared.TradeAccounts
                     container.AddAttribute(20, "OnRowClick", EventCallback.Factory.Create<TableRowClickEventArgs<CreateOrEditPlanStageDto>>(this, RowClickEvent));
                     container.AddAttribute(21, "HeaderContent", (RenderFragment)(header =>
                     {
-                        header.OpenComponent<MudTh>(22);
-                        header.AddAttribute(23, "ChildContent", (RenderFragment)(cell =>
-                        {
-                            cell.OpenComponent<MudTableSortLabel<CreateOrEditPlanStageDto>>(24);
-                            cell.AddAttribute(25, "SortLabel", "Title");
-                            cell.AddAttribute(26, "InitialDirection", SortDirection.Ascending);
-                            cell.AddAttribute(27, "ChildContent", (RenderFragment)(label => label.AddContent(28, Resource.Title)));
-                            cell.CloseComponent();
-                        }));
-                        header.CloseComponent();
-
                         header.OpenComponent<MudTh>(29);
                         header.AddAttribute(30, "ChildContent", (RenderFragment)(cell =>
                         {
