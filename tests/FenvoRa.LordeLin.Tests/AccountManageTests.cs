@@ -349,7 +349,7 @@ public class AccountManageTests : AppTestContext, IAsyncLifetime
         Fill(cut, "");
         cut.Find("form").Submit();
 
-        Assert.Contains(AppResources.Resource.Tenant_name_is_required, cut.Markup);
+        cut.WaitForAssertion(() => Assert.Contains(AppResources.Resource.Tenant_name_is_required, cut.Markup), Wait);
         Assert.Equal("Kept", InStore(_ => tenant.Name));
     }
 }
