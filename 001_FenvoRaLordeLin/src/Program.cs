@@ -74,6 +74,8 @@ namespace FenvoRa.LordeLin
             services.AddScoped<IPermissionsClient, PermissionsClient>();
             services.AddScoped<IDashboardClient, DashboardClient>();
             services.AddScoped<INavigationService, NavigationService>();
+            services.AddScoped<IWithdrawalRequestClient, WithdrawalRequestClient>();
+            services.AddScoped<IAdminClient, AdminClient>();
         }
     }
 }

@@ -114,11 +114,12 @@ namespace FenvoRa.Api.Controllers
         }
 
         /// <summary>
-        /// The signed-in user's own accounts, to ask for a withdrawal from.
+        /// The signed-in user's own accounts, to ask for a withdrawal from; every account for an
+        /// admin, whose withdrawals page filters every trader's requests by them.
         /// </summary>
         [HttpGet]
         public IActionResult GetWithdrawalableAccounts() =>
-            Ok(Store.TradeAccounts.Where(a => a.UserId == CurrentUser?.Id).Select(Store.ToDropDown).ToList());
+            Ok(Store.TradeAccounts.Where(a => IsAdmin || a.UserId == CurrentUser?.Id).Select(Store.ToDropDown).ToList());
 
         /// <summary>
         /// The signed-in user's own accounts; every account when an admin asks for all.

@@ -96,7 +96,7 @@ public partial class PendingWithdrawalRequests
     #region methods 
     // to display loading UI
     public bool _loading;
-    private async Task<TableData<WithdrawalRequestDto>> ServerReload(TableState state)
+    private async Task<TableData<WithdrawalRequestDto>> ServerReload(TableState state, CancellationToken cancellationToken)
     {
 
         _loading = true;
@@ -115,6 +115,7 @@ public partial class PendingWithdrawalRequests
         else
         {
             SnackbarApiExceptionProvider.ShowErrors(response.ApiErrorResponse);
+            _loading = false;
             return new TableData<WithdrawalRequestDto>();
         }
         _loading = false;
@@ -144,7 +145,7 @@ public partial class PendingWithdrawalRequests
             await Table.ReloadServerData();
         }
     }
-    private async Task<IEnumerable<DropDownDTO>> SearchAccounts(string value)
+    private async Task<IEnumerable<DropDownDTO>> SearchAccounts(string value, CancellationToken cancellationToken)
     {
         await Task.Delay(5);
         // if text is null or empty, show complete list

@@ -1,7 +1,5 @@
 using System.Linq.Expressions;
 using FenvoRa.Application.Shared.Common;
-using FenvoRa.Application.Shared.Portfolios;
-using FenvoRa.Application.Shared.Symbols;
 using FenvoRa.Application.Shared.WithdrawalRequests;
 using FenvoRa.LordeLin.Contracts.Consumers;
 using FenvoRa.LordeLin.Helpers;

@@ -1,3 +1,7 @@
+using FenvoRa.Application.Shared.Common;
+using FenvoRa.Application.Shared.WithdrawalRequests;
+using FenvoRa.LordeLin.Helpers;
+
 namespace FenvoRa.LordeLin.Pages.Admin.WithDrawals;
 
 public partial class CreateWithdrawalDialog
@@ -97,7 +101,7 @@ public partial class CreateWithdrawalDialog
         availableBalance = 0;
     }
 
-    private async Task<IEnumerable<DropDownDTO>> SearchAccounts(string value)
+    private async Task<IEnumerable<DropDownDTO>> SearchAccounts(string value, CancellationToken cancellationToken)
     {
         await Task.Delay(5);
         if (string.IsNullOrEmpty(value))

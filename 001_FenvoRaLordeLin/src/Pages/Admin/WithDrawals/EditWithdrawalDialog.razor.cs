@@ -1,6 +1,5 @@
 using FenvoRa.Application.Shared.Common;
 using FenvoRa.Application.Shared.WithdrawalRequests;
-using FenvoRa.LordeLin.Constants;
 using FenvoRa.LordeLin.Contracts.Consumers;
 using FenvoRa.LordeLin.Helpers;
 using FenvoRa.LordeLin.Providers;
@@ -123,7 +122,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.WithDrawals
             availableBalance = 0;
         }
 
-        async Task<IEnumerable<DropDownDTO>> SearchAccounts(string value)
+        async Task<IEnumerable<DropDownDTO>> SearchAccounts(string value, CancellationToken cancellationToken)
         {
             await Task.Delay(5);
 

@@ -99,7 +99,7 @@ public class WithdrawalManagement : ComponentBase
       await Table.ReloadServerData();
     }
 
-    private async Task<TableData<WithdrawalRequestDto>> ServerReload(TableState state)
+    private async Task<TableData<WithdrawalRequestDto>> ServerReload(TableState state, CancellationToken cancellationToken)
     {
       _loading = true;
       Input.UserId = (await AuthenticationState).User.Claims.Where(x => x.Type == "Sub").Select(x => x.Value).FirstOrDefault() ?? string.Empty;
@@ -115,6 +115,7 @@ public class WithdrawalManagement : ComponentBase
       else
       {
         SnackbarApiExceptionProvider.ShowErrors(transections.ApiErrorResponse);
+        _loading = false;
         return new TableData<WithdrawalRequestDto>();
       }
       _loading = false;
@@ -169,7 +170,7 @@ public class WithdrawalManagement : ComponentBase
       open = true;
       
     }
-    private async Task<IEnumerable<DropDownDTO>> SearchAccounts(string value)
+    private async Task<IEnumerable<DropDownDTO>> SearchAccounts(string value, CancellationToken cancellationToken)
     {
       await Task.Delay(5);
       if (string.IsNullOrEmpty(value))
@@ -224,7 +225,7 @@ public class WithdrawalManagement : ComponentBase
             accountItem.AddComponentParameter(18, "Label", "Select Account");
             accountItem.AddComponentParameter(19, "Value", selectedTraderAccount);
             accountItem.AddComponentParameter(20, "ToStringFunc", new Func<DropDownDTO, string>(account => account?.Text ?? ""));
-            accountItem.AddComponentParameter(21, "SearchFunc", new Func<string, Task<IEnumerable<DropDownDTO>>>(SearchAccounts));
+            accountItem.AddComponentParameter(21, "SearchFunc", new Func<string, CancellationToken, Task<IEnumerable<DropDownDTO>>>(SearchAccounts));
             accountItem.AddComponentParameter(22, "Variant", Variant.Outlined);
             accountItem.AddComponentParameter(23, "MaxItems", (int?)null);
             accountItem.CloseComponent();
@@ -272,7 +273,7 @@ public class WithdrawalManagement : ComponentBase
             }
 
             tableItem.OpenComponent<MudTable<WithdrawalRequestDto>>(51);
-            tableItem.AddComponentParameter(52, "ServerData", new Func<TableState, Task<TableData<WithdrawalRequestDto>>>(ServerReload));
+            tableItem.AddComponentParameter(52, "ServerData", new Func<TableState, CancellationToken, Task<TableData<WithdrawalRequestDto>>>(ServerReload));
             tableItem.AddComponentParameter(53, "Striped", true);
             tableItem.AddComponentParameter(54, "Dense", true);
             tableItem.AddComponentParameter(55, "Hover", true);
@@ -351,7 +352,7 @@ public class WithdrawalManagement : ComponentBase
               row.AddComponentParameter(109, "DataLabel", "Status");
               row.AddComponentParameter(110, "ChildContent", (RenderFragment)(cell =>
               {
-                cell.OpenComponent<MudChip>(111);
+                cell.OpenComponent<MudChip<string>>(111);
                 cell.AddComponentParameter(112, "Label", true);
                 cell.AddComponentParameter(113, "ChildContent", (RenderFragment)(chip => chip.AddContent(114, context.Status)));
                 cell.CloseComponent();
