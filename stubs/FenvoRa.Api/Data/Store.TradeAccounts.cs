@@ -55,6 +55,7 @@ namespace FenvoRa.Api.Data
             };
             account.Deals.Add(deal);
             account.ChartPoints.Add(new ChartDataPointDto { time = deal.Time, balance = (double)deal.Balance, equity = (double)deal.Equity });
+            CheckStageRules(account, deal);
             return deal;
         }
 

@@ -5,7 +5,10 @@ using FenvoRa.LordeLin.Contracts.Consumers;
 using Microsoft.AspNetCore.Components;
 
 using Flurl.Http;
-using MudBlazor;
+// ApexCharts' names, not the globally imported MudBlazor ones of the same name.
+using Align = ApexCharts.Align;
+using ChartType = ApexCharts.ChartType;
+using Color = ApexCharts.Color;
 using FenvoRa.LordeLin.Models;
 using FenvoRa.Application.Shared.TradeAccounts;
 using FenvoRa.Domain.Shared.Enums;
@@ -59,7 +62,7 @@ namespace FenvoRa.LordeLin.Shared.StatCharts
                 },
                 Chart = new Chart { 
                     Type=ChartType.Area,   //ApexCharts
-                    ForeColor = "ffffff" ,
+                    ForeColor = "#ffffff" ,
                     Toolbar = new Toolbar { Show = false },
                     
                 },
@@ -106,7 +109,7 @@ namespace FenvoRa.LordeLin.Shared.StatCharts
                         Options = new ApexChartOptions<AccountBalance>(){
                             Chart = new Chart { 
                                 Type=ChartType.Area,   //ApexCharts
-                                ForeColor = "ffffff" ,
+                                ForeColor = "#ffffff" ,
                                 Toolbar = new Toolbar { Show = false }
                             },
                             Legend = new Legend

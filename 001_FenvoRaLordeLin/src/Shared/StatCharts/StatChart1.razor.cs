@@ -1,4 +1,5 @@
 using ApexCharts;
+using ChartType = ApexCharts.ChartType;
 
 namespace FenvoRa.LordeLin.Shared.StatCharts
 {

@@ -15,9 +15,9 @@ public partial class ActiveAccounts
 
     private string FilterString = "";
 
-    private async Task<TableData<PerformanceListDto>> LoadData(TableState state)
+    private async Task<TableData<PerformanceListDto>> LoadData(TableState state, CancellationToken cancellationToken)
     {
-        var skip = (state.Page + 1) * state.PageSize;
+        var skip = state.Page * state.PageSize;
         var take = state.PageSize;
         var skipWhere = state.Page;
         var maxResultCount = state.PageSize;

@@ -16,7 +16,7 @@ public partial class AdvancementRequests
     [CascadingParameter] 
     private HubConnection adminHub { get; set; }
 
-   private async Task<TableData<AdvancementRequestDto>> ServerAdvancementReload(TableState state)
+   private async Task<TableData<AdvancementRequestDto>> ServerAdvancementReload(TableState state, CancellationToken cancellationToken)
    {
        var skip = state.Page * state.PageSize;
        try
