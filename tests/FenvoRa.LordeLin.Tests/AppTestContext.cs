@@ -25,6 +25,9 @@ public abstract class AppTestContext : BunitContext, IDisposable
 
     protected BrowserStorage Storage { get; }
 
+    // Tests run in parallel against one stand-in, so an answer may take longer than bunit's 1 s.
+    static AppTestContext() => DefaultWaitTimeout = TimeSpan.FromSeconds(10);
+
     protected AppTestContext()
     {
         JSInterop.Mode = JSRuntimeMode.Loose;
