@@ -19,19 +19,12 @@ using Xunit;
 
 namespace FenvoRa.LordeLin.Tests;
 
-public class AccountManageTests : AppTestContext, IAsyncLifetime
+public class AccountManageTests : AppTestContext
 {
     /// <summary>
     /// The WebAssembly host supplies [SupplyParameterFromQuery] values; here the test does.
     /// </summary>
     public AccountManageTests() => Services.AddSupplyValueFromQueryProvider();
-
-    public Task InitializeAsync() => Task.CompletedTask;
-
-    /// <summary>
-    /// MudBlazor's services can only be disposed asynchronously.
-    /// </summary>
-    async Task IAsyncLifetime.DisposeAsync() => await DisposeAsync();
 
     /// <summary>
     /// Password hashing in the stand-in is slow while the other tests run beside these.

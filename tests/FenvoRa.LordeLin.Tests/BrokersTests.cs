@@ -24,7 +24,7 @@ namespace FenvoRa.LordeLin.Tests;
 /// What the broker and plan tests share: data of their own in the stand-in, and pages rendered
 /// with the providers the layout holds, the dialog provider kept to find the dialogs in.
 /// </summary>
-public abstract class BrokerAndPlanTestContext : AppTestContext, IAsyncLifetime
+public abstract class BrokerAndPlanTestContext : AppTestContext
 {
     protected IRenderedComponent<MudDialogProvider> Dialogs { get; private set; }
 
@@ -34,13 +34,6 @@ public abstract class BrokerAndPlanTestContext : AppTestContext, IAsyncLifetime
     {
         SignInAsAdmin();
     }
-
-    public Task InitializeAsync() => Task.CompletedTask;
-
-    /// <summary>
-    /// MudBlazor's services dispose only asynchronously.
-    /// </summary>
-    Task IAsyncLifetime.DisposeAsync() => DisposeAsync().AsTask();
 
     protected static string Unique(string name) => $"{name} {Guid.NewGuid():N}"[..(name.Length + 9)];
 

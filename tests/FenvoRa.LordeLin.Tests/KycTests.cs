@@ -19,15 +19,8 @@ using Xunit;
 
 namespace FenvoRa.LordeLin.Tests;
 
-public class KycTests : AppTestContext, IAsyncLifetime
+public class KycTests : AppTestContext
 {
-    public Task InitializeAsync() => Task.CompletedTask;
-
-    /// <summary>
-    /// MudBlazor's services can only be disposed asynchronously.
-    /// </summary>
-    async Task IAsyncLifetime.DisposeAsync() => await DisposeAsync();
-
     /// <summary>
     /// Generous: the stand-in is shared by every test class running in parallel.
     /// </summary>

@@ -21,13 +21,8 @@ using Xunit;
 
 namespace FenvoRa.LordeLin.Tests;
 
-public class TemplatesTests : AppTestContext, IAsyncLifetime
+public class TemplatesTests : AppTestContext
 {
-    // MudBlazor's services dispose asynchronously only.
-    Task IAsyncLifetime.InitializeAsync() => Task.CompletedTask;
-
-    Task IAsyncLifetime.DisposeAsync() => DisposeAsync().AsTask();
-
     private IRenderedComponent<MudPopoverProvider> _popovers;
     private IRenderedComponent<MudSnackbarProvider> _snackbars;
 

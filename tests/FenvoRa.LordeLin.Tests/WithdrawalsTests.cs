@@ -45,7 +45,7 @@ public class WithdrawalsTests : AppTestContext
 
     private WithdrawalRequest AddRequest(TradeAccount account, double amount, WithdrawalRequestStatus status = WithdrawalRequestStatus.Pending) => InStore(s =>
     {
-        var request = new WithdrawalRequest { UserId = account.UserId, TradeAccountId = account.Id, RequestAmount = amount, Status = status, BankName = "Bank",
+        var request = new WithdrawalRequest { UserId = account.UserId, Details = new() { TradeAccountId = account.Id, RequestAmount = amount, BankName = "Bank" }, Status = status,
             DateApprovedDenied = status == WithdrawalRequestStatus.Pending ? null : DateTime.UtcNow };
         s.WithdrawalRequests.Add(request);
         return request;
@@ -131,7 +131,7 @@ public class WithdrawalsTests : AppTestContext
         page.WaitForAssertion(() => Assert.Single(RequestsOf(trader)), Wait);
         var request = RequestsOf(trader)[0];
         Assert.Equal((account.Id, 1250d, WithdrawalRequestStatus.Pending, "btc", "bc1-address", ""),
-            (request.TradeAccountId, request.RequestAmount, request.Status, request.CryptoType, request.CryptoAddress, request.BankIban));
+            (request.TradeAccountId, request.RequestAmount, request.Status, request.Details.CryptoType, request.Details.CryptoAddress, request.Details.BankIban));
         page.WaitForAssertion(() => Assert.Contains("$1,250", Assert.Single(Rows(page))), Wait);
     }
 
@@ -147,7 +147,7 @@ public class WithdrawalsTests : AppTestContext
         _dialogs.FindAll("input.mud-input-slot")[1].Change("450");
         await _dialogs.Find("form").SubmitAsync();
 
-        page.WaitForAssertion(() => Assert.Equal((450d, "Bank"), InStore(_ => (request.RequestAmount, request.BankName))), Wait);
+        page.WaitForAssertion(() => Assert.Equal((450d, "Bank"), InStore(_ => (request.RequestAmount, request.Details.BankName))), Wait);
         page.WaitForAssertion(() => Assert.Contains("$450", Assert.Single(Rows(page))), Wait);
     }
 

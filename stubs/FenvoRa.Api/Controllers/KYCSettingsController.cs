@@ -37,16 +37,7 @@ namespace FenvoRa.Api.Controllers
             var setting = Store.KycSettings.FirstOrDefault(s => s.Id == id);
             if (setting == null)
                 return NotFound("KYC setting");
-            return Ok(new CreateOrEditKYCSettingDto
-            {
-                Id = setting.Id,
-                Name = setting.Name,
-                Type = setting.Type,
-                IsRequiredSelfie = setting.IsRequiredSelfie,
-                IsRequiredFrontImage = setting.IsRequiredFrontImage,
-                IsRequiredBackImage = setting.IsRequiredBackImage,
-                IsActive = setting.IsActive
-            });
+            return Ok(setting);
         }
 
         [HttpPut]
@@ -72,7 +63,7 @@ namespace FenvoRa.Api.Controllers
         public IActionResult GetKYCSettingActiveList() =>
             Ok(Store.KycSettings.Where(s => s.IsActive).Select(ToDto).ToList());
 
-        internal static KycSettingDto ToDto(KycSetting setting) => new()
+        internal static KycSettingDto ToDto(CreateOrEditKYCSettingDto setting) => new()
         {
             Id = setting.Id,
             Name = setting.Name,

@@ -37,8 +37,7 @@ namespace FenvoRa.Api.Controllers
             if (invalid != null)
                 return invalid;
 
-            var request = new WithdrawalRequest { UserId = CurrentUser.Id };
-            Store.Fill(request, input);
+            var request = new WithdrawalRequest { UserId = CurrentUser.Id, Details = input };
             Store.WithdrawalRequests.Add(request);
             return Ok(new ResponseDto { Id = request.Id });
         }
@@ -53,7 +52,7 @@ namespace FenvoRa.Api.Controllers
             if (invalid != null)
                 return invalid;
 
-            Store.Fill(request, input);
+            request.Details = input;
             return Ok("Withdrawal request updated successfully.");
         }
 

@@ -2,13 +2,14 @@
  * The KYC part of the stand-in's data: the KYC settings (a fresh backend has one for each KYC
  * type), the traders' verifications and the uploaded files they point at.
  */
+using FenvoRa.Application.Shared;
 using FenvoRa.Domain.Shared.Enums;
 
 namespace FenvoRa.Api.Data
 {
     public partial class Store
     {
-        public List<KycSetting> KycSettings { get; } = [];
+        public List<CreateOrEditKYCSettingDto> KycSettings { get; } = [];
 
         public List<KycVerification> KycVerifications { get; } = [];
 
@@ -16,22 +17,11 @@ namespace FenvoRa.Api.Data
 
         partial void SeedKycSettings()
         {
-            KycSettings.Add(new KycSetting { Id = 1, Name = "Individual", Type = KycType.Individual, IsRequiredSelfie = true, IsRequiredFrontImage = true, IsRequiredBackImage = true, IsActive = true });
-            KycSettings.Add(new KycSetting { Id = 2, Name = "Margin Trading Crypto Individual", Type = KycType.MarginTradingCryptoIndividual, IsRequiredSelfie = true, IsRequiredFrontImage = true, IsRequiredBackImage = true, IsActive = true });
-            KycSettings.Add(new KycSetting { Id = 3, Name = "Business", Type = KycType.Business, IsRequiredFrontImage = true, IsRequiredBackImage = true, IsActive = true });
-            KycSettings.Add(new KycSetting { Id = 4, Name = "Margin Trading Crypto Business", Type = KycType.MarginTradingCryptoBusiness, IsRequiredFrontImage = true, IsRequiredBackImage = true, IsActive = true });
+            KycSettings.Add(new CreateOrEditKYCSettingDto { Id = 1, Name = "Individual", Type = KycType.Individual, IsRequiredSelfie = true, IsRequiredFrontImage = true, IsRequiredBackImage = true, IsActive = true });
+            KycSettings.Add(new CreateOrEditKYCSettingDto { Id = 2, Name = "Margin Trading Crypto Individual", Type = KycType.MarginTradingCryptoIndividual, IsRequiredSelfie = true, IsRequiredFrontImage = true, IsRequiredBackImage = true, IsActive = true });
+            KycSettings.Add(new CreateOrEditKYCSettingDto { Id = 3, Name = "Business", Type = KycType.Business, IsRequiredFrontImage = true, IsRequiredBackImage = true, IsActive = true });
+            KycSettings.Add(new CreateOrEditKYCSettingDto { Id = 4, Name = "Margin Trading Crypto Business", Type = KycType.MarginTradingCryptoBusiness, IsRequiredFrontImage = true, IsRequiredBackImage = true, IsActive = true });
         }
-    }
-
-    public class KycSetting
-    {
-        public int Id { get; set; }
-        public string Name { get; set; }
-        public KycType Type { get; set; }
-        public bool IsRequiredSelfie { get; set; }
-        public bool IsRequiredFrontImage { get; set; }
-        public bool IsRequiredBackImage { get; set; }
-        public bool IsActive { get; set; }
     }
 
     public class KycVerification
