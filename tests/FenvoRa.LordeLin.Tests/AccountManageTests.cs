@@ -29,7 +29,7 @@ public class AccountManageTests : AppTestContext
     /// <summary>
     /// Password hashing in the stand-in is slow while the other tests run beside these.
     /// </summary>
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
 
     private IRenderedComponent<MudDialogProvider> _dialogs;
 

@@ -26,7 +26,7 @@ public abstract class AppTestContext : BunitContext, IDisposable
     protected BrowserStorage Storage { get; }
 
     // Tests run in parallel against one stand-in, so an answer may take longer than bunit's 1 s.
-    static AppTestContext() => DefaultWaitTimeout = TimeSpan.FromSeconds(10);
+    static AppTestContext() => DefaultWaitTimeout = TimeSpan.FromSeconds(20);
 
     protected AppTestContext()
     {

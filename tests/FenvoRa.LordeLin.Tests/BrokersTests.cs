@@ -9,11 +9,13 @@ using FenvoRa.Api.Data;
 using FenvoRa.Application.Shared;
 using FenvoRa.Domain.Shared.Enums;
 using FenvoRa.LordeLin.Contracts.Consumers;
+using FenvoRa.LordeLin.Contracts.Services;
 using FenvoRa.LordeLin.Features.Normevex.BrokerServers.Commands.CreateBrokerServer;
 using FenvoRa.LordeLin.Features.Normevex.BrokerServers.Commands.UpdateBrokerServer;
 using FenvoRa.LordeLin.Features.Normevex.BrokerServers.Queries.GetBrokerServers;
 using FenvoRa.LordeLin.Pages.Admin.BrokerServers;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.SignalR.Client;
 using Microsoft.Extensions.DependencyInjection;
 using MudBlazor;
 using Xunit;
@@ -66,6 +68,13 @@ public abstract class BrokerAndPlanTestContext : AppTestContext
 
     protected IElement Dialog => Dialogs.Find(".mud-dialog");
 
+    /// <summary>
+    /// Lists subscribe to live events without waiting; the stand-in takes one connection's calls
+    /// in order, so once a later call of the same connection returns, the subscriptions stand.
+    /// </summary>
+    protected void AwaitHubCalls() => Services.GetRequiredService<IDashboardHub>().HubConnection().GetAwaiter().GetResult()
+        .InvokeAsync("UnsubscribeTradeSocketEvents").GetAwaiter().GetResult();
+
     protected void Fill(IElement input, string value) => input.Change(value);
 
     protected static void Click<T>(IRenderedComponent<T> within, string selector, string text) where T : IComponent =>
@@ -81,13 +90,13 @@ public abstract class BrokerAndPlanTestContext : AppTestContext
         {
             Assert.Empty(page.FindAll(".mud-table-loading-progress"));
             Assert.NotEmpty(page.FindAll("tbody tr"));
-        }, TimeSpan.FromSeconds(10));
+        }, TimeSpan.FromSeconds(20));
         page.Find(".mud-table-toolbar input").Input(text);
         page.WaitForAssertion(() =>
         {
             Assert.Empty(page.FindAll(".mud-table-loading-progress"));
             Assert.Contains(text, Assert.Single(page.FindAll("tbody tr")).TextContent);
-        }, TimeSpan.FromSeconds(10));
+        }, TimeSpan.FromSeconds(20));
     }
 }
 
@@ -100,6 +109,7 @@ public class BrokersTests : BrokerAndPlanTestContext
         var page = RenderPage<BrokerManagement>();
         Search(page, server.Title);
         Assert.Contains("Connecting", page.Find("tbody tr").TextContent);
+        AwaitHubCalls();
 
         // Another admin edits the server: its link starts again, and once linked the new status
         // is pushed to this page, which does not reload.
@@ -108,7 +118,7 @@ public class BrokersTests : BrokerAndPlanTestContext
             Id = server.Id.ToString(), Title = server.Title, Address = "10.2.2.2:443", Login = "101", Password = "pw"
         }).GetAwaiter().GetResult();
         Assert.True(update.IsSuccessStatusCode);
-        page.WaitForAssertion(() => Assert.Contains("Connected", page.Find("tbody tr").TextContent), TimeSpan.FromSeconds(10));
+        page.WaitForAssertion(() => Assert.Contains("Connected", page.Find("tbody tr").TextContent), TimeSpan.FromSeconds(20));
     }
 
     [Fact]
@@ -127,7 +137,7 @@ public class BrokersTests : BrokerAndPlanTestContext
         Fill(Dialog.QuerySelectorAll("input.mud-input-slot")[3], "secret");
         Dialogs.Find(".mud-dialog form").Submit();
 
-        page.WaitForAssertion(() => Assert.NotNull(InStore(s => s.BrokerServers.FirstOrDefault(b => b.Title == title))), TimeSpan.FromSeconds(10));
+        page.WaitForAssertion(() => Assert.NotNull(InStore(s => s.BrokerServers.FirstOrDefault(b => b.Title == title))), TimeSpan.FromSeconds(20));
         var saved = InStore(s => s.BrokerServers.First(b => b.Title == title));
         Assert.Equal((BrokerType.MT5, "10.3.3.3:443", "303", "secret"), (saved.Type, saved.Address, saved.Login, saved.Password));
         Search(page, title);
@@ -141,12 +151,12 @@ public class BrokersTests : BrokerAndPlanTestContext
         Search(page, server.Title);
         page.Find("tbody tr button").Click();
 
-        Dialogs.WaitForAssertion(() => Assert.Equal(server.Title, Dialogs.Find(".mud-dialog input").GetAttribute("value")), TimeSpan.FromSeconds(10));
+        Dialogs.WaitForAssertion(() => Assert.Equal(server.Title, Dialogs.Find(".mud-dialog input").GetAttribute("value")), TimeSpan.FromSeconds(20));
         Assert.Contains("MT5", Dialog.TextContent);
         Fill(Dialog.QuerySelectorAll("input.mud-input-slot")[2], "999");
         Dialogs.Find(".mud-dialog form").Submit();
 
-        page.WaitForAssertion(() => Assert.Equal("999", InStore(_ => server.Login)), TimeSpan.FromSeconds(10));
+        page.WaitForAssertion(() => Assert.Equal("999", InStore(_ => server.Login)), TimeSpan.FromSeconds(20));
     }
 
     [Fact]
@@ -160,7 +170,7 @@ public class BrokersTests : BrokerAndPlanTestContext
         Dialogs.WaitForElement(".mud-dialog");
         Click(Dialogs, ".mud-dialog button", "Delete");
 
-        page.WaitForAssertion(() => Assert.False(InStore(s => s.BrokerServers.Contains(server))), TimeSpan.FromSeconds(10));
+        page.WaitForAssertion(() => Assert.False(InStore(s => s.BrokerServers.Contains(server))), TimeSpan.FromSeconds(20));
     }
 
     [Fact]

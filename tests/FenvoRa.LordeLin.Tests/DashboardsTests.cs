@@ -30,7 +30,7 @@ namespace FenvoRa.LordeLin.Tests;
 
 public class DashboardsTests : AppTestContext
 {
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
 
     private IRenderedComponent<MudPopoverProvider> Popovers { get; set; }
 

@@ -24,7 +24,7 @@ public class KycTests : AppTestContext
     /// <summary>
     /// Generous: the stand-in is shared by every test class running in parallel.
     /// </summary>
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
 
     private static readonly byte[] Png = [0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 1, 2, 3];
 

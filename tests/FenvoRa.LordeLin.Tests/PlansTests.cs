@@ -36,7 +36,7 @@ public class PlansTests : BrokerAndPlanTestContext
     private IRenderedComponent<PlanStageManagement> RenderStages(CreateOrEditPlanDto plan)
     {
         var page = RenderPage<PlanStageManagement>(p => p.Add(x => x.planId, plan.Id.ToString()));
-        page.WaitForElement(".mud-tabs-panels form", TimeSpan.FromSeconds(10));
+        page.WaitForElement(".mud-tabs-panels form", TimeSpan.FromSeconds(20));
         return page;
     }
 
@@ -73,7 +73,7 @@ public class PlansTests : BrokerAndPlanTestContext
         {
             Click(page, "tbody tr button", "Stages");
             Assert.EndsWith($"/plan/stages/{plan.Id}", Navigation.Uri);
-        }, TimeSpan.FromSeconds(10));
+        }, TimeSpan.FromSeconds(20));
     }
 
     [Fact]
@@ -89,7 +89,7 @@ public class PlansTests : BrokerAndPlanTestContext
         Fill(Dialog.QuerySelectorAll("input")[2], "Student");
         Dialogs.Find(".mud-dialog form").Submit();
 
-        page.WaitForAssertion(() => Assert.Contains(InStore(s => s.Plans.ToList()), p => p.PlanName == name && p.SKU == "ST-1" && p.ProgramName == "Student"), TimeSpan.FromSeconds(10));
+        page.WaitForAssertion(() => Assert.Contains(InStore(s => s.Plans.ToList()), p => p.PlanName == name && p.SKU == "ST-1" && p.ProgramName == "Student"), TimeSpan.FromSeconds(20));
         Search(page, name);
     }
 
@@ -104,7 +104,7 @@ public class PlansTests : BrokerAndPlanTestContext
         Dialogs.WaitForElement(".mud-dialog");
         Click(Dialogs, ".mud-dialog button", "Delete");
 
-        page.WaitForAssertion(() => Assert.False(InStore(s => s.Plans.Contains(plan))), TimeSpan.FromSeconds(10));
+        page.WaitForAssertion(() => Assert.False(InStore(s => s.Plans.Contains(plan))), TimeSpan.FromSeconds(20));
         Assert.Empty(StoredStages(plan.Id));
     }
 
@@ -118,12 +118,12 @@ public class PlansTests : BrokerAndPlanTestContext
 
         Assert.Equal(new[] { "Phase 1", "Phase 2" }, Tabs(page));
         var form = page.FindComponent<EditPlanStage>();
-        form.WaitForAssertion(() => Assert.Equal(first.Title, form.FindAll("input.mud-input-slot")[1].GetAttribute("value")), TimeSpan.FromSeconds(10));
+        form.WaitForAssertion(() => Assert.Equal(first.Title, form.FindAll("input.mud-input-slot")[1].GetAttribute("value")), TimeSpan.FromSeconds(20));
 
         ChooseBroker(form, 1, second.Title);
         form.Find("form").Submit();
 
-        page.WaitForAssertion(() => Assert.Equal(second.Id, InStore(s => s.StagesOf(plan.Id)[0].DefaultBrokerId)), TimeSpan.FromSeconds(10));
+        page.WaitForAssertion(() => Assert.Equal(second.Id, InStore(s => s.StagesOf(plan.Id)[0].DefaultBrokerId)), TimeSpan.FromSeconds(20));
     }
 
     [Fact]
@@ -134,11 +134,11 @@ public class PlansTests : BrokerAndPlanTestContext
         var page = RenderStages(plan);
         Click(page, "button", "Edit");
 
-        Dialogs.WaitForAssertion(() => Assert.Equal(plan.PlanName, Dialogs.Find(".mud-dialog input").GetAttribute("value")), TimeSpan.FromSeconds(10));
+        Dialogs.WaitForAssertion(() => Assert.Equal(plan.PlanName, Dialogs.Find(".mud-dialog input").GetAttribute("value")), TimeSpan.FromSeconds(20));
         Fill(Dialog.QuerySelector("input"), renamed);
         Dialogs.Find(".mud-dialog form").Submit();
 
-        page.WaitForAssertion(() => Assert.Contains(renamed, page.Markup), TimeSpan.FromSeconds(10));
+        page.WaitForAssertion(() => Assert.Contains(renamed, page.Markup), TimeSpan.FromSeconds(20));
         Assert.Equal(renamed, InStore(_ => plan.PlanName));
     }
 
@@ -157,7 +157,7 @@ public class PlansTests : BrokerAndPlanTestContext
         Fill(Dialog.QuerySelectorAll("input.mud-input-slot")[3], "50000");
         Dialogs.Find(".mud-dialog form").Submit();
 
-        page.WaitForAssertion(() => Assert.Equal(new[] { "Phase 1", "Funded" }, Tabs(page)), TimeSpan.FromSeconds(10));
+        page.WaitForAssertion(() => Assert.Equal(new[] { "Phase 1", "Funded" }, Tabs(page)), TimeSpan.FromSeconds(20));
         var added = InStore(s => s.StagesOf(plan.Id)[1]);
         Assert.Equal((1, 2, broker.Id, 50000d), (added.stage, added.BrokerType, added.DefaultBrokerId.Value, added.InitialBalance));
     }
@@ -171,9 +171,9 @@ public class PlansTests : BrokerAndPlanTestContext
         InStore(_ =>
         {
             page.FindAll(".mud-tabs-header button")[1].Click();
-            return Dialogs.WaitForElement(".mud-drop-zone", TimeSpan.FromSeconds(10));
+            return Dialogs.WaitForElement(".mud-drop-zone", TimeSpan.FromSeconds(20));
         });
-        Dialogs.WaitForAssertion(() => Assert.Equal(3, Dialogs.FindAll(".mud-dialog .mud-list-item").Count), TimeSpan.FromSeconds(10));
+        Dialogs.WaitForAssertion(() => Assert.Equal(3, Dialogs.FindAll(".mud-dialog .mud-list-item").Count), TimeSpan.FromSeconds(20));
 
         // C is dragged in front of A.
         Dialogs.FindAll(".mud-drop-item").First(i => i.TextContent.StartsWith("C")).DragStart();
@@ -181,8 +181,8 @@ public class PlansTests : BrokerAndPlanTestContext
         Dialogs.Find(".mud-drop-zone").Drop();
         Click(Dialogs, ".mud-dialog button", "Submit");
 
-        page.WaitForAssertion(() => Assert.Equal(new[] { "0:C", "1:A", "2:B" }, StoredStages(plan.Id)), TimeSpan.FromSeconds(10));
-        page.WaitForAssertion(() => Assert.Equal(new[] { "C", "A", "B" }, Tabs(page)), TimeSpan.FromSeconds(10));
+        page.WaitForAssertion(() => Assert.Equal(new[] { "0:C", "1:A", "2:B" }, StoredStages(plan.Id)), TimeSpan.FromSeconds(20));
+        page.WaitForAssertion(() => Assert.Equal(new[] { "C", "A", "B" }, Tabs(page)), TimeSpan.FromSeconds(20));
     }
 
     [Fact]
@@ -195,7 +195,7 @@ public class PlansTests : BrokerAndPlanTestContext
         Dialogs.WaitForElement(".mud-dialog");
         Click(Dialogs, ".mud-dialog button", "Delete");
 
-        page.WaitForAssertion(() => Assert.Equal(new[] { "B", "C" }, Tabs(page)), TimeSpan.FromSeconds(10));
+        page.WaitForAssertion(() => Assert.Equal(new[] { "B", "C" }, Tabs(page)), TimeSpan.FromSeconds(20));
         Assert.Equal(new[] { "0:B", "1:C" }, StoredStages(plan.Id));
     }
 

@@ -126,7 +126,7 @@ public class TemplatesTests : AppTestContext
     {
         SignInAsNewTrader();
         var page = Render<Test>();
-        page.WaitForAssertion(() => Assert.Equal("Hello John Doe. You are 42 years old.", page.Markup), TimeSpan.FromSeconds(10));
+        page.WaitForAssertion(() => Assert.Equal("Hello John Doe. You are 42 years old.", page.Markup), TimeSpan.FromSeconds(20));
     }
 
     [Fact]
@@ -138,7 +138,7 @@ public class TemplatesTests : AppTestContext
         var dialogs = Render<MudDialogProvider>();
         var detector = Render<OfflineDetector>();
 
-        dialogs.WaitForAssertion(() => Assert.Contains("We are currently offline!", dialogs.Markup), TimeSpan.FromSeconds(10));
+        dialogs.WaitForAssertion(() => Assert.Contains("We are currently offline!", dialogs.Markup), TimeSpan.FromSeconds(20));
         Assert.Empty(navigation.History);
 
         // The browser runs the timer's next check on the renderer's one thread; here it is run on

@@ -29,7 +29,7 @@ namespace FenvoRa.LordeLin.Tests;
 
 public class TradeAccountsTests : BrokerAndPlanTestContext
 {
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
 
     /// <summary>
     /// A user, an MT4 broker server and a plan of two stages on it (100k and 200k), all of this test.
@@ -96,6 +96,7 @@ public class TradeAccountsTests : BrokerAndPlanTestContext
         var account = SeedAccount(f, 910001);
         var page = RenderPage<TradeAccounts>();
         Search(page, f.User.Email);
+        AwaitHubCalls();
 
         Assert.True(PostDeal(account, -250.5m).IsSuccessStatusCode);
         page.WaitForAssertion(() => Assert.Contains("749.50", page.Find("tbody tr").TextContent), Wait);

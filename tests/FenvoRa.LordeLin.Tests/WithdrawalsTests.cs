@@ -22,7 +22,7 @@ namespace FenvoRa.LordeLin.Tests;
 
 public class WithdrawalsTests : AppTestContext
 {
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
 
     private IRenderedComponent<MudPopoverProvider> _popovers;
     private IRenderedComponent<MudDialogProvider> _dialogs;
