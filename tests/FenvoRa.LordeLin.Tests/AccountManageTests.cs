@@ -96,6 +96,21 @@ public class AccountManageTests : AppTestContext
     }
 
     [Fact]
+    public void Profile_shows_the_servers_error_on_its_field_until_the_field_changes()
+    {
+        SignInAsNewTrader();
+        var cut = RenderTab<Profile>();
+        cut.WaitForState(() => cut.FindAll("input").Count == 5, Wait);
+
+        cut.FindAll("input")[1].Change("");
+        cut.Find("form").Submit();
+        cut.WaitForAssertion(() => Assert.Equal(2, cut.Markup.Split("First name is required").Length - 1), Wait);
+
+        cut.FindAll("input")[1].Change("Jane");
+        cut.WaitForAssertion(() => Assert.DoesNotContain("First name is required", cut.Markup), Wait);
+    }
+
+    [Fact]
     public void Avatar_uploads_a_picture_and_shows_it_from_the_renewed_claim()
     {
         var user = SignInAsNewTrader();

@@ -11,6 +11,7 @@ using FenvoRa.LordeLin.Contracts.Consumers;
 using FenvoRa.LordeLin.Pages.Admin.Plans;
 using FenvoRa.LordeLin.Pages.Admin.PlanStages;
 using Microsoft.Extensions.DependencyInjection;
+using MudBlazor;
 using Xunit;
 
 namespace FenvoRa.LordeLin.Tests;
@@ -206,9 +207,13 @@ public class PlansTests : BrokerAndPlanTestContext
         Assert.Equal(new[] { "Tab A", "Tab B", "Tab C" }, page.FindAll(".mud-tab").Select(t => t.TextContent.Trim()));
 
         page.Find(".mud-tabs-header button").Click();
+        var tabs = page.FindComponent<MudTabs>().Instance;
+        var removed = new MudTabPanel { Tag = tabs.Panels[0].Tag };
         page.FindAll(".mud-tab")[0].QuerySelectorAll("button").Last().Click();
 
         Assert.Equal(new[] { "Tab B", "Tab C", "Tab D" }, page.FindAll(".mud-tab").Select(t => t.TextContent.Trim()));
+        // In the browser the tabs render the header of a panel they are removing once more.
+        Assert.Empty(Render(tabs.TabPanelHeader(removed)).Markup.Trim());
     }
 
     [Fact]

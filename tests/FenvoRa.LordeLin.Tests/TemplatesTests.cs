@@ -1,19 +1,23 @@
 /*
  * E-mail templates, the template test page, and the offline and update prompts: editing and
  * saving a template with its preview filled from the example data, the hub filling a template,
- * the rules the template routes keep, the health check's state changes and the update dialog.
+ * the mail sent from a saved template, the rules the template routes keep, the health check's
+ * state changes and the update dialog.
  */
 using Bunit;
 using Bunit.TestDoubles;
 using System.Reflection;
+using FenvoRa.Api.Auth;
 using FenvoRa.Api.Data;
 using FenvoRa.Application.Shared.Emails;
 using FenvoRa.Application.Shared.Extensions;
+using FenvoRa.LordeLin.Account.Pages.Forgot;
 using FenvoRa.LordeLin.Contracts.Services;
 using FenvoRa.LordeLin.Models;
 using FenvoRa.LordeLin.Pages;
 using FenvoRa.LordeLin.Pages.Email;
 using FenvoRa.LordeLin.Shared.Updates;
+using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using MudBlazor;
@@ -80,6 +84,15 @@ public class TemplatesTests : AppTestContext
             Assert.Contains($"Hi John {mark}", reloaded.Markup);
             Assert.Contains($"<p>Dear Doe, https://example.com/account/link {mark}</p>", reloaded.Markup);
         });
+
+        // A user who forgot the password is mailed the saved template, filled for them.
+        var user = SignInAsNewTrader();
+        var forgot = RenderWithProviders<ForgotPassword>();
+        forgot.Find("input").Change(user.Email);
+        await forgot.Find("form").SubmitAsync();
+        var mailer = StandIn.Services.GetRequiredService<Mailer>();
+        forgot.WaitForAssertion(() => Assert.Equal($"Hi Test {mark}", mailer.Sent[user.Email].Subject));
+        Assert.Equal($"<p>Dear Trader, {mailer.Sent[user.Email].Link} {mark}</p>", mailer.Sent[user.Email].Message);
     }
 
     [Fact]
@@ -149,6 +162,19 @@ public class TemplatesTests : AppTestContext
 
         Assert.DoesNotContain("offline", dialogs.Markup);
         Assert.True(Assert.Single(navigation.History).Options.ForceLoad);
+    }
+
+    [Fact]
+    public async Task A_detector_taken_away_during_its_first_wait_never_checks()
+    {
+        Services.GetRequiredService<IConfiguration>()["ApiHealth"] = StandIn.BaseUrl + "/no-health";
+        var dialogs = Render<MudDialogProvider>();
+        // As when the router swaps the main layout for the login page's.
+        var layout = Render<CascadingValue<bool>>(p => p.Add(x => x.Value, true).AddChildContent<OfflineDetector>());
+        layout.Render(p => p.Add(x => x.Value, true).AddChildContent(""));
+        await Task.Delay(2000);
+
+        Assert.DoesNotContain("We are currently offline!", dialogs.Markup);
     }
 
     [Fact]

@@ -18,8 +18,8 @@ namespace FenvoRa.LordeLin.Helpers
         protected override void OnInitialized()
         {
             _messageStore = new ValidationMessageStore(CurrentEditContext);
-            CurrentEditContext.OnValidationRequested += (_, _) => _messageStore.Clear();
-            CurrentEditContext.OnFieldChanged += (_, e) => _messageStore.Clear(e.FieldIdentifier);
+            CurrentEditContext.OnValidationRequested += (_, _) => { _messageStore.Clear(); CurrentEditContext.NotifyValidationStateChanged(); };
+            CurrentEditContext.OnFieldChanged += (_, e) => { _messageStore.Clear(e.FieldIdentifier); CurrentEditContext.NotifyValidationStateChanged(); };
         }
 
         public void PopulateFormErrors(ApiErrorResponse apiErrorResponse)

@@ -1,10 +1,11 @@
 /*
  * Sign-in: log in (with the authenticator's code when the account has one), register, confirm the
- * e-mail, forgot and reset the password, renew tokens. Links a real backend would mail are printed
- * on the console.
+ * e-mail, forgot and reset the password, renew tokens. The mail with the links is printed on the
+ * console.
  */
 using FenvoRa.Api.Auth;
 using FenvoRa.Api.Data;
+using FenvoRa.Application.Shared.Emails;
 using FenvoRa.LordeLin.Features.Identity.Account.Commands.ConfirmEmail;
 using FenvoRa.LordeLin.Features.Identity.Account.Commands.ForgotPassword;
 using FenvoRa.LordeLin.Features.Identity.Account.Commands.Login;
@@ -57,7 +58,7 @@ namespace FenvoRa.Api.Controllers
 
             var user = Store.AddUser(command.Email, command.Password, command.Name, command.Surname, "Trader");
             user.EmailConfirmed = false;
-            mailer.Send(user.Email, "Confirm your email", $"/account/EmailConfirmed?userId={user.Id}&code={mailer.Code(user, "confirm")}");
+            mailer.Send(user, user.Email, EmailType.ConfirmEmail, $"/account/EmailConfirmed?userId={user.Id}&code={mailer.Code(user, "confirm")}");
             return Ok("Please check your email to confirm your account.");
         }
 
@@ -77,7 +78,7 @@ namespace FenvoRa.Api.Controllers
             var user = Store.FindUser(command.Email ?? string.Empty);
             // The answer is the same whether or not the address is known.
             if (user != null)
-                mailer.Send(user.Email, "Reset your password", $"/account/resetPassword?code={mailer.Code(user, "reset")}");
+                mailer.Send(user, user.Email, EmailType.ResetPassword, $"/account/resetPassword?code={mailer.Code(user, "reset")}");
             return Ok("Please check your email to reset your password.");
         }
 

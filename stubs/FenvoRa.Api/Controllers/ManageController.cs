@@ -5,6 +5,7 @@
  */
 using FenvoRa.Api.Auth;
 using FenvoRa.Api.Data;
+using FenvoRa.Application.Shared.Emails;
 using FenvoRa.LordeLin.Features.Identity.Manage.Commands.ChangeEmail;
 using FenvoRa.LordeLin.Features.Identity.Manage.Commands.ChangePassword;
 using FenvoRa.LordeLin.Features.Identity.Manage.Commands.ConfirmEmailChange;
@@ -85,7 +86,7 @@ namespace FenvoRa.Api.Controllers
             if (invalid != null)
                 return invalid;
             var code = mailer.Code(user, "change-email:" + command.NewEmail);
-            mailer.Send(command.NewEmail, "Confirm your email change",
+            mailer.Send(user, command.NewEmail, EmailType.ChangeEmail,
                 $"/account/manage/EmailChangeConfirmed?userId={user.Id}&email={Uri.EscapeDataString(command.NewEmail)}&code={code}");
             return Ok("Confirmation link to change email has been sent. Please check your email.");
         });

@@ -19,6 +19,7 @@ public partial class OfflineDetector : ComponentBase, IDisposable
     private string status = "Checking Server status...";
 
     private System.Timers.Timer? checkApiHealthTimer;
+    private bool _disposed;
 
     private IDialogReference? _offlineDialog;
     DialogOptions disableBackdropClick = new()
@@ -32,6 +33,8 @@ public partial class OfflineDetector : ComponentBase, IDisposable
     protected override async Task OnInitializedAsync()
     {
         await Task.Delay(1000);
+        if (_disposed)
+            return;
         await CheckApiHealth();
 
         checkApiHealthTimer = new(15000);
@@ -85,5 +88,9 @@ public partial class OfflineDetector : ComponentBase, IDisposable
         await InvokeAsync(StateHasChanged);
     }
 
-    public void Dispose() => checkApiHealthTimer?.Dispose();
+    public void Dispose()
+    {
+        _disposed = true;
+        checkApiHealthTimer?.Dispose();
+    }
 }
