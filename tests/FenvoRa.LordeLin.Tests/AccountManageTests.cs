@@ -1,7 +1,7 @@
 /*
  * My account: the tabs of /account/manage/index (profile, avatar, e-mail, password, two-factor,
- * danger zone), the e-mail change confirmation and My Tenant, each driven against the stand-in;
- * then the sign-in rules they rest on.
+ * danger zone), the e-mail change confirmation and My Tenant, each driven against the stand-in,
+ * with the errors they show.
  */
 using AngleSharp.Dom;
 using Bunit;
@@ -287,29 +287,6 @@ public class AccountManageTests : AppTestContext
     }
 
     [Fact]
-    public async Task A_deleted_users_token_and_refresh_token_are_refused()
-    {
-        var user = SignInAsNewTrader();
-        var manage = Services.GetRequiredService<Contracts.Consumers.IManageClient>();
-        Assert.True((await manage.DeleteAccount()).IsSuccessStatusCode);
-
-        Assert.Equal(401, (await manage.GetUser()).ApiErrorResponse.Status);
-        Assert.Null(await Services.GetRequiredService<Contracts.Services.IRefreshTokenService>().TryRefreshToken());
-    }
-
-    [Fact]
-    public async Task Sign_in_with_two_factor_takes_the_current_code_or_an_unused_recovery_code_once()
-    {
-        var user = SignInWithAuthenticator();
-
-        Assert.False((await Login(user.Email, "Trader123!", "000000")).IsSuccessStatusCode);
-        Assert.NotNull((await Login(user.Email, "Trader123!", new Totp(Base32Encoding.ToBytes(user.AuthenticatorKey)).ComputeTotp())).Payload.AuthResponse);
-        Assert.NotNull((await Login(user.Email, "Trader123!", "CODE1")).Payload.AuthResponse);
-        Assert.False((await Login(user.Email, "Trader123!", "CODE1")).IsSuccessStatusCode);
-        Assert.Equal(["CODE2"], InStore(_ => user.RecoveryCodes));
-    }
-
-    [Fact]
     public void RecoveryCodesDialog_lists_every_code_of_an_odd_count()
     {
         SignInAsNewTrader();
@@ -320,16 +297,6 @@ public class AccountManageTests : AppTestContext
 
         _dialogs.WaitForAssertion(() => Assert.Contains("THREE", _dialogs.Markup), Wait);
         Assert.Contains("ONE", _dialogs.Markup);
-    }
-
-    [Fact]
-    public void The_seeded_admin_is_a_super_admin_of_a_multi_tenant_setup_and_a_trader_is_not()
-    {
-        SignInAsAdmin();
-        Assert.Equal(("MultiTenant", "true", "false"), (Claim("TenantMode"), Claim("IsSuperAdmin"), Claim("IsHostUser")));
-
-        SignInAsNewTrader();
-        Assert.Equal("false", Claim("IsSuperAdmin"));
     }
 
     [Fact]

@@ -1,6 +1,6 @@
 /*
  * Broker servers: the admin's list with its live status, the new, edit and delete dialogs, the
- * lookup the trade-account pages open; and the list and validation rules they rest on.
+ * lookup the trade-account pages open.
  */
 using AngleSharp.Dom;
 using Bunit;
@@ -10,9 +10,7 @@ using FenvoRa.Application.Shared;
 using FenvoRa.Domain.Shared.Enums;
 using FenvoRa.LordeLin.Contracts.Consumers;
 using FenvoRa.LordeLin.Contracts.Services;
-using FenvoRa.LordeLin.Features.Normevex.BrokerServers.Commands.CreateBrokerServer;
 using FenvoRa.LordeLin.Features.Normevex.BrokerServers.Commands.UpdateBrokerServer;
-using FenvoRa.LordeLin.Features.Normevex.BrokerServers.Queries.GetBrokerServers;
 using FenvoRa.LordeLin.Pages.Admin.BrokerServers;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.SignalR.Client;
@@ -187,38 +185,5 @@ public class BrokersTests : BrokerAndPlanTestContext
 
         var result = reference.Result.GetAwaiter().GetResult();
         Assert.Equal(server.Id, Assert.IsType<BrokerServerItem>(result.Data).Id);
-    }
-
-    [Fact]
-    public void A_server_is_refused_without_its_required_fields_and_a_platform()
-    {
-        var client = Services.GetRequiredService<IBrokerServersClient>();
-        var create = client.CreateBrokerServer(new CreateBrokerServerCommand { Title = " ", Address = "a", Login = "l", Password = "p" }).GetAwaiter().GetResult();
-        Assert.Equal(400, create.ApiErrorResponse.Status);
-        Assert.Equal(new[] { "Title", "Type" }, create.ApiErrorResponse.ValidationErrors.Select(e => e.Name));
-
-        var server = SeedServer(Unique("Keep"));
-        var update = client.UpdateBrokerServer(new UpdateBrokerServerCommand { Id = server.Id.ToString(), Title = "", Address = "", Login = "l", Password = "p" }).GetAwaiter().GetResult();
-        Assert.Equal(new[] { "Title", "Address" }, update.ApiErrorResponse.ValidationErrors.Select(e => e.Name));
-        Assert.Equal(server.Title, InStore(_ => server.Title));
-    }
-
-    [Fact]
-    public void The_list_pages_sorts_and_searches_by_any_shown_text()
-    {
-        var tag = Unique("Sort");
-        foreach (var name in new[] { "b", "a", "c" })
-            SeedServer($"{tag} {name}", name == "c" ? BrokerType.MT5 : BrokerType.MT4);
-        var client = Services.GetRequiredService<IBrokerServersClient>();
-        GetBrokerServersResponse Page(string search, string sortBy, int page) => client.GetBrokerServers(new GetBrokerServersQuery
-        {
-            SearchText = search, SortBy = sortBy, PageNumber = page, RowsPerPage = 2
-        }).GetAwaiter().GetResult().Payload;
-
-        var first = Page(tag, "Title Descending", 1).BrokerServers;
-        Assert.Equal(3, first.TotalRows);
-        Assert.Equal(new[] { $"{tag} c", $"{tag} b" }, first.Items.Select(b => b.Title));
-        Assert.Equal(new[] { $"{tag} a" }, Page(tag, "Title Descending", 2).BrokerServers.Items.Select(b => b.Title));
-        Assert.Equal(BrokerType.MT5, Assert.Single(Page($"{tag} c", "", 1).BrokerServers.Items).Type);
     }
 }

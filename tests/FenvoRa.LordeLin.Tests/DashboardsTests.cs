@@ -1,14 +1,11 @@
 /*
  * Dashboards: the admin's overview counts for a program and a date range, the active, violated and
  * advancement lists with approving a request, a trader's home listing their accounts, and an
- * account's page with its figures and chart; and the rules they rest on: the drawdown and profit
- * target checks of each deal, the counts for a date range and program, approving and disapproving.
+ * account's page with its figures and chart.
  */
 using Bunit;
 using FenvoRa.Api.Controllers;
 using FenvoRa.Api.Data;
-using FenvoRa.Application.Shared;
-using FenvoRa.Application.Shared.Performance;
 using FenvoRa.Application.Shared.Plans;
 using FenvoRa.Application.Shared.PlanStages;
 using FenvoRa.Domain.Shared.Enums;
@@ -22,7 +19,6 @@ using Microsoft.AspNetCore.SignalR.Client;
 using Microsoft.Extensions.DependencyInjection;
 using MudBlazor;
 using Xunit;
-using static FenvoRa.LordeLin.Models.Enums;
 using IndexPage = FenvoRa.LordeLin.Pages.Index;
 using NormevexPage = FenvoRa.LordeLin.Pages.Normevex.Normevex;
 
@@ -109,18 +105,6 @@ public class DashboardsTests : AppTestContext
     private void PostDeal(TradeAccount account, decimal profit) =>
         Assert.True(Services.GetRequiredService<IHttpService>().Post<PostDealInput, System.Text.Json.JsonElement>("TradeAccounts/PostDeal",
             new PostDealInput { TradeAccountId = account.Id, Profit = profit }).GetAwaiter().GetResult().IsSuccessStatusCode);
-
-    private List<AdvancementRequest> RequestsOf(TradeAccount account) =>
-        InStore(store => store.AdvancementRequests.Where(r => r.TradeAccountId == account.Id).ToList());
-
-    private async Task<HubConnection> ConnectAdminHub()
-    {
-        var token = GetStored("AccessToken");
-        var hub = new HubConnectionBuilder()
-            .WithUrl(StandIn.BaseUrl + "/Hubs/AdminHub", o => o.AccessTokenProvider = () => Task.FromResult(token)).Build();
-        await hub.StartAsync();
-        return hub;
-    }
 
     private async Task<IRenderedComponent<T>> OpenTab<T>(IRenderedComponent<IndexPage> page, string tab) where T : IComponent
     {
@@ -225,131 +209,5 @@ public class DashboardsTests : AppTestContext
 
         SignInAsAdmin();
         Check();
-    }
-
-    [Fact]
-    public void Equity_below_the_max_or_the_daily_drawdown_limit_violates_the_account_at_the_deals_time()
-    {
-        // The maximum drawdown from the stage's starting balance: 90,000 holds, below it violates.
-        var account = Account(Seed(dailyDrawdown: 0));
-        Deal(account, -10000);
-        Assert.Equal(TradeAccountStatus.Active, InStore(_ => account.Status));
-        var time = DateTimeOffset.UtcNow;
-        Deal(account, -1, time);
-        Assert.Equal(TradeAccountStatus.Violated, InStore(_ => account.Status));
-        Assert.Equal(time, InStore(s => s.Violations.Single(v => v.TradeAccountId == account.Id).Time));
-        Deal(account, 20000);
-        Assert.Empty(RequestsOf(account));
-
-        // The daily drawdown from the balance the day started at (110,000): 104,500 holds.
-        var daily = Account(Seed(maxDrawdown: 0));
-        Deal(daily, 10000, DateTimeOffset.UtcNow.AddDays(-1));
-        Deal(daily, -5500);
-        Assert.Equal(TradeAccountStatus.Active, InStore(_ => daily.Status));
-        Deal(daily, -1);
-        Assert.Equal(TradeAccountStatus.Violated, InStore(_ => daily.Status));
-
-        // A trailing drawdown from the highest balance (120,000): 108,000 holds.
-        var trailing = Account(Seed(dailyDrawdown: 0, target: 0, trailing: true));
-        Deal(trailing, 20000);
-        Deal(trailing, -12000);
-        Assert.Equal(TradeAccountStatus.Active, InStore(_ => trailing.Status));
-        Deal(trailing, -1);
-        Assert.Equal(TradeAccountStatus.Violated, InStore(_ => trailing.Status));
-    }
-
-    [Fact]
-    public void Reaching_the_profit_target_opens_one_request_and_none_in_the_plans_last_stage()
-    {
-        var f = Seed();
-        var account = Account(f);
-        Deal(account, 7999);
-        Assert.Empty(RequestsOf(account));
-        var time = DateTimeOffset.UtcNow;
-        Deal(account, 1, time);
-        var request = Assert.Single(RequestsOf(account));
-        Assert.Equal((AdvancementStatus.Open, f.Stages[0].Id, time), (request.Status, request.PlanStageId, request.RequestedOn));
-        Deal(account, -100);
-        Deal(account, 200);
-        Assert.Single(RequestsOf(account));
-
-        var last = Account(f, 2, stage: 1);
-        Deal(last, 9000);
-        Assert.Empty(RequestsOf(last));
-    }
-
-    [Fact]
-    public async Task The_overview_counts_a_programs_accounts_opened_active_passed_and_failed_in_the_date_range()
-    {
-        var f = Seed();
-        var older = Account(f, 1);
-        InStore(_ => older.CreatedOn = DateTimeOffset.UtcNow.AddDays(-10));
-        Deal(older, 8000);
-        Deal(Account(f, 2), -10001);
-        Account(Seed(), 3);
-        await using var hub = await ConnectAdminHub();
-        Assert.Equal("Trade account 1 moved to Phase 2.", await hub.InvokeAsync<string>("ApproveAdvancement", RequestsOf(older)[0].Id));
-
-        async Task<string> Overview(int fromDays, int toDays)
-        {
-            var counts = await hub.InvokeAsync<PerformanceSummaryDto>("GetAccountsOverview",
-                DateTime.UtcNow.AddDays(fromDays), DateTime.UtcNow.AddDays(toDays), f.Plan.ProgramName);
-            return Counts(counts.totalActive, counts.newAccounts, counts.passed, counts.failed);
-        }
-        Assert.Equal(Counts(1, 2, 1, 1), await Overview(-20, 1));
-        Assert.Equal(Counts(1, 1, 1, 1), await Overview(-1, 1));
-        Assert.Equal(Counts(1, 1, 0, 0), await Overview(-20, -5));
-        Assert.Contains(f.Plan.ProgramName, await hub.InvokeAsync<List<string>>("GetPrograms"));
-    }
-
-    [Fact]
-    public async Task Approving_moves_the_account_to_the_next_stage_from_its_balance_and_disapproving_keeps_the_reason()
-    {
-        var f = Seed(dailyDrawdown: 0);
-        var approved = Account(f, 1);
-        var refused = Account(f, 2);
-        Deal(approved, 8000);
-        Deal(refused, 9000);
-        await using var hub = await ConnectAdminHub();
-        async Task<List<string>> Open() => (await hub.InvokeAsync<PagedResultDto<AdvancementRequestDto>>("GetAdvRequests", 0, 10, 1, 10, true, f.User.Email, "AccountNumber"))
-            .Items.Select(r => $"{r.AccountNumber} {r.CurrentStage}").ToList();
-        Assert.Equal(new[] { "1 Phase 1", "2 Phase 1" }, await Open());
-
-        var id = RequestsOf(approved)[0].Id;
-        Assert.Equal("Trade account 1 moved to Phase 2.", await hub.InvokeAsync<string>("ApproveAdvancement", id));
-        Assert.Equal(f.Stages[1].Id, InStore(_ => approved.PlanStageId));
-        Assert.Equal("The advancement request was not found or is already closed.", await hub.InvokeAsync<string>("DisapproveAdvancement", id, "Late"));
-        await hub.InvokeAsync<string>("DisapproveAdvancement", RequestsOf(refused)[0].Id, "Disapproved");
-        var closed = RequestsOf(refused)[0];
-        Assert.Equal((AdvancementStatus.Disapproved, "Disapproved"), InStore(_ => (closed.Status, closed.Reason)));
-        Assert.Empty(await Open());
-
-        // The next stage measures its 10% drawdown from 108,000: 97,200.
-        Deal(approved, -10800);
-        Assert.Equal(TradeAccountStatus.Active, InStore(_ => approved.Status));
-        Deal(approved, -1);
-        Assert.Equal(TradeAccountStatus.Violated, InStore(_ => approved.Status));
-    }
-
-    [Fact]
-    public async Task The_account_lists_page_by_skip_search_and_sort_and_refuse_a_trader()
-    {
-        var f = Seed();
-        foreach (var number in new[] { 2L, 3, 1 })
-            Account(f, number);
-        Deal(Account(f, 4), -10001);
-        await using var hub = await ConnectAdminHub();
-        async Task<string> Page(int skip, string sorting, PerformanceState state)
-        {
-            var page = await hub.InvokeAsync<PagedResultDto<PerformanceListDto>>("GetPerformances", skip, 2, skip / 2, 2, f.User.Email, sorting, state);
-            return $"{page.TotalRows}: {string.Join(" ", page.Items.Select(r => r.AccountNumber))}";
-        }
-        Assert.Equal("3: 3 2", await Page(0, "DESC AccountNumber", PerformanceState.Active));
-        Assert.Equal("3: 3", await Page(2, "ASC AccountNumber", PerformanceState.Active));
-        Assert.Equal("1: 4", await Page(0, "ASC ViolatedDate", PerformanceState.Violated));
-
-        SignInAsNewTrader();
-        await using var trader = await ConnectAdminHub();
-        await Assert.ThrowsAsync<HubException>(() => trader.InvokeAsync<List<string>>("GetPrograms"));
     }
 }

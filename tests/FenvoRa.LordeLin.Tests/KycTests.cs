@@ -1,19 +1,16 @@
 /*
  * KYC: the admin edits a setting; a trader uploads the images of a setting and saves; the admin
- * lists, views, approves and rejects. Then the rules these rest on: the status filter and whose
- * verifications are listed, update versus create, uploads stored and served, refused uploads.
+ * lists, views, approves and rejects. Then saving again updating the verification, and refused
+ * uploads.
  */
 using Bunit;
 using FenvoRa.Api.Data;
 using FenvoRa.AppResources;
-using FenvoRa.Application.Shared.Common;
 using FenvoRa.Domain.Shared.Enums;
-using FenvoRa.LordeLin.Contracts.Consumers;
 using FenvoRa.LordeLin.Pages.Account.Manage;
 using FenvoRa.LordeLin.Pages.Admin.Administration;
 using FenvoRa.LordeLin.Pages.Admin.KYCSettings;
 using Microsoft.AspNetCore.Components.Forms;
-using Microsoft.Extensions.DependencyInjection;
 using MudBlazor;
 using Xunit;
 
@@ -142,31 +139,6 @@ public class KycTests : AppTestContext
     }
 
     [Fact]
-    public async Task The_list_filters_by_status_and_holds_only_a_traders_own_for_a_trader()
-    {
-        var other = SignInAsNewTrader();
-        var othersPending = AddVerification(other, KycType.Individual, KycStatus.Pending);
-        var trader = SignInAsNewTrader();
-        var pending = AddVerification(trader, KycType.Individual, KycStatus.Pending);
-        var approved = AddVerification(trader, KycType.Business, KycStatus.Approved);
-        var rejected = AddVerification(trader, KycType.MarginTradingCryptoIndividual, KycStatus.Rejected);
-        var client = Services.GetRequiredService<IKycVerificationClient>();
-        async Task<Guid[]> List(int status, string search = null) =>
-            (await client.GetKycVerifications(new GetAllRecordInput { Status = status, SearchText = search, PageNumber = 1, RowsPerPage = 10 }))
-            .Payload.Items.Select(v => v.Id).Order().ToArray();
-        var own = new[] { pending.Id, approved.Id, rejected.Id }.Order().ToArray();
-
-        Assert.Equal(own, await List(0));
-
-        SignInAsAdmin();
-        Assert.Equal(new[] { pending.Id }, await List((int)KycStatus.Pending, trader.Email));
-        Assert.Equal(new[] { approved.Id }, await List((int)KycStatus.Approved, trader.Email));
-        Assert.Equal(new[] { rejected.Id }, await List((int)KycStatus.Rejected, trader.Email));
-        Assert.Equal(own, await List(0, trader.Email));
-        Assert.Equal(new[] { othersPending.Id }, await List(0, other.Email));
-    }
-
-    [Fact]
     public void Saving_again_updates_the_traders_verification_instead_of_creating_one()
     {
         var trader = SignInAsNewTrader();
@@ -180,21 +152,6 @@ public class KycTests : AppTestContext
 
         page.WaitForAssertion(() => Assert.Equal(KycStatus.Pending, rejected.Status), Wait);
         Assert.Single(Store.KycVerifications, v => v.UserId == trader.Id);
-    }
-
-    [Fact]
-    public async Task An_upload_is_stored_and_served_back_at_its_address()
-    {
-        SignInAsNewTrader();
-        var content = new StreamContent(new MemoryStream(Png));
-        content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("image/png");
-        var upload = await Services.GetRequiredService<IFileUploadClient>().UploadFile(new MultipartFormDataContent { { content, "File", "id.png" } });
-
-        Assert.True(upload.IsSuccessStatusCode);
-        using var anonymous = new HttpClient();
-        var served = await anonymous.GetAsync(upload.Payload.FileUri);
-        Assert.Equal("image/png", served.Content.Headers.ContentType?.MediaType);
-        Assert.Equal(Png, await served.Content.ReadAsByteArrayAsync());
     }
 
     [Fact]

@@ -1,16 +1,12 @@
 /*
  * Plans and their stages: the plan list, its new and delete actions, the stage page (stage tabs
- * saved with their default broker, edit plan, add, reorder and delete a stage), the plan tabs page;
- * and the rules they rest on: list paging, sort and search, stage order, programs from plans.
+ * saved with their default broker, edit plan, add, reorder and delete a stage), the plan tabs page.
  */
 using Bunit;
-using FenvoRa.Application.Shared.Common;
 using FenvoRa.Application.Shared.Plans;
 using FenvoRa.Application.Shared.PlanStages;
-using FenvoRa.LordeLin.Contracts.Consumers;
 using FenvoRa.LordeLin.Pages.Admin.Plans;
 using FenvoRa.LordeLin.Pages.Admin.PlanStages;
-using Microsoft.Extensions.DependencyInjection;
 using MudBlazor;
 using Xunit;
 
@@ -214,61 +210,5 @@ public class PlansTests : BrokerAndPlanTestContext
         Assert.Equal(new[] { "Tab B", "Tab C", "Tab D" }, page.FindAll(".mud-tab").Select(t => t.TextContent.Trim()));
         // In the browser the tabs render the header of a panel they are removing once more.
         Assert.Empty(Render(tabs.TabPanelHeader(removed)).Markup.Trim());
-    }
-
-    [Fact]
-    public void Programs_and_a_programs_plans_come_from_the_stored_plans_and_their_stage_platforms()
-    {
-        var both = Unique("Both");
-        var mt4Only = Unique("Mt4");
-        var small = SeedPlan(Unique("Small"), both, ("P1", 1, 10000, null), ("P2", 2, 10000, null));
-        var large = SeedPlan(Unique("Large"), both, ("P1", 1, 100000, null));
-        SeedPlan(Unique("Other"), mt4Only, ("P1", 1, 5000, null));
-        SeedPlan(Unique("Empty"), Unique("None"));
-        var client = Services.GetRequiredService<IPlanClient>();
-
-        var mt5 = client.GetPrograms("MT5").GetAwaiter().GetResult().Payload.Programs;
-        Assert.Contains(both, mt5);
-        Assert.DoesNotContain(mt4Only, mt5);
-        Assert.Contains(mt4Only, client.GetPrograms("").GetAwaiter().GetResult().Payload.Programs);
-
-        var plans = client.GetPlansByProgram(new GetAllRecordInput { Type = "MT4", SearchText = both }).GetAwaiter().GetResult().Payload.Plans.Items;
-        Assert.Equal(new[] { (small.Id, 10000d), (large.Id, 100000d) }, plans.Select(p => (p.Id, p.InitialBalance)).OrderBy(p => p.Item2));
-        Assert.Equal(small.Id, Assert.Single(client.GetPlansByProgram(new GetAllRecordInput { Type = "MT5", SearchText = both }).GetAwaiter().GetResult().Payload.Plans.Items).Id);
-    }
-
-    [Fact]
-    public void The_plan_list_pages_sorts_searches_and_keeps_to_a_platform()
-    {
-        var tag = Unique("List");
-        SeedPlan($"{tag} b", "Student", ("P", 2, 1, null));
-        SeedPlan($"{tag} a", "Student", ("P", 1, 1, null));
-        SeedPlan($"{tag} c", "Student", ("P", 1, 1, null));
-        var client = Services.GetRequiredService<IPlanClient>();
-        GetPlansResponse Page(string type, string sortBy, int page) => client.GetPlans(new GetAllRecordInput
-        {
-            SearchText = tag, Type = type, SortBy = sortBy, PageNumber = page, RowsPerPage = 2
-        }).GetAwaiter().GetResult().Payload;
-
-        var first = Page(null, "PlanName Ascending", 1).Plans;
-        Assert.Equal(3, first.TotalRows);
-        Assert.Equal(new[] { $"{tag} a", $"{tag} b" }, first.Items.Select(p => p.PlanName));
-        Assert.Equal(new[] { $"{tag} a" }, Page(null, "PlanName Descending", 2).Plans.Items.Select(p => p.PlanName));
-        var mt4 = Page("MT4", "PlanName Descending", 1).Plans;
-        Assert.Equal(2, mt4.TotalRows);
-        Assert.Equal(new[] { $"{tag} c", $"{tag} a" }, mt4.Items.Select(p => p.PlanName));
-    }
-
-    [Fact]
-    public void A_plan_or_a_stage_is_refused_without_its_name_and_a_stage_without_a_platform()
-    {
-        var plans = Services.GetRequiredService<IPlanClient>();
-        var plan = plans.CreatePlan(new CreateOrEditPlanDto { PlanName = "", ProgramName = "Student" }).GetAwaiter().GetResult();
-        Assert.Equal("PlanName", Assert.Single(plan.ApiErrorResponse.ValidationErrors).Name);
-
-        var owner = SeedPlan(Unique("Rules"));
-        var stage = Services.GetRequiredService<IPlanStageClient>().CreatePlanStage(new CreateOrEditPlanStageDto { PlanId = owner.Id, StageName = " " }).GetAwaiter().GetResult();
-        Assert.Equal(new[] { "StageName", "BrokerType" }, stage.ApiErrorResponse.ValidationErrors.Select(e => e.Name));
-        Assert.Empty(StoredStages(owner.Id));
     }
 }

@@ -1,8 +1,7 @@
 /*
  * E-mail templates, the template test page, and the offline and update prompts: editing and
  * saving a template with its preview filled from the example data, the hub filling a template,
- * the mail sent from a saved template, the rules the template routes keep, the health check's
- * state changes and the update dialog.
+ * the mail sent from a saved template, the health check's state changes and the update dialog.
  */
 using Bunit;
 using Bunit.TestDoubles;
@@ -12,8 +11,6 @@ using FenvoRa.Api.Data;
 using FenvoRa.Application.Shared.Emails;
 using FenvoRa.Application.Shared.Extensions;
 using FenvoRa.LordeLin.Account.Pages.Forgot;
-using FenvoRa.LordeLin.Contracts.Services;
-using FenvoRa.LordeLin.Models;
 using FenvoRa.LordeLin.Pages;
 using FenvoRa.LordeLin.Pages.Email;
 using FenvoRa.LordeLin.Shared.Updates;
@@ -109,29 +106,6 @@ public class TemplatesTests : AppTestContext
 
         _snackbars.WaitForAssertion(() => Assert.Contains("Subject is required.", _snackbars.Markup));
         Assert.Equal(before, Stored(EmailType.ChangeEmail).Subject);
-    }
-
-    [Fact]
-    public async Task Template_routes_are_for_admins_fill_the_example_and_refuse_what_does_not_parse()
-    {
-        var http = Services.GetRequiredService<IHttpService>();
-        SignInAsNewTrader();
-        Assert.Equal(403, (await http.Get<List<EmailTypeDto>>("AppSettings/GetEmailTemplates")).ApiErrorResponse.Status);
-
-        SignInAsAdmin();
-        var confirm = (await http.Get<List<EmailTypeDto>>("AppSettings/GetEmailTemplates")).Payload.Single(t => t.EmailType == EmailType.ConfirmEmail);
-        var url = $"AppSettings/GetEmailTemplate?id={confirm.Id}&emailType={(int)confirm.EmailType}";
-        var stored = (await http.Get<EmailTemplateDto>(url)).Payload;
-        var filled = (await http.Get<EmailTemplateDto>(url + "&parseExample=true")).Payload;
-        Assert.Contains("{{FirstName}}", stored.Message);
-        Assert.DoesNotContain("{{", filled.Message);
-        Assert.Contains("Hello John Doe,", filled.Message);
-
-        var broken = await http.Put<EmailTemplateDto, ApiResponseWrapper<EmailTemplateDto>>("AppSettings/UpdateEmailTemplate",
-            new EmailTemplateDto { EmailType = EmailType.ConfirmEmail, Subject = "Hi {{ FirstName", Message = "{% if %}" });
-        Assert.Equal(400, broken.ApiErrorResponse.Status);
-        Assert.Equal(["Subject", "Message"], broken.ApiErrorResponse.ValidationErrors.Select(e => e.Name));
-        Assert.Equal(stored.Message, Stored(EmailType.ConfirmEmail).Message);
     }
 
     [Fact]

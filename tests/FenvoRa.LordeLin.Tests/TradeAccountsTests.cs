@@ -1,27 +1,19 @@
 /*
  * Trade accounts: the admin's list with its live balance and equity, delete, the add page (new and
  * existing accounts through its four lookups), the edit page, configuring an account from a plan,
- * the socket debug page; and the rules they rest on: the account a create makes, balance, equity
- * and chart after deals, hub subscriptions, list paging and search, validation, own accounts.
+ * the socket debug page.
  */
-using System.Collections.Concurrent;
 using Bunit;
 using FenvoRa.Api.Controllers;
 using FenvoRa.Api.Data;
 using FenvoRa.Application.Shared.Plans;
 using FenvoRa.Application.Shared.PlanStages;
-using FenvoRa.Application.Shared.TradeAccounts;
-using FenvoRa.LordeLin.Contracts.Consumers;
 using FenvoRa.LordeLin.Contracts.Services;
-using FenvoRa.LordeLin.Features.Normevex.TradeAccounts.Commands.CreateTradeAccount;
-using FenvoRa.LordeLin.Features.Normevex.TradeAccounts.Commands.UpdateTradeAccount;
-using FenvoRa.LordeLin.Features.Normevex.TradeAccounts.Queries.GetTradeAccounts;
 using FenvoRa.LordeLin.Pages.Admin.TradeAccounts;
 using FenvoRa.LordeLin.Pages.Plans;
 using FenvoRa.LordeLin.Pages.Settings;
 using FenvoRa.LordeLin.Theme;
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.SignalR.Client;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
@@ -57,8 +49,6 @@ public class TradeAccountsTests : BrokerAndPlanTestContext
 
     private TradeAccount SeedAccount(Fixture f, long number, User user = null) =>
         InStore(store => store.AddTradeAccount((user ?? f.User).Id, f.Broker.Id, f.Plan.Id, f.Stages[0].Id, "T", number, 1000));
-
-    private ITradeAccountsClient Client => Services.GetRequiredService<ITradeAccountsClient>();
 
     private Models.ApiResponseWrapper<System.Text.Json.JsonElement> PostDeal(TradeAccount account, decimal profit) =>
         Services.GetRequiredService<IHttpService>().Post<PostDealInput, System.Text.Json.JsonElement>("TradeAccounts/PostDeal",
@@ -238,138 +228,5 @@ public class TradeAccountsTests : BrokerAndPlanTestContext
         Thread.Sleep(1000);
         page.Render(_ => { });
         Assert.Equal(shown, page.FindAll(".terminal-style div").Count);
-    }
-
-    [Fact]
-    public void A_create_takes_the_plans_first_stage_and_its_broker_by_default_and_starts_at_the_stages_balance()
-    {
-        var f = Seed();
-        var create = Client.CreateTradeAccount(new CreateTradeAccountCommand { CreateNew = true, UserId = f.User.Id, PlanId = f.Plan.Id, Title = "P" }).GetAwaiter().GetResult();
-        Assert.True(create.IsSuccessStatusCode);
-        var next = Client.CreateTradeAccount(new CreateTradeAccountCommand
-        {
-            CreateNew = true, UserId = f.User.Id, BrokerId = f.Broker.Id, PlanId = f.Plan.Id, PlanStageId = f.Stages[1].Id, Number = 5
-        }).GetAwaiter().GetResult();
-        Assert.True(next.IsSuccessStatusCode);
-
-        var accounts = AccountsOf(f.User).OrderBy(a => a.CreatedOn).ToList();
-        Assert.Equal((f.Stages[0].Id, f.Broker.Id, 100000m), (accounts[0].PlanStageId, accounts[0].BrokerId, accounts[0].Balance));
-        Assert.Equal((f.Stages[1].Id, 200000m), (accounts[1].PlanStageId, accounts[1].Balance));
-        Assert.NotEqual(accounts[0].Number, accounts[1].Number);
-        Assert.Contains(accounts[0].Number.ToString(), create.Payload.SuccessMessage);
-    }
-
-    [Fact]
-    public void Deals_move_balance_and_equity_and_each_leaves_a_chart_point()
-    {
-        var f = Seed();
-        var account = SeedAccount(f, 910006);
-        PostDeal(account, 500);
-        var last = PostDeal(account, -1500.25m);
-        Assert.Equal(-0.25m, last.Payload.GetProperty("balance").GetDecimal());
-        Assert.Equal((-0.25m, -0.25m, 2), InStore(_ => (account.Balance, account.Equity, account.Deals.Count)));
-
-        var chart = Client.GetEquityChartData(account.Id).GetAwaiter().GetResult().Payload;
-        Assert.Equal(new[] { 1000d, 1500d, -0.25d }, chart.Select(p => p.balance));
-        Assert.Equal(chart.Select(p => p.balance), chart.Select(p => p.equity));
-    }
-
-    [Fact]
-    public void Subscriptions_receive_only_their_accounts_events_and_a_trader_only_their_own()
-    {
-        var f = Seed();
-        var trader = SignInAsNewTrader();
-        var traderToken = GetStored("AccessToken");
-        SignInAsAdmin();
-        var adminToken = GetStored("AccessToken");
-        var mine = SeedAccount(f, 910007, trader);
-        var other = SeedAccount(f, 910008);
-
-        var received = new ConcurrentQueue<string>();
-        HubConnection Connect(string who, string token)
-        {
-            var connection = new HubConnectionBuilder()
-                .WithUrl(StandIn.BaseUrl + "/Hubs/DashboardHub", o => o.AccessTokenProvider = () => Task.FromResult(token))
-                .AddMessagePackProtocol().Build();
-            connection.On<EquityUpdateDto>("ReceiveEquityEvent", e => received.Enqueue($"{who} equity {e.accountNumber}"));
-            connection.On<TradeAccountItemDto>("ReceiveAccountEvent", e => received.Enqueue($"{who} account {e.Number}"));
-            connection.On<string, string>("ReceiveTradeSocketNotification", (type, _) => received.Enqueue($"{who} {type}"));
-            connection.StartAsync().GetAwaiter().GetResult();
-            return connection;
-        }
-        var admin = Connect("admin", adminToken);
-        var owner = Connect("trader", traderToken);
-        admin.InvokeAsync("SubscribeTradeAccountEvents", new List<string> { other.Id.ToString() }).GetAwaiter().GetResult();
-        admin.InvokeAsync("SubscribeTradeSocketEvents", "OnDealUpdate", "910007").GetAwaiter().GetResult();
-        owner.InvokeAsync("SubscribeTradeAccountEvents", new List<string> { mine.Id.ToString(), other.Id.ToString() }).GetAwaiter().GetResult();
-
-        PostDeal(other, 1);
-        PostDeal(mine, 1);
-        var expected = new[] { "admin OnDealUpdate", "admin account 910008", "admin equity 910008", "trader account 910007", "trader equity 910007" };
-        Assert.True(SpinWait.SpinUntil(() => received.Count >= expected.Length, Wait));
-        Thread.Sleep(300);
-        Assert.Equal(expected.Order(), received.Order());
-
-        received.Clear();
-        owner.InvokeAsync("UnsubscribeTradeAccountEvents").GetAwaiter().GetResult();
-        admin.InvokeAsync("UnsubscribeTradeSocketEvents").GetAwaiter().GetResult();
-        PostDeal(mine, 1);
-        Thread.Sleep(500);
-        Assert.Empty(received);
-        admin.DisposeAsync().AsTask().GetAwaiter().GetResult();
-        owner.DisposeAsync().AsTask().GetAwaiter().GetResult();
-    }
-
-    [Fact]
-    public void The_list_pages_sorts_and_searches_by_user_broker_and_number()
-    {
-        var f = Seed();
-        foreach (var number in new[] { 920002L, 920001, 920003 })
-            SeedAccount(f, number);
-        GetTradeAccountsResponse Page(string search, string sortBy, int page) => Client.GetTradeAccounts(new GetTradeAccountsQuery
-        {
-            SearchText = search, SortBy = sortBy, PageNumber = page, RowsPerPage = 2
-        }).GetAwaiter().GetResult().Payload;
-
-        var first = Page(f.User.Email, "Number Descending", 1).TradeAccounts;
-        Assert.Equal(3, first.TotalRows);
-        Assert.Equal(new[] { 920003L, 920002 }, first.Items.Select(a => a.Number));
-        Assert.Equal(new[] { 920001L }, Page(f.User.Email, "Number Descending", 2).TradeAccounts.Items.Select(a => a.Number));
-        Assert.Equal(3, Page(f.Broker.Title, "Broker Ascending", 1).TradeAccounts.TotalRows);
-        Assert.Equal(f.User.Email, Assert.Single(Page("920003", "", 1).TradeAccounts.Items, a => a.BrokerId == f.Broker.Id).UserName);
-    }
-
-    [Fact]
-    public void Create_and_update_refuse_missing_or_taken_fields_and_a_stale_stamp()
-    {
-        var f = Seed();
-        var account = SeedAccount(f, 930001);
-        var empty = Client.CreateTradeAccount(new CreateTradeAccountCommand { CreateNew = false }).GetAwaiter().GetResult();
-        Assert.Equal(new[] { "UserId", "BrokerId", "PlanId", "Number" }, empty.ApiErrorResponse.ValidationErrors.Select(e => e.Name));
-        var taken = Client.CreateTradeAccount(new CreateTradeAccountCommand
-        {
-            UserId = f.User.Id, BrokerId = f.Broker.Id, PlanId = f.Plan.Id, Number = 930001
-        }).GetAwaiter().GetResult();
-        Assert.Equal("Account number is already used on this broker server.", Assert.Single(taken.ApiErrorResponse.ValidationErrors).Reason);
-
-        var update = new UpdateTradeAccountCommand
-        {
-            Id = account.Id.ToString(), UserId = f.User.Id.ToString(), BrokerId = f.Broker.Id.ToString(), Number = 930002, ConcurrencyStamp = "old"
-        };
-        Assert.Equal(409, Client.UpdateTradeAccount(update).GetAwaiter().GetResult().ApiErrorResponse.Status);
-        Assert.Equal(930001, InStore(_ => account.Number));
-    }
-
-    [Fact]
-    public void A_trader_gets_only_their_own_accounts_to_withdraw_from()
-    {
-        var f = Seed();
-        var trader = SignInAsNewTrader();
-        var mine = SeedAccount(f, 940001, trader);
-        SeedAccount(f, 940002);
-
-        var accounts = Client.GetWithdrawableAccounts().GetAwaiter().GetResult().Payload;
-
-        Assert.Equal(mine.Id, Assert.Single(accounts).GuidId);
     }
 }

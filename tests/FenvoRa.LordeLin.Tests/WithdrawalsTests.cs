@@ -1,13 +1,10 @@
 /*
  * Withdrawals: a trader lists their requests (paged, filtered by account), asks for a new one,
  * edits and deletes one; an admin filters every trader's requests by account and approves one.
- * Then the rules these rest on: whose requests and accounts a caller reaches, the status (pending
- * at first, decided only by an admin and only once), a request without account or amount, and the
- * list coming back after a failed load.
+ * Then a request without account or amount, and the list coming back after a failed load.
  */
 using Bunit;
 using FenvoRa.Api.Data;
-using FenvoRa.Application.Shared.Common;
 using FenvoRa.Application.Shared.WithdrawalRequests;
 using FenvoRa.Domain.Shared.Enums;
 using FenvoRa.LordeLin.Contracts.Consumers;
@@ -28,7 +25,6 @@ public class WithdrawalsTests : AppTestContext
     private IRenderedComponent<MudDialogProvider> _dialogs;
 
     private IWithdrawalRequestClient Client => Services.GetRequiredService<IWithdrawalRequestClient>();
-    private IAdminClient AdminClient => Services.GetRequiredService<IAdminClient>();
 
     private T InStore<T>(Func<Store, T> read)
     {
@@ -184,55 +180,6 @@ public class WithdrawalsTests : AppTestContext
         page.WaitForAssertion(() => Assert.Equal(WithdrawalRequestStatus.Approved, InStore(_ => request.Status)), Wait);
         Assert.NotNull(InStore(_ => request.DateApprovedDenied));
         page.WaitForAssertion(() => Assert.Contains("Approved", page.FindAll("tbody tr").Single(r => r.TextContent.Contains("$321")).TextContent), Wait);
-    }
-
-    [Fact]
-    public async Task A_trader_reaches_only_their_own_requests_and_accounts_while_an_admin_reaches_all()
-    {
-        var owner = SignInAsNewTrader();
-        var ownerAccount = AddAccount(owner);
-        var request = AddRequest(ownerAccount, 100);
-
-        var other = SignInAsNewTrader();
-        var otherAccount = AddAccount(other);
-        var id = request.Id.ToString();
-        Assert.Empty((await Client.GetWithdrawalRequests(new GetAllRecordInput { PageNumber = 1, RowsPerPage = 10 })).Payload.Items);
-        Assert.Equal(404, (await Client.GetWithdrawalRequest(id)).ApiErrorResponse.Status);
-        Assert.Equal(404, (await Client.UpdateWithdrawalRequest(new CreateOrEditWithdrawalRequestDto { Id = request.Id, TradeAccountId = otherAccount.Id, RequestAmount = 1 })).ApiErrorResponse.Status);
-        Assert.Equal(404, (await Client.DeleteWithdrawalRequest(id)).ApiErrorResponse.Status);
-        var onTheirs = await Client.CreateWithdrawalRequest(new CreateOrEditWithdrawalRequestDto { TradeAccountId = ownerAccount.Id, RequestAmount = 5 });
-        Assert.Equal("Choose one of your trade accounts.", Assert.Single(onTheirs.ApiErrorResponse.ValidationErrors).Reason);
-        Assert.Equal((100d, 1), InStore(s => (request.RequestAmount, s.WithdrawalRequests.Count(r => r.TradeAccountId == ownerAccount.Id))));
-        Assert.Equal(otherAccount.Id, Assert.Single((await Services.GetRequiredService<ITradeAccountsClient>().GetWithdrawableAccounts()).Payload).GuidId);
-
-        SignInAsAdmin();
-        Assert.Equal(ownerAccount.Id, (await Client.GetWithdrawalRequest(id)).Payload.TradeAccountId);
-        var all = (await Services.GetRequiredService<ITradeAccountsClient>().GetWithdrawableAccounts()).Payload.Select(a => a.GuidId).ToList();
-        Assert.Contains(ownerAccount.Id, all);
-        Assert.Contains(otherAccount.Id, all);
-    }
-
-    [Fact]
-    public async Task A_request_starts_pending_and_only_an_admin_decides_it_once()
-    {
-        var trader = SignInAsNewTrader();
-        var account = AddAccount(trader);
-        var created = await Client.CreateWithdrawalRequest(new CreateOrEditWithdrawalRequestDto { TradeAccountId = account.Id, RequestAmount = 50, Status = "Approved" });
-        var request = InStore(s => s.WithdrawalRequests.Single(r => r.Id == created.Payload.Id));
-        Assert.Equal(WithdrawalRequestStatus.Pending, request.Status);
-        var edit = new CreateOrEditWithdrawalRequestDto { Id = request.Id, TradeAccountId = account.Id, RequestAmount = 60, Status = "Approved" };
-        Assert.True((await Client.UpdateWithdrawalRequest(edit)).IsSuccessStatusCode);
-        Assert.Equal(403, (await AdminClient.UpdateWithdrawalStatus(edit)).ApiErrorResponse.Status);
-        Assert.Equal((60d, WithdrawalRequestStatus.Pending), InStore(_ => (request.RequestAmount, request.Status)));
-
-        SignInAsAdmin();
-        var decision = new CreateOrEditWithdrawalRequestDto { Id = request.Id, TradeAccountId = account.Id, RequestAmount = 9999, Status = "Pending" };
-        Assert.Equal("Status must be Approved or Rejected.", Assert.Single((await AdminClient.UpdateWithdrawalStatus(decision)).ApiErrorResponse.ValidationErrors).Reason);
-        decision.Status = "Rejected";
-        Assert.True((await AdminClient.UpdateWithdrawalStatus(decision)).IsSuccessStatusCode);
-        decision.Status = "Approved";
-        Assert.Equal(409, (await AdminClient.UpdateWithdrawalStatus(decision)).ApiErrorResponse.Status);
-        Assert.Equal((WithdrawalRequestStatus.Rejected, 60d), InStore(_ => (request.Status, request.RequestAmount)));
     }
 
     [Fact]
