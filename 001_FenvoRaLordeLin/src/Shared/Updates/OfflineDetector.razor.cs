@@ -36,6 +36,8 @@ public partial class OfflineDetector : ComponentBase, IDisposable
         if (_disposed)
             return;
         await CheckApiHealth();
+        if (_disposed)
+            return;
 
         checkApiHealthTimer = new(15000);
         checkApiHealthTimer.Elapsed += async (sender, args) =>
