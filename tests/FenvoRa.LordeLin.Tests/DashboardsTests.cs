@@ -8,10 +8,12 @@ using FenvoRa.Api.Controllers;
 using FenvoRa.Api.Data;
 using FenvoRa.Application.Shared.Plans;
 using FenvoRa.Application.Shared.PlanStages;
+using FenvoRa.Application.Shared.TradeAccounts;
 using FenvoRa.Domain.Shared.Enums;
 using FenvoRa.LordeLin.Contracts.Services;
 using FenvoRa.LordeLin.Shared.Dashboard.Cards;
 using FenvoRa.LordeLin.Shared.Dashboard.Tabs;
+using FenvoRa.LordeLin.Shared.StatCharts;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.SignalR;
@@ -206,6 +208,9 @@ public class DashboardsTests : AppTestContext
         Check();
         var refused = Render<NormevexPage>(p => p.Add(x => x.TradeAccountGuid, others.Id));
         refused.WaitForAssertion(() => Assert.Contains("The trade account was not found.", refused.Markup), Wait);
+        // A chart whose data cannot be had says so once its request is answered.
+        var blank = Render<BalanceEquityChart>(p => p.Add(x => x.TradeAccount, new TradeAccountDto { Id = others.Id }));
+        blank.WaitForAssertion(() => Assert.Contains("No Data present in the graph!", blank.Find("svg.apex-chart").TextContent), Wait);
 
         SignInAsAdmin();
         Check();

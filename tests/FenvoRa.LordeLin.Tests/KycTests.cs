@@ -118,6 +118,7 @@ public class KycTests : AppTestContext
 
         Click(page, () => Button(KycType.Individual, 0));
         dialogs.WaitForAssertion(() => Assert.Contains("GetFile?id=", dialogs.Find(".panzoom img").GetAttribute("src")), Wait);
+        Assert.NotEmpty(dialogs.FindAll(".mud-slider .mud-slider-tickmarks"));
         string Transform() => dialogs.Find(".panzoom-transform").GetAttribute("style");
         ClickButton(dialogs, "Zoom in");
         dialogs.WaitForAssertion(() => Assert.Contains("scale(1.349", Transform()), Wait);
@@ -171,5 +172,10 @@ public class KycTests : AppTestContext
         dialogs.FindComponents<InputFile>()[0].UploadFiles(InputFileContent.CreateFromBinary([], "empty.png", contentType: "image/png"));
         snacks.WaitForAssertion(() => Assert.Contains("File is empty", snacks.Markup), Wait);
         Assert.DoesNotContain(Resource.File_has_been_uploaded_successfully, snacks.Markup);
+
+        // Removing the file whose upload failed leaves the dialog working.
+        Click(dialogs, () => dialogs.Find(".mud-chip .mud-chip-close-button"));
+        dialogs.WaitForAssertion(() => Assert.DoesNotContain("empty.png", dialogs.Markup), Wait);
+        Assert.False(Renderer.UnhandledException.IsCompleted);
     }
 }

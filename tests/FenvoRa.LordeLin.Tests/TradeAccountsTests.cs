@@ -126,6 +126,7 @@ public class TradeAccountsTests : BrokerAndPlanTestContext
         Dialogs.WaitForAssertion(() => Assert.Equal(2, Dialogs.FindAll("tbody tr").Count), Wait);
         Assert.Equal(new[] { "Stage Name", "Initial Balnace", "Is Funded?", "Terminal Type" }, Dialogs.FindAll("th").Select(h => h.TextContent.Trim()));
         Assert.Equal(new[] { "Phase 2", "200000", "False", "1" }, Dialogs.FindAll("tbody tr")[1].QuerySelectorAll("td").Select(c => c.TextContent.Trim()));
+        Assert.Equal(new[] { "Stage Name", "Initial Balance", "Is Funded?", "Terminal Type" }, Dialogs.FindAll("tbody tr")[1].QuerySelectorAll("td").Select(c => c.GetAttribute("data-label")));
         Click(Dialogs, "tbody tr", "Phase 2");
         page.WaitForAssertion(() => Assert.Equal("Phase 2", page.FindAll("input.mud-input-slot")[3].GetAttribute("value")), Wait);
 
@@ -201,12 +202,21 @@ public class TradeAccountsTests : BrokerAndPlanTestContext
     }
 
     [Fact]
-    public void Socket_debug_page_shows_an_accounts_deals_until_stopped()
+    public async Task Socket_debug_page_shows_an_accounts_deals_until_stopped()
     {
         var f = Seed();
         var account = SeedAccount(f, 910005);
         var page = RenderPage<SocketDebug>();
         page.Find("#accountNumber").Change(account.Number.ToString());
+
+        // Signed out, the hub refuses the stream, and the page stays ready to start it.
+        var tokens = new Dictionary<string, string>(Storage.Items);
+        Storage.Items.Clear();
+        await page.FindAll("button").First(b => b.TextContent.Contains("Start Stream")).ClickAsync(new());
+        Assert.Contains("Start Stream", page.Markup);
+        foreach (var item in tokens)
+            Storage.Items[item.Key] = item.Value;
+
         Click(page, "button", "Start Stream");
 
         // The subscription is made in the background: deals are posted until one is shown. The

@@ -1,6 +1,7 @@
 /*
  * Keeps one SignalR connection to the dashboard hub for the current subdomain and culture. Every
- * public method first resolves the URL, token and refresh services from a new scope. A connection
+ * public method first resolves the URL, token and refresh services from a new scope, disposing the
+ * one before. A connection
  * is built and started only when none exists or the last one is disconnected. Its token callback
  * uses the stored access token and falls back to a refresh. Events report initialization, start
  * and close, and closing disposes the connection so the next call builds a new one.
@@ -45,17 +46,21 @@ namespace FenvoRa.LordeLin.Hubs
         private IServiceScopeFactory ScopeFactory { get; }
 
         private IRefreshTokenService _refreshTokenService;
+        private IServiceScope _serviceScope;
         #endregion
 
         #region Public methods
 
         /// <summary>
         /// Overwrites all three service fields on each call, so the token callback, which reads
-        /// them when it runs, uses the services from the most recent call.
+        /// them when it runs, uses the services from the most recent call; the scope of the
+        /// previous call is disposed.
         /// </summary>
         public void SetScopedServices()
         {
             IServiceScope serviceScope = ScopeFactory.CreateScope();
+            _serviceScope?.Dispose();
+            _serviceScope = serviceScope;
             UrlProvider = serviceScope.ServiceProvider.GetRequiredService<IUrlProvider>();
             AccessTokenProvider = serviceScope.ServiceProvider.GetRequiredService<IAccessTokenProvider>();
             _refreshTokenService = serviceScope.ServiceProvider.GetRequiredService<IRefreshTokenService>();

@@ -105,7 +105,7 @@ namespace FenvoRa.LordeLin.Shared
                                 rowContent.CloseComponent();
 
                                 rowContent.OpenComponent<MudIconButton>(65);
-                                rowContent.AddComponentParameter(66, "Href", "http://203.0.113.10/mesa.exe");
+                                rowContent.AddComponentParameter(66, "Href", "https://203.0.113.10/mesa.exe");
                                 rowContent.AddComponentParameter(67, "Icon", "<g><rect fill=\"none\" height=\"24\" width=\"24\"/></g><g><polygon points=\"6,6 6,8 14.59,8 5,17.59 6.41,19 16,9.41 16,18 18,18 18,6\"/></g>");
                                 rowContent.AddComponentParameter(68, "Class", "align-self-center");
                                 rowContent.AddComponentParameter(69, "Color", Color.Secondary);

@@ -90,7 +90,7 @@ namespace FenvoRa.LordeLin.Shared
             // Snackbar Settings
             Snackbar.Configuration.PositionClass = !IsRightToLeft ? Defaults.Classes.Position.BottomRight : Defaults.Classes.Position.BottomLeft;
 
-            SetupHub();
+            await SetupHub();
 
         }
 

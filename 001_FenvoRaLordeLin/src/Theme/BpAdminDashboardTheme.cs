@@ -20,11 +20,11 @@ namespace FenvoRa.LordeLin.Theme
             {
 
                 Primary = "#7e6fff",
-                Surface = "#rgba(26,26,39,0.8)",
-                BackgroundGray = "#rgba(26,26,39,0.8)",
+                Surface = "rgba(26,26,39,0.8)",
+                BackgroundGray = "rgba(26,26,39,0.8)",
                 AppbarText = "#ffffff",
-                AppbarBackground = "#rgba(26,26,39,0.8)",
-                DrawerBackground = "#rgba(26,26,39,0.8)",
+                AppbarBackground = "rgba(26,26,39,0.8)",
+                DrawerBackground = "rgba(26,26,39,0.8)",
                 ActionDefault = "#74718e",
                 ActionDisabled = "#9999994d",
                 ActionDisabledBackground = "#605f6d4d",

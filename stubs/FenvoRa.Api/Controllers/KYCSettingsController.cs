@@ -26,6 +26,8 @@ namespace FenvoRa.Api.Controllers
                 ["Name"] = s => s.Name,
                 ["Type"] = s => s.Type,
                 ["IsRequiredSelfie"] = s => s.IsRequiredSelfie,
+                ["IsRequiredFrontImage"] = s => s.IsRequiredFrontImage,
+                ["IsRequiredBackImage"] = s => s.IsRequiredBackImage,
                 ["IsActive"] = s => s.IsActive,
             });
             return Ok(KycListing.Page(sorted.Select(ToDto), input));

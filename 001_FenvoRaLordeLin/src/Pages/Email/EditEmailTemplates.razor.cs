@@ -197,6 +197,7 @@ public class EditEmailTemplates : ComponentBase
                 Subject = emailTemplateType.EmailType.GetDescription() + " subject",
                 Message = emailTemplateType.EmailType.GetDescription() + " message content"
             };
+            currentTemplatePreviewData = new EmailTemplateDto() { Message = "", Subject = "" };
             if (emailTemplateType.Id != default)
             {
                 var apiResponse = await httpService.Get<EmailTemplateDto>($"AppSettings/GetEmailTemplate?id={emailTemplateType.Id}&emailType={(int)emailTemplateType.EmailType}","DefaultClient");
@@ -230,6 +231,7 @@ public class EditEmailTemplates : ComponentBase
         {
             return apiResponse.Payload;
         }
+        SnackbarApiExceptionProvider.ShowErrors(apiResponse.ApiErrorResponse);
         return new List<EmailTypeDto>();
     }
     private async Task SaveTemplate()

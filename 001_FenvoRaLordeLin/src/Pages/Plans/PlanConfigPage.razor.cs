@@ -65,10 +65,10 @@ public class PlanConfigPage : ComponentBase
     private string mt5 = "MT5";
     private string selectedTradeType;
 
-    private void UpdateSelectedTradeType(string tradeType)
+    private async Task UpdateSelectedTradeType(string tradeType)
     {
         selectedTradeType = tradeType;
-        FetchProgramsAsync();
+        await FetchProgramsAsync();
     }
 
     private async Task UpdateSelectedProgram(string program)
@@ -84,6 +84,8 @@ public class PlanConfigPage : ComponentBase
 
 
             planList = pagedResult.Items.OrderBy(a => a.InitialBalance).ToList();
+            selectedPlan = null;
+            firstStage = null;
             InvokeAsync(StateHasChanged);
         }
         else

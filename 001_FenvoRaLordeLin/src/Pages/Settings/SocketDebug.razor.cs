@@ -11,7 +11,7 @@ using MudBlazor;
 namespace FenvoRa.LordeLin.Pages.Settings;
 
 [Route("/socketdebug")]
-public class SocketDebug : ComponentBase
+public class SocketDebug : ComponentBase, IDisposable
 {
     [Inject]
     private IDashboardHub hubConnection { get; set; }
@@ -21,6 +21,7 @@ public class SocketDebug : ComponentBase
     
     private bool streaming;
     private MudPaper terminalPaper;
+    private IDisposable socketEventHandler;
     protected class LogEntry
     {
         public DateTime Timestamp { get; set; }
@@ -97,6 +98,7 @@ public class SocketDebug : ComponentBase
                 }
             }
             ));
+            __builder2.AddAttribute(41, "id", "terminal");
             __builder2.AddComponentReferenceCapture(45, (__value) => {
                 terminalPaper = (global::MudBlazor.MudPaper)__value;
             }
@@ -104,7 +106,7 @@ public class SocketDebug : ComponentBase
             __builder2.CloseComponent();
             __builder2.AddMarkupContent(46, "\n\n    ");
             __builder2.OpenComponent<global::MudBlazor.MudButton>(47);
-            __builder2.AddComponentParameter(48, "OnClick", (global::System.Object)(global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new global::System.Action(ToggleDemo)))));
+            __builder2.AddComponentParameter(48, "OnClick", (global::System.Object)(global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new global::System.Func<Task>(ToggleDemo)))));
             __builder2.AddComponentParameter(49, "Color", (global::System.Object)(global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(global::MudBlazor.Color.Primary)));
             __builder2.AddComponentParameter(50, "Variant", (global::System.Object)(global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Variant>(global::MudBlazor.Variant.Filled)));
             __builder2.AddAttribute(51, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
@@ -117,15 +119,14 @@ public class SocketDebug : ComponentBase
         __builder.CloseComponent();
     }
     
-    private async void ToggleDemo()
+    private async Task ToggleDemo()
     {
         if (!streaming)
         {
-            buttonText = "Stop Stream";
             var hub = await hubConnection.HubConnection();
             await hub.SendAsync("SubscribeTradeSocketEvents", selectedUpdateType, accountNumber == "" ? "0" : accountNumber);
-            hub.Remove("ReceiveTradeSocketNotification");
-            hub.On<string, string>("ReceiveTradeSocketNotification", (socketName, message) =>
+            socketEventHandler?.Dispose();
+            socketEventHandler = hub.On<string, string>("ReceiveTradeSocketNotification", (socketName, message) =>
             {
                 if (socketName != selectedUpdateType)
                 {
@@ -136,10 +137,12 @@ public class SocketDebug : ComponentBase
                 OutputLogAndScroll(logEntry);    
             });
             streaming = true;
+            buttonText = "Stop Stream";
         }
         else
         {
             streaming = false;
+            socketEventHandler?.Dispose();
             var hub = await hubConnection.HubConnection();
             await hub.SendAsync("UnsubscribeTradeSocketEvents");
             buttonText = "Start Stream";
@@ -163,8 +166,8 @@ public class SocketDebug : ComponentBase
     {
         logs.Add(logEntry);
         await Task.Delay(50);
-        JSRuntime.InvokeVoidAsync("scrollToBottom", terminalPaper);
         StateHasChanged();
+        await JSRuntime.InvokeVoidAsync("scrollToBottom", "terminal");
     }
     
     private string GenerateRandomString(Random random, int length)
@@ -173,4 +176,6 @@ public class SocketDebug : ComponentBase
         return new string(Enumerable.Repeat(chars, length)
             .Select(s => s[random.Next(s.Length)]).ToArray());
     }
+
+    public void Dispose() => socketEventHandler?.Dispose();
 }

@@ -44,11 +44,14 @@ public partial class AdminDashboard
             await adminHub.StartAsync();
             if (adminHub.State != HubConnectionState.Connected)
             {
+                await adminHub.DisposeAsync();
                 adminHub = null;
             }
         }
         catch (Exception ex)
         {
+            SnackBar.Add(ex.Message, Severity.Error);
+            await adminHub.DisposeAsync();
             adminHub = null;
         }
 

@@ -34,7 +34,7 @@ public partial class CustomDateRangePicker
                 DateRange = new DateRange(DateTime.Today, DateTime.Today.AddDays(1));
                 break;
             case "This Week":
-                DateRange = new DateRange(DateTime.Today.AddDays(-(int)DateTime.Today.DayOfWeek), DateTime.Today.AddDays(7));
+                DateRange = new DateRange(DateTime.Today.AddDays(-(int)DateTime.Today.DayOfWeek), DateTime.Today.AddDays(-(int)DateTime.Today.DayOfWeek).AddDays(7));
                 break;
             case "This Month":
                 DateRange = new DateRange(new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1), new DateTime(DateTime.Today.Year, DateTime.Today.Month, DateTime.DaysInMonth(DateTime.Today.Year, DateTime.Today.Month)).AddDays(1));

@@ -159,9 +159,9 @@ namespace FenvoRa.LordeLin.Shared.Dialogs
                 return;
             }
 
-            _rangeValue = await _panzoom.GetScaleAsync();
-
             await _panzoom.ZoomWithWheelAsync(args);
+
+            _rangeValue = await _panzoom.GetScaleAsync();
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
@@ -214,7 +214,7 @@ namespace FenvoRa.LordeLin.Shared.Dialogs
                         grid.AddAttribute(31, "ChildContent", (RenderFragment)(item =>
                         {
                             item.OpenComponent<MudSlider<double>>(32);
-                            item.AddAttribute(33, "Ticks", "true");
+                            item.AddAttribute(33, "TickMarks", true);
                             item.AddAttribute(34, "TicksPlacement", "TicksPlacement.On");
                             item.AddAttribute(35, "Min", 0.1);
                             item.AddAttribute(36, "Max", 4.0);

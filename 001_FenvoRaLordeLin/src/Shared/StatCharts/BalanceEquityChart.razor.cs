@@ -99,7 +99,7 @@ namespace FenvoRa.LordeLin.Shared.StatCharts
                         }
                     }
                 },
-                Tooltip = new Tooltip { Theme = Mode.Light },
+                Tooltip = new Tooltip { Theme = Mode.Light, X = _options.Tooltip.X },
                 DataLabels = new DataLabels { Enabled = false },
                 Responsive = new List<Responsive>
                 {
@@ -206,6 +206,7 @@ namespace FenvoRa.LordeLin.Shared.StatCharts
             }
 
             chartLoading = false;
+            _options.NoData.Text = "No Data present in the graph!";
 
             RenderChart();
 

@@ -76,7 +76,7 @@ public partial class OfflineDetector : ComponentBase, IDisposable
             else
             {
                 if (_offlineDialog is null)
-                    _offlineDialog = await Dialog.ShowAsync<OfflineDialog>("Offline", disableBackdropClick);
+                    _offlineDialog = Dialog.Show<OfflineDialog>("Offline", disableBackdropClick);
             }
         }
         catch (Exception ex)
@@ -84,7 +84,7 @@ public partial class OfflineDetector : ComponentBase, IDisposable
             status = $"Failed to check API status: {ex.Message}";
 
             if (_offlineDialog is null)
-                _offlineDialog = await Dialog.ShowAsync<OfflineDialog>("Offline", disableBackdropClick);
+                _offlineDialog = Dialog.Show<OfflineDialog>("Offline", disableBackdropClick);
         }
 
         await InvokeAsync(StateHasChanged);

@@ -8,10 +8,11 @@ using System.Threading.Tasks;
 
 namespace FenvoRa.LordeLin.Shared.Updates;
 
-public partial class UpdateDetector : ComponentBase
+public partial class UpdateDetector : ComponentBase, IDisposable
 {
     [Inject] private IDialogService Dialog { get; set; } = null!;
     [Inject] private IJSRuntime _jsRuntime { get; set; } = null!;
+    private DotNetObjectReference<UpdateDetector> _objectReference;
 
 
     DialogOptions disableBackdropClick = new()
@@ -36,7 +37,7 @@ public partial class UpdateDetector : ComponentBase
     {
         try
         {
-            await _jsRuntime.InvokeAsync<object>("registerForUpdateAvailableNotification", DotNetObjectReference.Create(this), "OnUpdateAvailable");
+            await _jsRuntime.InvokeAsync<object>("registerForUpdateAvailableNotification", _objectReference = DotNetObjectReference.Create(this), "OnUpdateAvailable");
         }
         catch (Exception e)
         {
@@ -53,4 +54,6 @@ public partial class UpdateDetector : ComponentBase
         _jsRuntime.InvokeVoidAsync("location.reload");
         StateHasChanged();
     }
+
+    public void Dispose() => _objectReference?.Dispose();
 }

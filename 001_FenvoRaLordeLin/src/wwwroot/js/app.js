@@ -1,7 +1,8 @@
 // Browser functions the app calls through JS interop.
 
-// Keeps a log view scrolled to its newest line.
-window.scrollToBottom = (element) => {
+// Keeps the log view of the given element id scrolled to its newest line.
+window.scrollToBottom = (id) => {
+    const element = document.getElementById(id);
     if (element) element.scrollTop = element.scrollHeight;
 };
 

@@ -288,7 +288,7 @@ namespace FenvoRa.LordeLin.Pages.Account.Manage
 
         private void SelfieUnSelected(StreamContent streamContent)
         {
-            var data = JsonSerializer.Deserialize<Dictionary<string, object>>(createKycVerification.KycData);
+            var data = !string.IsNullOrEmpty(createKycVerification.KycData) ? JsonSerializer.Deserialize<Dictionary<string, object>>(createKycVerification.KycData) : new Dictionary<string, object>();
 
             if (data.ContainsKey("Selfie"))
             {
@@ -302,7 +302,7 @@ namespace FenvoRa.LordeLin.Pages.Account.Manage
         }
         private void FrontImageUnSelected(StreamContent streamContent)
         {
-            var data=JsonSerializer.Deserialize<Dictionary<string, object>>(createKycVerification.KycData);
+            var data=!string.IsNullOrEmpty(createKycVerification.KycData) ? JsonSerializer.Deserialize<Dictionary<string, object>>(createKycVerification.KycData) : new Dictionary<string, object>();
 
             if (data.ContainsKey("FrontImage"))
             {
@@ -316,7 +316,7 @@ namespace FenvoRa.LordeLin.Pages.Account.Manage
         }
         private void BackImageUnSelected(StreamContent streamContent)
         {
-            var data = JsonSerializer.Deserialize<Dictionary<string, object>>(createKycVerification.KycData);
+            var data = !string.IsNullOrEmpty(createKycVerification.KycData) ? JsonSerializer.Deserialize<Dictionary<string, object>>(createKycVerification.KycData) : new Dictionary<string, object>();
 
             if (data.ContainsKey("BackImage"))
             {

@@ -44,6 +44,11 @@ public class UpdateWithdrawalStatusDialog : ComponentBase
 
                 await LoadAccounts();
             }
+            else
+            {
+                SnackbarApiExceptionProvider.ShowErrors(fundingRequest.ApiErrorResponse);
+                MudDialog.Close();
+            }
         }
     }
 

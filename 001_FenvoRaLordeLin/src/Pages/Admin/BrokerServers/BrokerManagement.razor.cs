@@ -50,6 +50,8 @@ namespace FenvoRa.LordeLin.Pages.Admin.BrokerServers
 
         private int _selectedRowNumber = -1;
 
+        private IDisposable brokerEventHandler;
+
         protected override async Task OnInitializedAsync()
         {
             BreadcrumbService.SetBreadcrumbItems(new List<BreadcrumbItem>
@@ -103,9 +105,10 @@ namespace FenvoRa.LordeLin.Pages.Admin.BrokerServers
             var brokerGuids = tableData.Items.Select(brokerServerItem => brokerServerItem.Id).ToList();
                 
             var connection = await dashboardHub.HubConnection();
-            connection.SendAsync("SubscribeToBrokerEvents", brokerGuids);
+            await connection.SendAsync("SubscribeToBrokerEvents", brokerGuids);
 
-            connection.On<BrokerServerItem>("ReceiveBrokerEvent", (brokerServerItem) =>
+            brokerEventHandler?.Dispose();
+            brokerEventHandler = connection.On<BrokerServerItem>("ReceiveBrokerEvent", (brokerServerItem) =>
             {
                 // Update the existing broker
                 var items = tableData.Items.ToList();
@@ -123,7 +126,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.BrokerServers
 
         }
 
-        private void FilterBrokerServers(string searchString)
+        private async Task FilterBrokerServers(string searchString)
         {
             if (GetBrokerServersResponse is null)
             {
@@ -132,7 +135,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.BrokerServers
 
             SearchString = searchString;
 
-            Table.ReloadServerData();
+            await Table.ReloadServerData();
         }
 
 
@@ -183,6 +186,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.BrokerServers
 
         public async ValueTask DisposeAsync()
         {
+            brokerEventHandler?.Dispose();
             var connection = await dashboardHub.HubConnection();
             await connection.SendAsync("UnsubscribeFromBrokerEvents");
         }

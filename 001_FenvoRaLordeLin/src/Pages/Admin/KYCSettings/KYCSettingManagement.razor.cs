@@ -43,7 +43,7 @@ public partial class KYCSettingManagement
     private async Task EditKYCSettingDialog(KycSettingDto KycSettingDto)
     {
         DialogParameters dialogParams = new DialogParameters();
-        dialogParams.Add("KYCSettingId", KycSettingDto.Id);
+        dialogParams.Add("id", KycSettingDto.Id);
 
         await DialogService.ShowAsync<EditKYCSettingDialog>("Edit KYC Settings", dialogParams);
     }

@@ -122,7 +122,7 @@ public class KYCSettingsLookupDialog : ComponentBase
                     headerBuilder.AddAttribute(31, "ChildContent", (RenderFragment)(thBuilder =>
                     {
                         thBuilder.OpenComponent<MudTableSortLabel<KycSettingDto>>(32);
-                        thBuilder.AddComponentParameter(33, "SortLabel", "Title");
+                        thBuilder.AddComponentParameter(33, "SortLabel", "Name");
                         thBuilder.AddComponentParameter(34, "InitialDirection", SortDirection.Ascending);
                         thBuilder.AddAttribute(35, "ChildContent", (RenderFragment)(labelBuilder =>
                         {
@@ -149,10 +149,10 @@ public class KYCSettingsLookupDialog : ComponentBase
                     headerBuilder.AddAttribute(46, "ChildContent", (RenderFragment)(thBuilder =>
                     {
                         thBuilder.OpenComponent<MudTableSortLabel<KycSettingDto>>(47);
-                        thBuilder.AddComponentParameter(48, "SortLabel", "Address");
+                        thBuilder.AddComponentParameter(48, "SortLabel", "IsRequiredSelfie");
                         thBuilder.AddAttribute(49, "ChildContent", (RenderFragment)(labelBuilder =>
                         {
-                            labelBuilder.AddContent(50, "Address");
+                            labelBuilder.AddContent(50, "Selfie");
                         }));
                         thBuilder.CloseComponent();
                     }));
@@ -162,10 +162,10 @@ public class KYCSettingsLookupDialog : ComponentBase
                     headerBuilder.AddAttribute(53, "ChildContent", (RenderFragment)(thBuilder =>
                     {
                         thBuilder.OpenComponent<MudTableSortLabel<KycSettingDto>>(54);
-                        thBuilder.AddComponentParameter(55, "SortLabel", "Login");
+                        thBuilder.AddComponentParameter(55, "SortLabel", "IsRequiredFrontImage");
                         thBuilder.AddAttribute(56, "ChildContent", (RenderFragment)(labelBuilder =>
                         {
-                            labelBuilder.AddContent(57, "Login");
+                            labelBuilder.AddContent(57, "Front Image");
                         }));
                         thBuilder.CloseComponent();
                     }));
@@ -175,10 +175,10 @@ public class KYCSettingsLookupDialog : ComponentBase
                     headerBuilder.AddAttribute(60, "ChildContent", (RenderFragment)(thBuilder =>
                     {
                         thBuilder.OpenComponent<MudTableSortLabel<KycSettingDto>>(61);
-                        thBuilder.AddComponentParameter(62, "SortLabel", "Status");
+                        thBuilder.AddComponentParameter(62, "SortLabel", "IsRequiredBackImage");
                         thBuilder.AddAttribute(63, "ChildContent", (RenderFragment)(labelBuilder =>
                         {
-                            labelBuilder.AddContent(64, "Status");
+                            labelBuilder.AddContent(64, "Back Image");
                         }));
                         thBuilder.CloseComponent();
                     }));
@@ -195,7 +195,7 @@ public class KYCSettingsLookupDialog : ComponentBase
                     rowBuilder.CloseComponent();
                     rowBuilder.AddMarkupContent(70, "\n                    ");
                     rowBuilder.OpenComponent<MudTd>(71);
-                    rowBuilder.AddComponentParameter(72, "DataLabel", "Title");
+                    rowBuilder.AddComponentParameter(72, "DataLabel", "Type");
                     rowBuilder.AddAttribute(73, "ChildContent", (RenderFragment)(tdBuilder =>
                     {
                         tdBuilder.AddContent(74, context.Type);
@@ -203,7 +203,7 @@ public class KYCSettingsLookupDialog : ComponentBase
                     rowBuilder.CloseComponent();
                     rowBuilder.AddMarkupContent(75, "\n                    ");
                     rowBuilder.OpenComponent<MudTd>(76);
-                    rowBuilder.AddComponentParameter(77, "DataLabel", "Address");
+                    rowBuilder.AddComponentParameter(77, "DataLabel", "Selfie");
                     rowBuilder.AddAttribute(78, "ChildContent", (RenderFragment)(tdBuilder =>
                     {
                         tdBuilder.AddContent(79, context.IsRequiredSelfie);
@@ -211,7 +211,7 @@ public class KYCSettingsLookupDialog : ComponentBase
                     rowBuilder.CloseComponent();
                     rowBuilder.AddMarkupContent(80, "\n                    ");
                     rowBuilder.OpenComponent<MudTd>(81);
-                    rowBuilder.AddComponentParameter(82, "DataLabel", "Login");
+                    rowBuilder.AddComponentParameter(82, "DataLabel", "Front Image");
                     rowBuilder.AddAttribute(83, "ChildContent", (RenderFragment)(tdBuilder =>
                     {
                         tdBuilder.AddContent(84, context.IsRequiredFrontImage);
@@ -219,7 +219,7 @@ public class KYCSettingsLookupDialog : ComponentBase
                     rowBuilder.CloseComponent();
                     rowBuilder.AddMarkupContent(85, "\n                    ");
                     rowBuilder.OpenComponent<MudTd>(86);
-                    rowBuilder.AddComponentParameter(87, "DataLabel", "Status");
+                    rowBuilder.AddComponentParameter(87, "DataLabel", "Back Image");
                     rowBuilder.AddAttribute(88, "ChildContent", (RenderFragment)(tdBuilder =>
                     {
                         tdBuilder.AddContent(89, context.IsRequiredBackImage);

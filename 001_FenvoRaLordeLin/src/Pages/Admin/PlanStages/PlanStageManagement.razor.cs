@@ -137,7 +137,7 @@ public partial class PlanStageManagement : ComponentBase
 
         if (!dialog.Canceled)
         {
-            await LoadStages();
+            await RestoreStage();
             StateHasChanged();
         }
 

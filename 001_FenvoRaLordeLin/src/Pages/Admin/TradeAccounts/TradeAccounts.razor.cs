@@ -98,7 +98,7 @@ public class TradeAccounts : ComponentBase, IAsyncDisposable
 
     private void FilterTradeAccounts(string searchString)
     {
-        if (GetTradeAccountsResponse == null) return;
+        if (Table == null) return;
 
         this.SearchString = searchString;
         Table.ReloadServerData();
@@ -134,8 +134,8 @@ public class TradeAccounts : ComponentBase, IAsyncDisposable
 
                 data = new TableData<TradeAccountItemDto>
                 {
-                    TotalItems = GetTradeAccountsResponse.TradeAccounts.TotalRows,
-                    Items = GetTradeAccountsResponse.TradeAccounts.Items
+                    TotalItems = GetTradeAccountsResponse?.TradeAccounts.TotalRows ?? 0,
+                    Items = GetTradeAccountsResponse?.TradeAccounts.Items ?? new List<TradeAccountItemDto>()
                 };
             }
             else
@@ -208,6 +208,10 @@ public class TradeAccounts : ComponentBase, IAsyncDisposable
             if (httpException.StatusCode == System.Net.HttpStatusCode.Unauthorized)
             {
                 NavigationManager.NavigateTo("/account/Login");
+            }
+            else
+            {
+                Snackbar.Add(httpException.Message, Severity.Error);
             }
         }
 

@@ -71,7 +71,7 @@ public class WithdrawalManagement : ComponentBase
     List<DropDownDTO> TraderAccounts;
     protected override async Task OnInitializedAsync()
     {
-      
+      _loading = true;
       var tradersAccount = await TradeAccountsClient.GetWithdrawableAccounts();
       if (tradersAccount.IsSuccessStatusCode)
       {
@@ -90,7 +90,7 @@ public class WithdrawalManagement : ComponentBase
         selectedTraderAccount = vlaue;
         await Table.ReloadServerData();
       }
-      else selectedTraderAccount = null;
+      else await onAccountClear();
     }
     
     public async Task onAccountClear()
@@ -101,7 +101,6 @@ public class WithdrawalManagement : ComponentBase
 
     private async Task<TableData<WithdrawalRequestDto>> ServerReload(TableState state, CancellationToken cancellationToken)
     {
-      _loading = true;
       Input.UserId = (await AuthenticationState).User.Claims.Where(x => x.Type == "Sub").Select(x => x.Value).FirstOrDefault() ?? string.Empty;
       Input.PageNumber = state.Page + 1;
       Input.RowsPerPage = state.PageSize;
@@ -288,6 +287,7 @@ public class WithdrawalManagement : ComponentBase
                 accountHeader.OpenComponent<MudTableSortLabel<WithdrawalRequestDto>>(62);
                 accountHeader.AddComponentParameter(63, "InitialDirection", SortDirection.Ascending);
                 accountHeader.AddComponentParameter(64, "ChildContent", (RenderFragment)(text => text.AddContent(65, "Account")));
+                accountHeader.AddComponentParameter(66, "SortLabel", "TradeAccountName");
                 accountHeader.CloseComponent();
               }));
               header.CloseComponent();

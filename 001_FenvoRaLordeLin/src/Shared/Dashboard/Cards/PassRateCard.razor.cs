@@ -34,7 +34,7 @@ namespace FenvoRa.LordeLin.Shared.Dashboard.Cards
         private void FilterTablePRS()
         {
             filteredPassRateStatistics = passRateStatistics
-                .Where(stat => !_dateRange.Start.HasValue || stat.Date.Date == _dateRange.Start.Value.Date)
+                .Where(stat => (!_dateRange.Start.HasValue || stat.Date.Date >= _dateRange.Start.Value.Date) && (!_dateRange.End.HasValue || stat.Date.Date <= _dateRange.End.Value.Date))
                 .ToList();
 
             StateHasChanged();

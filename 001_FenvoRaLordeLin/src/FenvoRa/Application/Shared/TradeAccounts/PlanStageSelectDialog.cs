@@ -103,22 +103,22 @@ namespace FenvoRa.Application.Shared.TradeAccounts
                     container.AddAttribute(53, "RowTemplate", (RenderFragment<CreateOrEditPlanStageDto>)(context => row =>
                     {
                         row.OpenComponent<MudTd>(54);
-                        row.AddAttribute(55, "DataLabel", "Title");
+                        row.AddAttribute(55, "DataLabel", "Stage Name");
                         row.AddAttribute(56, "ChildContent", (RenderFragment)(cell => cell.AddContent(57, context.StageName)));
                         row.CloseComponent();
 
                         row.OpenComponent<MudTd>(58);
-                        row.AddAttribute(59, "DataLabel", "Title");
+                        row.AddAttribute(59, "DataLabel", "Initial Balance");
                         row.AddAttribute(60, "ChildContent", (RenderFragment)(cell => cell.AddContent(61, context.InitialBalance)));
                         row.CloseComponent();
 
                         row.OpenComponent<MudTd>(62);
-                        row.AddAttribute(63, "DataLabel", "Address");
+                        row.AddAttribute(63, "DataLabel", "Is Funded?");
                         row.AddAttribute(64, "ChildContent", (RenderFragment)(cell => cell.AddContent(65, context.IsFunded)));
                         row.CloseComponent();
 
                         row.OpenComponent<MudTd>(66);
-                        row.AddAttribute(67, "DataLabel", "Login");
+                        row.AddAttribute(67, "DataLabel", "Terminal Type");
                         row.AddAttribute(68, "ChildContent", (RenderFragment)(cell => cell.AddContent(69, context.BrokerType)));
                         row.CloseComponent();
                     }));

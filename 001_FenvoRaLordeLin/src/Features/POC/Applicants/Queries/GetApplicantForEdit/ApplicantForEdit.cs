@@ -24,9 +24,8 @@ namespace FenvoRa.LordeLin.Features.POC.Applicants.Queries.GetApplicantForEdit
                     return 0;
 
                 const int multiplier = 100;
-                const int total = 2;
 
-                return Weight / (Height / multiplier * total);
+                return Weight / (Height / multiplier * (Height / multiplier));
             }
             set
             {
