@@ -63,6 +63,7 @@ public partial class PendingWithdrawalRequests
     private List<DropDownDTO> TraderAccounts;
     protected override async Task OnInitializedAsync()
     {
+        _loading = true;
         var response = await TradeAccountsClient.GetWithdrawableAccounts();
         if (response.IsSuccessStatusCode)
         {
@@ -84,7 +85,7 @@ public partial class PendingWithdrawalRequests
         }
         else
         {
-            selectedTraderAccount = null;
+            await onAccountClear();
         }
     }
     public async Task onAccountClear()
@@ -99,7 +100,6 @@ public partial class PendingWithdrawalRequests
     private async Task<TableData<WithdrawalRequestDto>> ServerReload(TableState state, CancellationToken cancellationToken)
     {
 
-        _loading = true;
         var filter = Input;
         filter.UserId = (await AuthenticationState).User.Claims.Where(x => x.Type == "Sub").Select(x => x.Value).FirstOrDefault();
         filter.PageNumber = state.Page + 1;
