@@ -5,6 +5,7 @@
 using System.Threading.Tasks;
 using FenvoRa.LordeLin.Contracts.Services;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.SignalR.Client;
 
 namespace FenvoRa.LordeLin.Pages;
@@ -13,11 +14,11 @@ namespace FenvoRa.LordeLin.Pages;
 public class Test : ComponentBase
 {
     [Inject] private IDashboardHub dashboardHub { get; set; }
-    private string parsedstuff = "";
+    private string parsedText = "";
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        __builder.AddContent(0, parsedstuff);
+        builder.AddContent(0, parsedText);
     }
 
     protected override async Task OnInitializedAsync()
@@ -31,11 +32,11 @@ public class Test : ComponentBase
                                   LastName = "Doe",
                                   Age = 42
                               };
-        var token1 = "Hello {{FirstName}} {{LastName}}. You are {{Age}} years old.";
+        var template = "Hello {{FirstName}} {{LastName}}. You are {{Age}} years old.";
                               
         // The server method is invoked by name, so its name and argument order must match the
         // server hub. An exception here ends initialization.
-        parsedstuff = await hubConnection.InvokeAsync<string>("ParserFluentExample", token1, dataToParse);
+        parsedText = await hubConnection.InvokeAsync<string>("ParserFluentExample", template, dataToParse);
         this.InvokeAsync(StateHasChanged);
 
     }

@@ -15,18 +15,18 @@ public class GlobalSpinner : ComponentBase
     /// </summary>
     [Parameter] public bool Visible { get; set; } = false;
 
-    protected override void BuildRenderTree(RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         // This style block is not scoped. While the component is rendered, it removes the margin
         // from every MudProgressLinear on the page, not only this one.
-        __builder.AddMarkupContent(0, "<style>\n    .mud-progress-linear {\n        margin: 0 !important;\n    }\n</style>\n\n");
-        __builder.OpenComponent<MudBlazor.MudProgressLinear>(1);
-        __builder.AddComponentParameter(2, "Color", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<MudBlazor.Color>(MudBlazor.Color.Primary));
+        builder.AddMarkupContent(0, "<style>\n    .mud-progress-linear {\n        margin: 0 !important;\n    }\n</style>\n\n");
+        builder.OpenComponent<MudProgressLinear>(1);
+        builder.AddComponentParameter(2, "Color", Color.Primary);
         // Visibility is switched rather than display, so the hidden bar keeps its space and
         // showing it does not shift the layout.
-        __builder.AddComponentParameter(3, "Style", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(Visible ? "visibility:visible" : "visibility:hidden"));
-        __builder.AddComponentParameter(4, "Indeterminate", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true));
-        __builder.AddComponentParameter(5, "Class", "my-7");
-        __builder.CloseComponent();
+        builder.AddComponentParameter(3, "Style", Visible ? "visibility:visible" : "visibility:hidden");
+        builder.AddComponentParameter(4, "Indeterminate", true);
+        builder.AddComponentParameter(5, "Class", "my-7");
+        builder.CloseComponent();
     }
 }

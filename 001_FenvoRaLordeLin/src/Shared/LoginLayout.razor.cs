@@ -7,81 +7,81 @@ namespace FenvoRa.LordeLin.Shared
 {
     public class LoginLayout : MainLayout
     {
-        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            __builder.OpenComponent<MudRTLProvider>(0);
-            __builder.AddComponentParameter(1, "RightToLeft", IsRightToLeft);
-            __builder.AddAttribute(2, "ChildContent", (RenderFragment)((__builder2) => {
-                __builder2.OpenComponent<MudThemeProvider>(3);
-                __builder2.AddComponentParameter(4, "Theme", (MudTheme)DefaultTheme);
-                __builder2.AddComponentParameter(5, "IsDarkMode", IsDarkMode);
-                __builder2.AddComponentParameter(6, "IsDarkModeChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Boolean>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => IsDarkMode = __value, IsDarkMode)));
-                __builder2.CloseComponent();
-                __builder2.AddMarkupContent(7, "\n    ");
-                __builder2.OpenComponent<MudSnackbarProvider>(8);
-                __builder2.CloseComponent();
-                __builder2.OpenComponent<MudPopoverProvider>(48);
-                __builder2.CloseComponent();
-                __builder2.AddMarkupContent(9, "\n    ");
-                __builder2.OpenComponent<MudDialogProvider>(10);
-                __builder2.AddComponentParameter(11, "FullWidth", (bool?)false);
-                __builder2.AddComponentParameter(12, "MaxWidth", (MaxWidth?)MaxWidth.ExtraSmall);
-                __builder2.AddComponentParameter(13, "CloseButton", (bool?)true);
-                __builder2.AddComponentParameter(14, "BackdropClick", (bool?)false);
-                __builder2.AddComponentParameter(15, "NoHeader", (bool?)false);
-                __builder2.AddComponentParameter(16, "Position", (DialogPosition?)DialogPosition.Center);
-                __builder2.AddComponentParameter(17, "CloseOnEscapeKey", (bool?)true);
-                __builder2.CloseComponent();
-                __builder2.AddMarkupContent(18, "\n    ");
-                __builder2.OpenComponent<AppOverlay>(19);
-                __builder2.AddComponentParameter(20, "OverlayVisible", AppStateManager.OverlayVisible);
-                __builder2.CloseComponent();
-                __builder2.AddMarkupContent(21, "\n    ");
-                __builder2.OpenComponent<MudLayout>(22);
-                __builder2.AddAttribute(23, "ChildContent", (RenderFragment)((__builder3) => {
-                    __builder3.OpenComponent<MudAppBar>(24);
-                    __builder3.AddComponentParameter(25, "Elevation", 0);
-                    __builder3.AddComponentParameter(26, "Fixed", false);
-                    __builder3.AddAttribute(27, "ChildContent", (RenderFragment)((__builder4) => {
-                        __builder4.OpenComponent<AppLogo>(28);
-                        __builder4.AddComponentParameter(29, "IsDarkMode", IsDarkMode);
-                        __builder4.CloseComponent();
-                        __builder4.AddMarkupContent(30, "\n            ");
-                        __builder4.OpenComponent<MudSpacer>(31);
-                        __builder4.CloseComponent();
+            builder.OpenComponent<MudRTLProvider>(0);
+            builder.AddComponentParameter(1, "RightToLeft", IsRightToLeft);
+            builder.AddAttribute(2, "ChildContent", (RenderFragment)((providerContent) => {
+                providerContent.OpenComponent<MudThemeProvider>(3);
+                providerContent.AddComponentParameter(4, "Theme", DefaultTheme);
+                providerContent.AddComponentParameter(5, "IsDarkMode", IsDarkMode);
+                providerContent.AddComponentParameter(6, "IsDarkModeChanged", EventCallback.Factory.Create<bool>(this, value => IsDarkMode = value));
+                providerContent.CloseComponent();
+                providerContent.AddMarkupContent(7, "\n    ");
+                providerContent.OpenComponent<MudSnackbarProvider>(8);
+                providerContent.CloseComponent();
+                providerContent.OpenComponent<MudPopoverProvider>(48);
+                providerContent.CloseComponent();
+                providerContent.AddMarkupContent(9, "\n    ");
+                providerContent.OpenComponent<MudDialogProvider>(10);
+                providerContent.AddComponentParameter(11, "FullWidth", false);
+                providerContent.AddComponentParameter(12, "MaxWidth", MaxWidth.ExtraSmall);
+                providerContent.AddComponentParameter(13, "CloseButton", true);
+                providerContent.AddComponentParameter(14, "BackdropClick", false);
+                providerContent.AddComponentParameter(15, "NoHeader", false);
+                providerContent.AddComponentParameter(16, "Position", DialogPosition.Center);
+                providerContent.AddComponentParameter(17, "CloseOnEscapeKey", true);
+                providerContent.CloseComponent();
+                providerContent.AddMarkupContent(18, "\n    ");
+                providerContent.OpenComponent<AppOverlay>(19);
+                providerContent.AddComponentParameter(20, "OverlayVisible", AppStateManager.OverlayVisible);
+                providerContent.CloseComponent();
+                providerContent.AddMarkupContent(21, "\n    ");
+                providerContent.OpenComponent<MudLayout>(22);
+                providerContent.AddAttribute(23, "ChildContent", (RenderFragment)((layoutContent) => {
+                    layoutContent.OpenComponent<MudAppBar>(24);
+                    layoutContent.AddComponentParameter(25, "Elevation", 0);
+                    layoutContent.AddComponentParameter(26, "Fixed", false);
+                    layoutContent.AddAttribute(27, "ChildContent", (RenderFragment)((appBarContent) => {
+                        appBarContent.OpenComponent<AppLogo>(28);
+                        appBarContent.AddComponentParameter(29, "IsDarkMode", IsDarkMode);
+                        appBarContent.CloseComponent();
+                        appBarContent.AddMarkupContent(30, "\n            ");
+                        appBarContent.OpenComponent<MudSpacer>(31);
+                        appBarContent.CloseComponent();
                     }
                     ));
-                    __builder3.CloseComponent();
-                    __builder3.AddMarkupContent(32, "\n        ");
-                    __builder3.OpenComponent<MudMainContent>(33);
-                    __builder3.AddAttribute(34, "ChildContent", (RenderFragment)((__builder4) => {
-                        __builder4.OpenComponent<GlobalSpinner>(35);
-                        __builder4.AddComponentParameter(36, "Visible", AppStateManager.OverlayVisible);
-                        __builder4.CloseComponent();
-                        __builder4.AddMarkupContent(37, "\n            ");
-                        __builder4.OpenComponent<MudContainer>(38);
-                        __builder4.AddComponentParameter(39, "MaxWidth", MaxWidth.Medium);
-                        __builder4.AddAttribute(40, "ChildContent", (RenderFragment)((__builder5) => {
-                            __builder5.OpenComponent<CascadingValue<INormevexPallete>>(41);
-                            __builder5.AddComponentParameter(42, "Value", CurrentPallete);
-                            __builder5.AddComponentParameter(49, "Name", "Pallete");
-                            __builder5.AddComponentParameter(43, "ChildContent", (RenderFragment)((__builder6) => {
-                                __builder6.AddContent(44, Body);
+                    layoutContent.CloseComponent();
+                    layoutContent.AddMarkupContent(32, "\n        ");
+                    layoutContent.OpenComponent<MudMainContent>(33);
+                    layoutContent.AddAttribute(34, "ChildContent", (RenderFragment)((mainContent) => {
+                        mainContent.OpenComponent<GlobalSpinner>(35);
+                        mainContent.AddComponentParameter(36, "Visible", AppStateManager.OverlayVisible);
+                        mainContent.CloseComponent();
+                        mainContent.AddMarkupContent(37, "\n            ");
+                        mainContent.OpenComponent<MudContainer>(38);
+                        mainContent.AddComponentParameter(39, "MaxWidth", MaxWidth.Medium);
+                        mainContent.AddAttribute(40, "ChildContent", (RenderFragment)((containerContent) => {
+                            containerContent.OpenComponent<CascadingValue<INormevexPallete>>(41);
+                            containerContent.AddComponentParameter(42, "Value", CurrentPallete);
+                            containerContent.AddComponentParameter(49, "Name", "Pallete");
+                            containerContent.AddComponentParameter(43, "ChildContent", (RenderFragment)((cascadeContent) => {
+                                cascadeContent.AddContent(44, Body);
                             }
                             ));
-                            __builder5.CloseComponent();
+                            containerContent.CloseComponent();
                         }
                         ));
-                        __builder4.CloseComponent();
+                        mainContent.CloseComponent();
                     }
                     ));
-                    __builder3.CloseComponent();
+                    layoutContent.CloseComponent();
                 }
                 ));
-                __builder2.CloseComponent();
+                providerContent.CloseComponent();
             }
             ));
-            __builder.CloseComponent();
+            builder.CloseComponent();
         }
     }
 }

@@ -29,20 +29,20 @@ namespace FenvoRa.LordeLin.Shared
             await OnValuesChanged.InvokeAsync(null);
         }
 
-        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             if (Items.Any())
             {
                 foreach (var item in Items)
                 {
-                    __builder.OpenComponent<MudChip<string>>(0);
-                    __builder.AddComponentParameter(1, "Color", Color.Error);
-                    __builder.AddComponentParameter(2, "OnClose", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::MudBlazor.MudChip<string>>(this, () => RemoveItem(item)));
-                    __builder.AddAttribute(3, "ChildContent", (RenderFragment)((__builder2) => {
-                        __builder2.AddContent(4, ItemTemplate(item));
+                    builder.OpenComponent<MudChip<string>>(0);
+                    builder.AddComponentParameter(1, "Color", Color.Error);
+                    builder.AddComponentParameter(2, "OnClose", EventCallback.Factory.Create<MudChip<string>>(this, () => RemoveItem(item)));
+                    builder.AddAttribute(3, "ChildContent", (RenderFragment)((chip) => {
+                        chip.AddContent(4, ItemTemplate(item));
                     }
                     ));
-                    __builder.CloseComponent();
+                    builder.CloseComponent();
                 }
             }
         }

@@ -4,20 +4,26 @@
  * page can be reached either at the plain route or with a flag and a code in the path. The router
  * binds those two segments to DisplayConfirmPasswordLink and Code.
  */
+using FenvoRa.AppResources;
+using FenvoRa.LordeLin.Shared;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using MudBlazor;
+
 namespace FenvoRa.LordeLin.Pages.Account;
 
-[Microsoft.AspNetCore.Components.Layout(typeof(FenvoRa.LordeLin.Shared.AccountLayout))]
-[Microsoft.AspNetCore.Components.Route("/account/ForgotPasswordConfirmation")]
-[Microsoft.AspNetCore.Components.Route("/account/ForgotPasswordConfirmation/{DisplayConfirmPasswordLink:bool}/{code}")]
-public class ForgotPasswordConfirmation : Microsoft.AspNetCore.Components.ComponentBase
+[Layout(typeof(AccountLayout))]
+[Route("/account/ForgotPasswordConfirmation")]
+[Route("/account/ForgotPasswordConfirmation/{DisplayConfirmPasswordLink:bool}/{code}")]
+public class ForgotPasswordConfirmation : ComponentBase
 {
-    [global::Microsoft.AspNetCore.Components.ParameterAttribute()]
+    [Parameter]
     public string Code { get; set; }
 
-    [global::Microsoft.AspNetCore.Components.ParameterAttribute()]
+    [Parameter]
     public bool DisplayConfirmPasswordLink { get; set; }
 
-    [global::Microsoft.AspNetCore.Components.InjectAttribute()] private global::Microsoft.AspNetCore.Components.NavigationManager NavigationManager { get; set; }
+    [Inject] private NavigationManager NavigationManager { get; set; }
 
     void ResetPassword()
     {
@@ -25,27 +31,25 @@ public class ForgotPasswordConfirmation : Microsoft.AspNetCore.Components.Compon
         // the URL ends in "code=".
         NavigationManager.NavigateTo($"account/resetPassword?code={Code}");
     }
-    #pragma warning disable 1998
-    protected override void BuildRenderTree(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        __builder.OpenComponent<global::MudBlazor.MudText>(0);
-        __builder.AddComponentParameter(1, "Typo", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Typo>(global::MudBlazor.Typo.h4));
-        __builder.AddComponentParameter(2, "GutterBottom", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(true));
-        __builder.AddAttribute(3, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
-            __builder2.AddContent(4, global::FenvoRa.AppResources.Resource.Forgot_password_confirmation);
+        builder.OpenComponent<MudText>(0);
+        builder.AddComponentParameter(1, "Typo", Typo.h4);
+        builder.AddComponentParameter(2, "GutterBottom", true);
+        builder.AddAttribute(3, "ChildContent", (RenderFragment)((title) => {
+            title.AddContent(4, Resource.Forgot_password_confirmation);
         }
         ));
-        __builder.CloseComponent();
+        builder.CloseComponent();
         // This is only whitespace markup between the heading and the paragraph.
-        __builder.AddMarkupContent(5, "\n\n    ");
-        __builder.OpenComponent<global::MudBlazor.MudText>(6);
-        __builder.AddComponentParameter(7, "Typo", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Typo>(global::MudBlazor.Typo.body2));
-        __builder.AddComponentParameter(8, "Style", "text-align:justify");
-        __builder.AddAttribute(9, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
-            __builder2.AddContent(10, global::FenvoRa.AppResources.Resource.Please_check_your_email_to_reset_your_password);
+        builder.AddMarkupContent(5, "\n\n    ");
+        builder.OpenComponent<MudText>(6);
+        builder.AddComponentParameter(7, "Typo", Typo.body2);
+        builder.AddComponentParameter(8, "Style", "text-align:justify");
+        builder.AddAttribute(9, "ChildContent", (RenderFragment)((text) => {
+            text.AddContent(10, Resource.Please_check_your_email_to_reset_your_password);
         }
         ));
-        __builder.CloseComponent();
+        builder.CloseComponent();
     }
-    #pragma warning restore 1998
 }

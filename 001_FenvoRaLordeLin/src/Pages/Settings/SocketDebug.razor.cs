@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.SignalR.Client;
 using System.Threading.Tasks;
 using FenvoRa.LordeLin.Contracts.Services;
@@ -14,7 +17,7 @@ namespace FenvoRa.LordeLin.Pages.Settings;
 public class SocketDebug : ComponentBase, IDisposable
 {
     [Inject]
-    private IDashboardHub hubConnection { get; set; }
+    private IDashboardHub dashboardHub { get; set; }
 
     [Inject]
     private IJSRuntime JSRuntime { get; set; }
@@ -34,96 +37,96 @@ public class SocketDebug : ComponentBase, IDisposable
     private string accountNumber = "";
 
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        __builder.AddMarkupContent(0, "<style>\n    body {\n        overflow-y: hidden;\n        margin: 0;\n        padding: 0;\n    }\n\n    .terminal-container {\n        height: 100vh;\n    }\n\n    .input-section {\n        display: flex;\n        flex-direction: column;\n        margin-bottom: 10px;\n    }\n\n    .input-section label {\n        margin-bottom: 5px;\n    }\n\n    .input-section select, .input-section input {\n        margin-bottom: 10px;\n        padding: 5px;\n    }\n\n    .terminal-style {\n        height: 70vh;\n        max-height: calc(100vh - 50px);\n        overflow-y: auto;\n    }\n</style>\n\n");
-        __builder.OpenComponent<global::MudBlazor.MudContainer>(1);
-        __builder.AddComponentParameter(2, "Class", "terminal-container");
-        __builder.AddAttribute(3, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
-            __builder2.OpenElement(4, "div");
-            __builder2.AddAttribute(5, "class", "input-section");
-            __builder2.AddMarkupContent(6, "<label for=\"updateType\">Select Update Type:</label>\n        ");
-            __builder2.OpenElement(7, "select");
-            __builder2.AddAttribute(8, "id", "updateType");
-            __builder2.AddAttribute(9, "value", Microsoft.AspNetCore.Components.BindConverter.FormatValue(selectedUpdateType, (System.Globalization.CultureInfo)null));
-            __builder2.AddAttribute<Microsoft.AspNetCore.Components.ChangeEventArgs>(10, "onchange", Microsoft.AspNetCore.Components.EventCallback.Factory.CreateBinder(this, __value => selectedUpdateType = __value, selectedUpdateType, (System.Globalization.CultureInfo)null));
-            __builder2.SetUpdatesAttributeName("value");
-            __builder2.OpenElement(11, "option");
-            __builder2.AddAttribute(12, "value", "OnDealUpdate");
-            __builder2.AddContent(13, "DealUpdate");
-            __builder2.CloseElement();
-            __builder2.AddMarkupContent(14, "\n            ");
-            __builder2.OpenElement(15, "option");
-            __builder2.AddAttribute(16, "value", "OnPositionUpdate");
-            __builder2.AddContent(17, "PositionUpdate");
-            __builder2.CloseElement();
-            __builder2.AddMarkupContent(18, "\n            ");
-            __builder2.OpenElement(19, "option");
-            __builder2.AddAttribute(20, "value", "OnProfitUpdate");
-            __builder2.AddContent(21, "Profit Update");
-            __builder2.CloseElement();
-            __builder2.CloseElement();
-            __builder2.AddMarkupContent(22, "\n\n        ");
-            __builder2.AddMarkupContent(23, "<label for=\"accountNumber\">Account Number:</label>\n        ");
-            __builder2.OpenElement(24, "input");
-            __builder2.AddAttribute(25, "id", "accountNumber");
-            __builder2.AddAttribute(26, "type", "number");
-            __builder2.AddAttribute(27, "value", Microsoft.AspNetCore.Components.BindConverter.FormatValue(accountNumber, System.Globalization.CultureInfo.InvariantCulture));
-            __builder2.AddAttribute<Microsoft.AspNetCore.Components.ChangeEventArgs>(28, "onchange", Microsoft.AspNetCore.Components.EventCallback.Factory.CreateBinder(this, __value => accountNumber = __value, accountNumber, System.Globalization.CultureInfo.InvariantCulture));
-            __builder2.SetUpdatesAttributeName("value");
-            __builder2.CloseElement();
-            __builder2.AddMarkupContent(29, "\n\n        ");
-            __builder2.OpenComponent<global::MudBlazor.MudButton>(30);
-            __builder2.AddComponentParameter(31, "OnClick", (global::System.Object)(global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new global::System.Action(SubmitUpdate)))));
-            __builder2.AddComponentParameter(32, "Color", (global::System.Object)(global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(global::MudBlazor.Color.Primary)));
-            __builder2.AddComponentParameter(33, "Variant", (global::System.Object)(global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Variant>(global::MudBlazor.Variant.Filled)));
-            __builder2.AddAttribute(34, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
-                __builder3.AddContent(35, "Submit");
+        builder.AddMarkupContent(0, "<style>\n    body {\n        overflow-y: hidden;\n        margin: 0;\n        padding: 0;\n    }\n\n    .terminal-container {\n        height: 100vh;\n    }\n\n    .input-section {\n        display: flex;\n        flex-direction: column;\n        margin-bottom: 10px;\n    }\n\n    .input-section label {\n        margin-bottom: 5px;\n    }\n\n    .input-section select, .input-section input {\n        margin-bottom: 10px;\n        padding: 5px;\n    }\n\n    .terminal-style {\n        height: 70vh;\n        max-height: calc(100vh - 50px);\n        overflow-y: auto;\n    }\n</style>\n\n");
+        builder.OpenComponent<MudContainer>(1);
+        builder.AddComponentParameter(2, "Class", "terminal-container");
+        builder.AddAttribute(3, "ChildContent", (RenderFragment)((container) => {
+            container.OpenElement(4, "div");
+            container.AddAttribute(5, "class", "input-section");
+            container.AddMarkupContent(6, "<label for=\"updateType\">Select Update Type:</label>\n        ");
+            container.OpenElement(7, "select");
+            container.AddAttribute(8, "id", "updateType");
+            container.AddAttribute(9, "value", BindConverter.FormatValue(selectedUpdateType, null));
+            container.AddAttribute<ChangeEventArgs>(10, "onchange", EventCallback.Factory.CreateBinder(this, value => selectedUpdateType = value, selectedUpdateType, null));
+            container.SetUpdatesAttributeName("value");
+            container.OpenElement(11, "option");
+            container.AddAttribute(12, "value", "OnDealUpdate");
+            container.AddContent(13, "DealUpdate");
+            container.CloseElement();
+            container.AddMarkupContent(14, "\n            ");
+            container.OpenElement(15, "option");
+            container.AddAttribute(16, "value", "OnPositionUpdate");
+            container.AddContent(17, "PositionUpdate");
+            container.CloseElement();
+            container.AddMarkupContent(18, "\n            ");
+            container.OpenElement(19, "option");
+            container.AddAttribute(20, "value", "OnProfitUpdate");
+            container.AddContent(21, "Profit Update");
+            container.CloseElement();
+            container.CloseElement();
+            container.AddMarkupContent(22, "\n\n        ");
+            container.AddMarkupContent(23, "<label for=\"accountNumber\">Account Number:</label>\n        ");
+            container.OpenElement(24, "input");
+            container.AddAttribute(25, "id", "accountNumber");
+            container.AddAttribute(26, "type", "number");
+            container.AddAttribute(27, "value", BindConverter.FormatValue(accountNumber, CultureInfo.InvariantCulture));
+            container.AddAttribute<ChangeEventArgs>(28, "onchange", EventCallback.Factory.CreateBinder(this, value => accountNumber = value, accountNumber, CultureInfo.InvariantCulture));
+            container.SetUpdatesAttributeName("value");
+            container.CloseElement();
+            container.AddMarkupContent(29, "\n\n        ");
+            container.OpenComponent<MudButton>(30);
+            container.AddComponentParameter(31, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, SubmitUpdate));
+            container.AddComponentParameter(32, "Color", Color.Primary);
+            container.AddComponentParameter(33, "Variant", Variant.Filled);
+            container.AddAttribute(34, "ChildContent", (RenderFragment)((button) => {
+                button.AddContent(35, "Submit");
             }
             ));
-            __builder2.CloseComponent();
-            __builder2.CloseElement();
-            __builder2.AddMarkupContent(36, "\n\n    ");
-            __builder2.OpenComponent<global::MudBlazor.MudPaper>(37);
-            __builder2.AddComponentParameter(38, "Class", "p-4 terminal-style");
-            __builder2.AddComponentParameter(39, "Elevation", (global::System.Object)(global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Int32>(4)));
-            __builder2.AddAttribute(40, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
+            container.CloseComponent();
+            container.CloseElement();
+            container.AddMarkupContent(36, "\n\n    ");
+            container.OpenComponent<MudPaper>(37);
+            container.AddComponentParameter(38, "Class", "p-4 terminal-style");
+            container.AddComponentParameter(39, "Elevation", 4);
+            container.AddAttribute(40, "ChildContent", (RenderFragment)((paper) => {
                 foreach (var log in logs)
                 {
-                    __builder3.OpenElement(41, "div");
-                    __builder3.AddContent(42, log.Timestamp.ToString("yyyy-MM-dd HH:mm:ss"));
-                    __builder3.AddContent(43, " - ");
-                    __builder3.AddContent(44, log.Message);
-                    __builder3.CloseElement();
+                    paper.OpenElement(41, "div");
+                    paper.AddContent(42, log.Timestamp.ToString("yyyy-MM-dd HH:mm:ss"));
+                    paper.AddContent(43, " - ");
+                    paper.AddContent(44, log.Message);
+                    paper.CloseElement();
                 }
             }
             ));
-            __builder2.AddAttribute(41, "id", "terminal");
-            __builder2.AddComponentReferenceCapture(45, (__value) => {
-                terminalPaper = (global::MudBlazor.MudPaper)__value;
+            container.AddAttribute(41, "id", "terminal");
+            container.AddComponentReferenceCapture(45, (component) => {
+                terminalPaper = (MudPaper)component;
             }
             );
-            __builder2.CloseComponent();
-            __builder2.AddMarkupContent(46, "\n\n    ");
-            __builder2.OpenComponent<global::MudBlazor.MudButton>(47);
-            __builder2.AddComponentParameter(48, "OnClick", (global::System.Object)(global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new global::System.Func<Task>(ToggleDemo)))));
-            __builder2.AddComponentParameter(49, "Color", (global::System.Object)(global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(global::MudBlazor.Color.Primary)));
-            __builder2.AddComponentParameter(50, "Variant", (global::System.Object)(global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Variant>(global::MudBlazor.Variant.Filled)));
-            __builder2.AddAttribute(51, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
-                __builder3.AddContent(52, buttonText);
+            container.CloseComponent();
+            container.AddMarkupContent(46, "\n\n    ");
+            container.OpenComponent<MudButton>(47);
+            container.AddComponentParameter(48, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, ToggleStream));
+            container.AddComponentParameter(49, "Color", Color.Primary);
+            container.AddComponentParameter(50, "Variant", Variant.Filled);
+            container.AddAttribute(51, "ChildContent", (RenderFragment)((button) => {
+                button.AddContent(52, buttonText);
             }
             ));
-            __builder2.CloseComponent();
+            container.CloseComponent();
         }
         ));
-        __builder.CloseComponent();
+        builder.CloseComponent();
     }
     
-    private async Task ToggleDemo()
+    private async Task ToggleStream()
     {
         if (!streaming)
         {
-            var hub = await hubConnection.HubConnection();
+            var hub = await dashboardHub.HubConnection();
             await hub.SendAsync("SubscribeTradeSocketEvents", selectedUpdateType, accountNumber == "" ? "0" : accountNumber);
             socketEventHandler?.Dispose();
             socketEventHandler = hub.On<string, string>("ReceiveTradeSocketNotification", (socketName, message) =>
@@ -143,7 +146,7 @@ public class SocketDebug : ComponentBase, IDisposable
         {
             streaming = false;
             socketEventHandler?.Dispose();
-            var hub = await hubConnection.HubConnection();
+            var hub = await dashboardHub.HubConnection();
             await hub.SendAsync("UnsubscribeTradeSocketEvents");
             buttonText = "Start Stream";
         }
