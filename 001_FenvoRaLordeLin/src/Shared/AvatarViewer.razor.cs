@@ -54,7 +54,7 @@ namespace FenvoRa.LordeLin.Shared
                     }));
                     textContent.AddComponentParameter(14, "Color", Color.Warning);
                     textContent.AddComponentParameter(15, "Size", Size.Small);
-                    textContent.AddComponentParameter(16, "StartIcon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19 13H5v-2h14v2z\"/>");
+                    textContent.AddComponentParameter(16, "StartIcon", Icons.Material.Filled.Remove);
                     textContent.CloseComponent();
                 }));
                 builder.CloseComponent();

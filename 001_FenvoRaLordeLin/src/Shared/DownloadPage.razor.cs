@@ -25,7 +25,7 @@ namespace FenvoRa.LordeLin.Shared
                     stackContent.AddComponentParameter(11, "ChildContent", new RenderFragment(iconContent =>
                     {
                         iconContent.OpenComponent<MudIcon>(12);
-                        iconContent.AddComponentParameter(13, "Icon", "<g><rect fill=\"none\" height=\"24\" width=\"24\"/></g><g><path d=\"M5,20h14v-2H5V20z M19,9h-4V3H9v6H5l7,7L19,9z\"/></g>");
+                        iconContent.AddComponentParameter(13, "Icon", Icons.Material.Filled.Download);
                         iconContent.AddComponentParameter(14, "Color", Color.Secondary);
                         iconContent.AddComponentParameter(15, "Size", Size.Medium);
                         iconContent.CloseComponent();
@@ -106,7 +106,7 @@ namespace FenvoRa.LordeLin.Shared
 
                                 rowContent.OpenComponent<MudIconButton>(65);
                                 rowContent.AddComponentParameter(66, "Href", "https://203.0.113.10/mesa.exe");
-                                rowContent.AddComponentParameter(67, "Icon", "<g><rect fill=\"none\" height=\"24\" width=\"24\"/></g><g><polygon points=\"6,6 6,8 14.59,8 5,17.59 6.41,19 16,9.41 16,18 18,18 18,6\"/></g>");
+                                rowContent.AddComponentParameter(67, "Icon", Icons.Material.Filled.ArrowOutward);
                                 rowContent.AddComponentParameter(68, "Class", "align-self-center");
                                 rowContent.AddComponentParameter(69, "Color", Color.Secondary);
                                 rowContent.AddComponentParameter(70, "Size", Size.Medium);

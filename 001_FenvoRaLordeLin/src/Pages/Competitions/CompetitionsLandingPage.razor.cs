@@ -10,9 +10,9 @@ namespace FenvoRa.LordeLin.Pages.Competitions
     [Route("/competitions")]
     public class CompetitionsLandingPage : ComponentBase
     {
-        private const string TimerIcon = "<g><rect fill=\"none\" height=\"24\" width=\"24\"/></g><g><g><rect height=\"2\" width=\"6\" x=\"9\" y=\"1\"/><path d=\"M19.03,7.39l1.42-1.42c-0.43-0.51-0.9-0.99-1.41-1.41l-1.42,1.42C16.07,4.74,14.12,4,12,4c-4.97,0-9,4.03-9,9 c0,4.97,4.02,9,9,9s9-4.03,9-9C21,10.88,20.26,8.93,19.03,7.39z M13,14h-2V8h2V14z\"/></g></g>";
-        private const string NorthEastIcon = "<g><rect fill=\"none\" height=\"24\" width=\"24\"/></g><g><polygon points=\"6,6 6,8 14.59,8 5,17.59 6.41,19 16,9.41 16,18 18,18 18,6\"/></g>";
-        private const string ChevronRightIcon = "<path d=\"M0 0h24v24H0V0z\" fill=\"none\"/><path d=\"M8.59 16.59L13.17 12 8.59 7.41 10 6l6 6-6 6-1.41-1.41z\"/>";
+        private const string TimerIcon = Icons.Material.Filled.Timer;
+        private const string NorthEastIcon = Icons.Material.Filled.ArrowOutward;
+        private const string ChevronRightIcon = Icons.Material.Filled.KeyboardArrowRight;
 
         [Inject] private IBreadcrumbService BreadcrumbService { get; set; }
 
