@@ -9,6 +9,7 @@ using FenvoRa.LordeLin.Consumers;
 using FenvoRa.LordeLin.Contracts.Managers;
 using FenvoRa.LordeLin.Hubs;
 using FenvoRa.LordeLin.Managers;
+using FenvoRa.LordeLin.Models;
 using FenvoRa.LordeLin.Providers;
 using FenvoRa.LordeLin.Services;
 using Microsoft.AspNetCore.Components.Authorization;
@@ -49,7 +50,7 @@ namespace FenvoRa.LordeLin
             services.AddScoped<IUrlProvider, UrlProvider>();
             services.AddScoped<SnackbarApiExceptionProvider>();
 
-            services.AddHttpClient("DefaultClient", client => client.BaseAddress = new Uri(new UrlProvider(configuration).BaseApiUrl));
+            services.AddHttpClient(HttpClientType.DefaultClient, client => client.BaseAddress = new Uri(new UrlProvider(configuration).BaseApiUrl));
             services.AddScoped<IHttpService, HttpService>();
             services.AddScoped<IRefreshTokenService, RefreshTokenService>();
             services.AddScoped<IAuthenticationService, AuthenticationService>();

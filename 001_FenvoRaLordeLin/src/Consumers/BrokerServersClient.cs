@@ -19,7 +19,7 @@ public class BrokerServersClient : IBrokerServersClient
 {
     /// <summary>
     /// Set once by the constructor and shared by every method; each call also passes
-    /// "DefaultClient" as the client name.
+    /// HttpClientType.DefaultClient as the client name.
     /// </summary>
     private readonly IHttpService _httpService;
 
@@ -30,27 +30,27 @@ public class BrokerServersClient : IBrokerServersClient
 
     public async Task<ApiResponseWrapper<GetBrokerServerForEditResponse>> GetBrokerServer(GetBrokerServerForEditQuery request)
     {
-        return await _httpService.Post<GetBrokerServerForEditQuery, GetBrokerServerForEditResponse>("BrokerServers/GetBrokerServer", request,"DefaultClient");
+        return await _httpService.Post<GetBrokerServerForEditQuery, GetBrokerServerForEditResponse>("BrokerServers/GetBrokerServer", request,HttpClientType.DefaultClient);
     }
 
     public async Task<ApiResponseWrapper<GetBrokerServersResponse>> GetBrokerServers(GetBrokerServersQuery request)
     {
-        return await _httpService.Post<GetBrokerServersQuery, GetBrokerServersResponse>("BrokerServers/GetBrokerServers", request,"DefaultClient");
+        return await _httpService.Post<GetBrokerServersQuery, GetBrokerServersResponse>("BrokerServers/GetBrokerServers", request,HttpClientType.DefaultClient);
     }     
 
     public async Task<ApiResponseWrapper<CreateBrokerServerResponse>> CreateBrokerServer(CreateBrokerServerCommand request)
     {
-        return await _httpService.Post<CreateBrokerServerCommand, CreateBrokerServerResponse>("BrokerServers/CreateBrokerServer", request,"DefaultClient");
+        return await _httpService.Post<CreateBrokerServerCommand, CreateBrokerServerResponse>("BrokerServers/CreateBrokerServer", request,HttpClientType.DefaultClient);
     }
 
     public async Task<ApiResponseWrapper<string>> UpdateBrokerServer(UpdateBrokerServerCommand request)
     {
-        return await _httpService.Put<UpdateBrokerServerCommand, string>("BrokerServers/UpdateBrokerServer", request,"DefaultClient");
+        return await _httpService.Put<UpdateBrokerServerCommand, string>("BrokerServers/UpdateBrokerServer", request,HttpClientType.DefaultClient);
     }
 
     public async Task<ApiResponseWrapper<string>> DeleteBrokerServer(string id)
     {
         // Only the id is sent, as a query-string value; the request carries no body.
-        return await _httpService.Delete<string>($"BrokerServers/DeleteBrokerServer?id={id}","DefaultClient");
+        return await _httpService.Delete<string>($"BrokerServers/DeleteBrokerServer?id={id}",HttpClientType.DefaultClient);
     }
 }

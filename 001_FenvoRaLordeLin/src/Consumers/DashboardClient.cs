@@ -20,7 +20,7 @@ public class DashboardClient : IDashboardClient
 
     public async Task<ApiResponseWrapper<GetHeadlinesResponse>> GetHeadlinesData()
     {
-        return await _httpService.Post<GetHeadlinesResponse>("Dashboard/GetHeadlinesData", "DefaultClient");
+        return await _httpService.Post<GetHeadlinesResponse>("Dashboard/GetHeadlinesData", HttpClientType.DefaultClient);
     }
 
 }

@@ -28,6 +28,6 @@ public class FileUploadClient : IFileUploadClient
     {
         // Passes CancellationToken.None, so a caller of this method cannot cancel the upload
         // through a token.
-        return await _httpService.PostFormData<MultipartFormDataContent, FileUploadResponse>("fileUpload/uploadFile", request, "DefaultClient",CancellationToken.None);
+        return await _httpService.PostFormData<MultipartFormDataContent, FileUploadResponse>("fileUpload/uploadFile", request, HttpClientType.DefaultClient,CancellationToken.None);
     }
 }

@@ -2,7 +2,7 @@
  * Exposes the backend's KYCSettings endpoints. A paged list is fetched by POST with a
  * GetAllRecordInput body, a single setting is loaded by numeric id through GET, an update is sent
  * as PUT, and an unpaged list comes from the active-list route. Every call goes through the
- * injected IHttpService with the "DefaultClient" name, and the class keeps no other state.
+ * injected IHttpService with the HttpClientType.DefaultClient name, and the class keeps no other state.
  */
 using FenvoRa.Application.Shared;
 using FenvoRa.Application.Shared.Common;
@@ -28,7 +28,7 @@ public class KYCSettingsClient : IKYCSettingsClient
 
     public async Task<ApiResponseWrapper<PagedList<KycSettingDto>>> GetKYCSettings(GetAllRecordInput request)
     {
-        return await _httpService.Post<GetAllRecordInput, PagedList<KycSettingDto>>("KYCSettings/GetKYCSettings", request, "DefaultClient");
+        return await _httpService.Post<GetAllRecordInput, PagedList<KycSettingDto>>("KYCSettings/GetKYCSettings", request, HttpClientType.DefaultClient);
     }
 
      
@@ -37,17 +37,17 @@ public class KYCSettingsClient : IKYCSettingsClient
     {
         // The int id goes into the query string as Id. This method returns the same
         // CreateOrEditKYCSettingDto shape that UpdateKYCSetting sends.
-        return await _httpService.Get<CreateOrEditKYCSettingDto>($"KYCSettings/GetKYCSetting?Id={id}", "DefaultClient");
+        return await _httpService.Get<CreateOrEditKYCSettingDto>($"KYCSettings/GetKYCSetting?Id={id}", HttpClientType.DefaultClient);
 
     }
 
     public async Task<ApiResponseWrapper<string>> UpdateKYCSetting(CreateOrEditKYCSettingDto input)
     {
-        return await _httpService.Put<CreateOrEditKYCSettingDto, string>("KYCSettings/UpdateKYCSetting", input, "DefaultClient");
+        return await _httpService.Put<CreateOrEditKYCSettingDto, string>("KYCSettings/UpdateKYCSetting", input, HttpClientType.DefaultClient);
     }
     public async Task<ApiResponseWrapper<List<KycSettingDto>>> GetKYCSettingList()
     {
-        return await _httpService.Get<List<KycSettingDto>>("KYCSettings/GetKYCSettingActiveList","DefaultClient");
+        return await _httpService.Get<List<KycSettingDto>>("KYCSettings/GetKYCSettingActiveList",HttpClientType.DefaultClient);
     }
 
  

@@ -1,7 +1,7 @@
 /*
  * Covers the backend's KycVerifications endpoints used to review identity verifications: paged and
  * full listings, loading one record for editing, and create, update, approve, reject and delete.
- * Each method forwards a relative route and the "DefaultClient" name to the injected IHttpService
+ * Each method forwards a relative route and the HttpClientType.DefaultClient name to the injected IHttpService
  * and returns the ApiResponseWrapper as received. GetKycVerification returns the same DTO type
  * that CreateKycVerification and UpdateKycVerification send, so a loaded record can be changed and
  * sent back.
@@ -27,13 +27,13 @@ public class KycVerificationClient : IKycVerificationClient
 
     public async Task<ApiResponseWrapper<CreateOrEditKycVerificationDto>> GetKycVerification(string id)
     {
-        return await _httpService.Get<CreateOrEditKycVerificationDto>($"KycVerifications/GetKycVerification?Id={id}", "DefaultClient");
+        return await _httpService.Get<CreateOrEditKycVerificationDto>($"KycVerifications/GetKycVerification?Id={id}", HttpClientType.DefaultClient);
 
     }
 
     public async Task<ApiResponseWrapper<PagedList<KycVerificationDto>>> GetKycVerifications(GetAllRecordInput input)
     {
-        return await _httpService.Post<GetAllRecordInput, PagedList<KycVerificationDto>>("KycVerifications/GetKycVerifications", input, "DefaultClient");
+        return await _httpService.Post<GetAllRecordInput, PagedList<KycVerificationDto>>("KycVerifications/GetKycVerifications", input, HttpClientType.DefaultClient);
     }
 
     /// <summary>
@@ -42,17 +42,17 @@ public class KycVerificationClient : IKycVerificationClient
     /// </summary>
     public async Task<ApiResponseWrapper<GetKycVerificationsResponse>> GetAllKycVerifications()
     {
-        return await _httpService.Post<GetKycVerificationsResponse>("KycVerifications/GetAllKycVerifications", "DefaultClient");
+        return await _httpService.Post<GetKycVerificationsResponse>("KycVerifications/GetAllKycVerifications", HttpClientType.DefaultClient);
     }
 
     public async Task<ApiResponseWrapper<ResponseDto>> CreateKycVerification(CreateOrEditKycVerificationDto input)
     {
-        return await _httpService.Post<CreateOrEditKycVerificationDto, ResponseDto>("KycVerifications/CreateKycVerification", input, "DefaultClient");
+        return await _httpService.Post<CreateOrEditKycVerificationDto, ResponseDto>("KycVerifications/CreateKycVerification", input, HttpClientType.DefaultClient);
     }
 
     public async Task<ApiResponseWrapper<string>> UpdateKycVerification(CreateOrEditKycVerificationDto input)
     {
-        return await _httpService.Put<CreateOrEditKycVerificationDto, string>("KycVerifications/UpdateKycVerification", input, "DefaultClient");
+        return await _httpService.Put<CreateOrEditKycVerificationDto, string>("KycVerifications/UpdateKycVerification", input, HttpClientType.DefaultClient);
     }
 
     /// <summary>
@@ -61,7 +61,7 @@ public class KycVerificationClient : IKycVerificationClient
     /// </summary>
     public async Task<ApiResponseWrapper<string>> ApproveKyc(string id)
     {
-        return await _httpService.Get<string>($"KycVerifications/ApproveKyc?id={id}", "DefaultClient");
+        return await _httpService.Get<string>($"KycVerifications/ApproveKyc?id={id}", HttpClientType.DefaultClient);
     }
 
     /// <summary>
@@ -69,12 +69,12 @@ public class KycVerificationClient : IKycVerificationClient
     /// </summary>
     public async Task<ApiResponseWrapper<string>> RejectKyc(string id)
     {
-        return await _httpService.Get<string>($"KycVerifications/RejectKyc?id={id}", "DefaultClient");
+        return await _httpService.Get<string>($"KycVerifications/RejectKyc?id={id}", HttpClientType.DefaultClient);
     }
 
     public async Task<ApiResponseWrapper<string>> DeleteKycVerification(string id)
     {
-        return await _httpService.Delete<string>($"KycVerifications/DeleteKycVerification?id={id}","DefaultClient");
+        return await _httpService.Delete<string>($"KycVerifications/DeleteKycVerification?id={id}",HttpClientType.DefaultClient);
     }
 
 }

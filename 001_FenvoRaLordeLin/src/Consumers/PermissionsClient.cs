@@ -1,6 +1,6 @@
 /*
  * Retrieves permissions by posting a GetPermissionsQuery to the backend's
- * permissions/GetPermissions route through IHttpService with the "DefaultClient" name. It returns
+ * permissions/GetPermissions route through IHttpService with the HttpClientType.DefaultClient name. It returns
  * the typed response wrapper untouched, and the class holds only the injected service.
  */
 using FenvoRa.LordeLin.Contracts.Consumers;
@@ -22,6 +22,6 @@ public class PermissionsClient : IPermissionsClient
 
     public async Task<ApiResponseWrapper<GetPermissionsResponse>> GetPermissions(GetPermissionsQuery request)
     {
-        return await _httpService.Post<GetPermissionsQuery,GetPermissionsResponse>("permissions/GetPermissions", request, "DefaultClient");
+        return await _httpService.Post<GetPermissionsQuery,GetPermissionsResponse>("permissions/GetPermissions", request, HttpClientType.DefaultClient);
     }
 }

@@ -19,7 +19,7 @@ namespace FenvoRa.LordeLin.Consumers
 
         public async Task<ApiResponseWrapper<GetRolesResponse>> GetRoles(GetRolesQuery request)
         {
-            return await _httpService.Post<GetRolesQuery, GetRolesResponse>("Roles/GetRoles", request, "DefaultClient");
+            return await _httpService.Post<GetRolesQuery, GetRolesResponse>("Roles/GetRoles", request, HttpClientType.DefaultClient);
         }
     }
 }

@@ -5,6 +5,7 @@
 using System.Threading.Tasks;
 using FenvoRa.LordeLin.Contracts.Providers;
 using Blazored.LocalStorage;
+using FenvoRa.LordeLin.Models.Identity;
 
 namespace FenvoRa.LordeLin.Providers;
 
@@ -25,7 +26,7 @@ public class AccessTokenProvider : IAccessTokenProvider
     /// Gives null when no token has been stored, so callers check before parsing.
     /// </summary>
     public async Task<string> TryGetAccessToken() =>
-        await _localStorage.GetItemAsync<string>("AccessToken");
+        await _localStorage.GetItemAsync<string>(TokenType.AccessToken);
 
     #endregion
 }

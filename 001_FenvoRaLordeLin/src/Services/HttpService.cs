@@ -29,22 +29,22 @@ public class HttpService : IHttpService
 
     #region IHttpService Members
 
-    public Task<ApiResponseWrapper<TResponse>> Get<TResponse>(string url, string clientName = "DefaultClient") =>
+    public Task<ApiResponseWrapper<TResponse>> Get<TResponse>(string url, string clientName = HttpClientType.DefaultClient) =>
         Send<TResponse>(new HttpRequestMessage(HttpMethod.Get, url), clientName);
 
-    public Task<ApiResponseWrapper<TResponse>> Post<TRequest, TResponse>(string url, TRequest request, string clientName = "DefaultClient") =>
+    public Task<ApiResponseWrapper<TResponse>> Post<TRequest, TResponse>(string url, TRequest request, string clientName = HttpClientType.DefaultClient) =>
         Send<TResponse>(new HttpRequestMessage(HttpMethod.Post, url) { Content = JsonContent.Create(request, options: JsonOptions) }, clientName);
 
-    public Task<ApiResponseWrapper<TResponse>> Post<TResponse>(string url, string clientName = "DefaultClient") =>
+    public Task<ApiResponseWrapper<TResponse>> Post<TResponse>(string url, string clientName = HttpClientType.DefaultClient) =>
         Send<TResponse>(new HttpRequestMessage(HttpMethod.Post, url), clientName);
 
-    public Task<ApiResponseWrapper<TResponse>> PostFormData<TRequest, TResponse>(string url, TRequest request, string clientName = "DefaultClient", CancellationToken cancellationToken = default) where TRequest : HttpContent =>
+    public Task<ApiResponseWrapper<TResponse>> PostFormData<TRequest, TResponse>(string url, TRequest request, string clientName = HttpClientType.DefaultClient, CancellationToken cancellationToken = default) where TRequest : HttpContent =>
         Send<TResponse>(new HttpRequestMessage(HttpMethod.Post, url) { Content = request }, clientName, cancellationToken);
 
-    public Task<ApiResponseWrapper<TResponse>> Put<TRequest, TResponse>(string url, TRequest request, string clientName = "DefaultClient") =>
+    public Task<ApiResponseWrapper<TResponse>> Put<TRequest, TResponse>(string url, TRequest request, string clientName = HttpClientType.DefaultClient) =>
         Send<TResponse>(new HttpRequestMessage(HttpMethod.Put, url) { Content = JsonContent.Create(request, options: JsonOptions) }, clientName);
 
-    public Task<ApiResponseWrapper<TResponse>> Delete<TResponse>(string url, string clientName = "DefaultClient") =>
+    public Task<ApiResponseWrapper<TResponse>> Delete<TResponse>(string url, string clientName = HttpClientType.DefaultClient) =>
         Send<TResponse>(new HttpRequestMessage(HttpMethod.Delete, url), clientName);
 
     #endregion

@@ -200,11 +200,11 @@ public class EditEmailTemplates : ComponentBase
             currentTemplatePreviewData = new EmailTemplateDto() { Message = "", Subject = "" };
             if (emailTemplateType.Id != default)
             {
-                var apiResponse = await httpService.Get<EmailTemplateDto>($"AppSettings/GetEmailTemplate?id={emailTemplateType.Id}&emailType={(int)emailTemplateType.EmailType}","DefaultClient");
+                var apiResponse = await httpService.Get<EmailTemplateDto>($"AppSettings/GetEmailTemplate?id={emailTemplateType.Id}&emailType={(int)emailTemplateType.EmailType}",HttpClientType.DefaultClient);
                 if (apiResponse.IsSuccessStatusCode)
                 {
                     currentTemplateData = apiResponse.Payload;
-                    var previewApiResponse = await httpService.Get<EmailTemplateDto>($"AppSettings/GetEmailTemplate?id={emailTemplateType.Id}&emailType={(int)emailTemplateType.EmailType}&parseExample=true","DefaultClient");
+                    var previewApiResponse = await httpService.Get<EmailTemplateDto>($"AppSettings/GetEmailTemplate?id={emailTemplateType.Id}&emailType={(int)emailTemplateType.EmailType}&parseExample=true",HttpClientType.DefaultClient);
                     if (previewApiResponse.IsSuccessStatusCode)
                     {
                         currentTemplatePreviewData = previewApiResponse.Payload;
@@ -226,7 +226,7 @@ public class EditEmailTemplates : ComponentBase
 
     private async Task<List<EmailTypeDto>> GetTemplateList()
     {
-        var apiResponse = await httpService.Get<List<EmailTypeDto>>("AppSettings/GetEmailTemplates","DefaultClient");
+        var apiResponse = await httpService.Get<List<EmailTypeDto>>("AppSettings/GetEmailTemplates",HttpClientType.DefaultClient);
         if (apiResponse.IsSuccessStatusCode)
         {
             return apiResponse.Payload;
@@ -236,7 +236,7 @@ public class EditEmailTemplates : ComponentBase
     }
     private async Task SaveTemplate()
     {
-        var apiResponse = await httpService.Put<EmailTemplateDto, ApiResponseWrapper<EmailTemplateDto>>("AppSettings/UpdateEmailTemplate", currentTemplateData,"DefaultClient");
+        var apiResponse = await httpService.Put<EmailTemplateDto, ApiResponseWrapper<EmailTemplateDto>>("AppSettings/UpdateEmailTemplate", currentTemplateData,HttpClientType.DefaultClient);
         if (apiResponse.IsSuccessStatusCode)
         {
             Snackbar.Add("Template saved successfully!", Severity.Success);

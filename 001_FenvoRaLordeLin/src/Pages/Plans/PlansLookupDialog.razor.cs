@@ -4,6 +4,7 @@
  * SearchString or TerminalType and trigger a reload, so each request carries the current filter,
  * search, page and sort.
  */
+using System.Net;
 using FenvoRa.AppResources;
 using FenvoRa.Application.Shared.Common;
 using FenvoRa.Application.Shared.Plans;
@@ -58,7 +59,7 @@ public partial class PlansLookupDialog
             SnackbarApiExceptionProvider.ShowErrors(tradingAccountResult.ApiErrorResponse);
 
             // On a 401 the error is still shown, then the dialog is cancelled.
-            if (tradingAccountResult.ApiErrorResponse?.Status == 401) MudDialog.Cancel();
+            if (tradingAccountResult.ApiErrorResponse?.Status == (int)HttpStatusCode.Unauthorized) MudDialog.Cancel();
 
             return new TableData<PlanDto>();
         }

@@ -7,6 +7,7 @@
  * result and shows the server's message. Failures go to the exception provider, and only a 401
  * also dismisses the dialog.
  */
+using System.Net;
 using FenvoRa.AppResources;
 using FenvoRa.LordeLin.Models;
 using FenvoRa.LordeLin.Providers;
@@ -52,7 +53,7 @@ public class DisableTwoFactorAuthenticationDialog : ComponentBase
         SnackbarApiExceptionProvider.ShowErrors(disableTwoFactor.ApiErrorResponse);
         // A property pattern is false when ApiErrorResponse is null, so a failure without an error
         // body leaves the dialog open.
-        if (disableTwoFactor.ApiErrorResponse is { Status: 401 })
+        if (disableTwoFactor.ApiErrorResponse is { Status: (int)HttpStatusCode.Unauthorized })
             MudDialog.Cancel();
     }
 

@@ -1,3 +1,4 @@
+using System.Net;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using FenvoRa.AppResources;
@@ -50,7 +51,7 @@ public class ResetAuthenticatorDialog : ComponentBase
         {
             SnackbarApiExceptionProvider.ShowErrors(responseWrapper.ApiErrorResponse);
 
-            if (responseWrapper.ApiErrorResponse?.Status == 401)
+            if (responseWrapper.ApiErrorResponse?.Status == (int)HttpStatusCode.Unauthorized)
             {
                 MudDialog.Cancel();
             }

@@ -1,3 +1,4 @@
+using System.Net;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -54,7 +55,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.BrokerServers
             else
             {
                 SnackbarApiExceptionProvider.ShowErrors(result.ApiErrorResponse);
-                if (result.ApiErrorResponse?.Status == 401)
+                if (result.ApiErrorResponse?.Status == (int)HttpStatusCode.Unauthorized)
                 {
                     MudDialog.Cancel();
                 }

@@ -1,3 +1,4 @@
+using System.Net;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using FenvoRa.AppResources;
@@ -50,7 +51,7 @@ public class KYCSettingsLookupDialog : ComponentBase
         else
         {
             SnackbarApiExceptionProvider.ShowErrors(kycSettingsResponse.ApiErrorResponse);
-            if (kycSettingsResponse.ApiErrorResponse?.Status == 401) MudDialog.Cancel();
+            if (kycSettingsResponse.ApiErrorResponse?.Status == (int)HttpStatusCode.Unauthorized) MudDialog.Cancel();
 
             return new TableData<KycSettingDto>();
         }

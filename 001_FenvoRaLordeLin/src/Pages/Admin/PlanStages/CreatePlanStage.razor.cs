@@ -1,6 +1,7 @@
 using FenvoRa.Application.Shared.Common;
 using FenvoRa.Application.Shared.PlanStages;
 using FenvoRa.Application.Shared.Plans;
+using FenvoRa.Domain.Shared.Enums;
 using FenvoRa.LordeLin.Contracts.Consumers;
 using FenvoRa.LordeLin.Extensions;
 using FenvoRa.LordeLin.Helpers;
@@ -79,7 +80,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.PlanStages
         private async Task onTypeValueChanged(string value)
         {
             brokerType = value;
-            createStage.BrokerType = value == "MT4" ? 1 : value == "MT5" ? 2 : 0;
+            createStage.BrokerType = value == "MT4" ? (int)BrokerType.MT4 : value == "MT5" ? (int)BrokerType.MT5 : 0;
 
 
             await Task.CompletedTask;

@@ -1,5 +1,6 @@
 using FenvoRa.Application.Shared.Common;
 using FenvoRa.Application.Shared.PlanStages;
+using FenvoRa.Domain.Shared.Enums;
 using FenvoRa.LordeLin.Contracts.Consumers;
 using FenvoRa.LordeLin.Helpers;
 using FenvoRa.LordeLin.Models;
@@ -39,8 +40,8 @@ public partial class EditPlanStage : ComponentBase
             SnackbarApiExceptionProvider.ShowErrors(brokerServers.ApiErrorResponse);
         }
 
-        this.brokerType = EditStageDto.BrokerType == 1 ? "MT4"
-                            : EditStageDto.BrokerType == 2 ? "MT5"
+        this.brokerType = EditStageDto.BrokerType == (int)BrokerType.MT4 ? "MT4"
+                            : EditStageDto.BrokerType == (int)BrokerType.MT5 ? "MT5"
                             : null;
         this.selectedBrokerServer = this.BrokerServers?.FirstOrDefault(x => x.GuidId == EditStageDto.DefaultBrokerId);
         _loading = false;
@@ -74,8 +75,8 @@ public partial class EditPlanStage : ComponentBase
     private async Task onTypeValueChanged(string value)
     {
         brokerType = value;
-        EditStageDto.BrokerType = value == "MT4" ? 1
-                                               : value == "MT5" ? 2
+        EditStageDto.BrokerType = value == "MT4" ? (int)BrokerType.MT4
+                                               : value == "MT5" ? (int)BrokerType.MT5
                                                : 0;   //< Fallback
         await Task.CompletedTask;
     }

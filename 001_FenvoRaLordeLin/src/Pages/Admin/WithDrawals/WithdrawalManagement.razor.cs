@@ -129,9 +129,9 @@ public class WithdrawalManagement : ComponentBase
     {
       return status switch
       {
-        0 => WithdrawalRequestStatus.Pending.ToString(),
-        1 => WithdrawalRequestStatus.Approved.ToString(),
-        2 => WithdrawalRequestStatus.Rejected.ToString(),
+        (int)WithdrawalRequestStatus.Pending => WithdrawalRequestStatus.Pending.ToString(),
+        (int)WithdrawalRequestStatus.Approved => WithdrawalRequestStatus.Approved.ToString(),
+        (int)WithdrawalRequestStatus.Rejected => WithdrawalRequestStatus.Rejected.ToString(),
         _ => ""
       };
     }

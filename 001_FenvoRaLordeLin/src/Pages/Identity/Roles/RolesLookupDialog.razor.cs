@@ -1,3 +1,4 @@
+using System.Net;
 using MudBlazor;
 using System;
 using System.Collections.Generic;
@@ -108,7 +109,7 @@ namespace FenvoRa.LordeLin.Pages.Identity.Roles
             {
                 SnackbarApiExceptionProvider.ShowErrors(response.ApiErrorResponse);
 
-                if (response.ApiErrorResponse?.Status == 401)
+                if (response.ApiErrorResponse?.Status == (int)HttpStatusCode.Unauthorized)
                 {
                     MudDialog.Cancel();
                 }

@@ -1,3 +1,4 @@
+using System.Net;
 using FenvoRa.AppResources;
 using Microsoft.AspNetCore.Components.Rendering;
 
@@ -51,7 +52,7 @@ public class UsersLookupDialog : ComponentBase
         else
         {
             SnackbarApiExceptionProvider.ShowErrors(response.ApiErrorResponse);
-            if (response.ApiErrorResponse?.Status == 401)
+            if (response.ApiErrorResponse?.Status == (int)HttpStatusCode.Unauthorized)
                 MudDialog.Cancel();
             return new TableData<UserItem>();
         }
