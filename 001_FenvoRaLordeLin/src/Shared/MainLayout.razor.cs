@@ -115,7 +115,7 @@ namespace FenvoRa.LordeLin.Shared
                 Snackbar.Add("Tradeservices Initialized", Severity.Info);
 
 
-                HubConnection hubconnection = await DashboardHub.HubConnection() as HubConnection;
+                HubConnection hubconnection = await DashboardHub.HubConnection();
 
                 hubconnection.On<ExceptionNotice>("error", (ExceptionNotice e) =>
                 {
@@ -230,7 +230,7 @@ namespace FenvoRa.LordeLin.Shared
         private void RenderShell(RenderTreeBuilder builder)
         {
             builder.OpenComponent<MudThemeProvider>(0);
-            builder.AddAttribute(1, "Theme", (MudTheme)DefaultTheme);
+            builder.AddAttribute(1, "Theme", DefaultTheme);
             builder.AddAttribute(2, "IsDarkMode", IsDarkMode);
             builder.AddAttribute(3, "IsDarkModeChanged", EventCallback.Factory.Create<bool>(this, value => { IsDarkMode = value; }));
             builder.CloseComponent();
@@ -242,13 +242,13 @@ namespace FenvoRa.LordeLin.Shared
             builder.CloseComponent();
 
             builder.OpenComponent<MudDialogProvider>(5);
-            builder.AddAttribute(6, "FullWidth", (bool?)false);
-            builder.AddAttribute(7, "MaxWidth", (MaxWidth?)MaxWidth.ExtraExtraLarge);
-            builder.AddAttribute(8, "CloseButton", (bool?)true);
-            builder.AddAttribute(9, "BackdropClick", (bool?)false);
-            builder.AddAttribute(10, "NoHeader", (bool?)false);
-            builder.AddAttribute(11, "Position", (DialogPosition?)DialogPosition.Center);
-            builder.AddAttribute(12, "CloseOnEscapeKey", (bool?)true);
+            builder.AddAttribute(6, "FullWidth", false);
+            builder.AddAttribute(7, "MaxWidth", MaxWidth.ExtraExtraLarge);
+            builder.AddAttribute(8, "CloseButton", true);
+            builder.AddAttribute(9, "BackdropClick", false);
+            builder.AddAttribute(10, "NoHeader", false);
+            builder.AddAttribute(11, "Position", DialogPosition.Center);
+            builder.AddAttribute(12, "CloseOnEscapeKey", true);
             builder.CloseComponent();
 
             builder.OpenComponent<AppOverlay>(13);

@@ -117,8 +117,8 @@ namespace FenvoRa.LordeLin.Pages.Competitions
                                         paper.OpenComponent<MudImage>(70);
                                         paper.AddComponentParameter(71, "Src", "/images/trophy.png");
                                         paper.AddComponentParameter(72, "Elevation", 0);
-                                        paper.AddComponentParameter(73, "Width", (int?)40);
-                                        paper.AddComponentParameter(74, "Height", (int?)40);
+                                        paper.AddComponentParameter(73, "Width", 40);
+                                        paper.AddComponentParameter(74, "Height", 40);
                                         paper.CloseComponent();
                                     }));
                                     title.CloseComponent();
@@ -201,8 +201,8 @@ namespace FenvoRa.LordeLin.Pages.Competitions
                         paper.OpenComponent<MudImage>(122);
                         paper.AddComponentParameter(123, "Src", "images/flag.png");
                         paper.AddComponentParameter(124, "Elevation", 0);
-                        paper.AddComponentParameter(125, "Width", (int?)36);
-                        paper.AddComponentParameter(126, "Height", (int?)36);
+                        paper.AddComponentParameter(125, "Width", 36);
+                        paper.AddComponentParameter(126, "Height", 36);
                         paper.CloseComponent();
                     }));
                     stack.CloseComponent();

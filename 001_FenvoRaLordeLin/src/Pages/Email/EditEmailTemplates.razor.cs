@@ -133,7 +133,7 @@ public class EditEmailTemplates : ComponentBase
             item.OpenComponent<MudButton>(0);
             item.AddComponentParameter(1, "Variant", Variant.Filled);
             item.AddComponentParameter(2, "Color", Color.Primary);
-            item.AddComponentParameter(3, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(SaveTemplate)));
+            item.AddComponentParameter(3, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, SaveTemplate));
             item.AddComponentParameter(4, "ChildContent", (RenderFragment)(text => text.AddContent(0, "Save Template")));
             item.CloseComponent();
         }));
@@ -144,7 +144,7 @@ public class EditEmailTemplates : ComponentBase
     {
         builder.OpenComponent<MudSelect<EmailTypeDto>>(0);
         builder.AddComponentParameter(1, "Label", "Select an Email Template");
-        builder.AddComponentParameter(2, "ValueChanged", EventCallback.Factory.Create<EmailTypeDto>(this, new Func<EmailTypeDto, Task>(OnTemplateSelect)));
+        builder.AddComponentParameter(2, "ValueChanged", EventCallback.Factory.Create<EmailTypeDto>(this, OnTemplateSelect));
         builder.AddComponentParameter(3, "Placeholder", "Select a Template");
         builder.AddComponentParameter(4, "ChildContent", (RenderFragment)(options =>
         {

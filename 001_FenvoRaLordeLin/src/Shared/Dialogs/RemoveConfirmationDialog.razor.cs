@@ -27,14 +27,14 @@ namespace FenvoRa.LordeLin.Shared.Dialogs
             builder.AddAttribute(5, "DialogActions", (RenderFragment)(actions =>
             {
                 actions.OpenComponent<MudButton>(6);
-                actions.AddAttribute(7, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(Cancel)));
+                actions.AddAttribute(7, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Cancel));
                 actions.AddAttribute(8, "ChildContent", (RenderFragment)(text => text.AddContent(9, Resource.Cancel)));
                 actions.CloseComponent();
 
                 actions.OpenComponent<MudButton>(10);
                 actions.AddAttribute(11, "Color", Color.Warning);
                 actions.AddAttribute(12, "Variant", Variant.Filled);
-                actions.AddAttribute(13, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(Submit)));
+                actions.AddAttribute(13, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Submit));
                 actions.AddAttribute(14, "ChildContent", (RenderFragment)(text => text.AddContent(15, Resource.Delete)));
                 actions.CloseComponent();
             }));

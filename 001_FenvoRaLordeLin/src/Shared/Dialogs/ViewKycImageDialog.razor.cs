@@ -257,19 +257,19 @@ namespace FenvoRa.LordeLin.Shared.Dialogs
                 if (!_loading)
                 {
                     actions.OpenComponent<MudButton>(57);
-                    actions.AddAttribute(58, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(() => ViewImage(3))));
+                    actions.AddAttribute(58, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ViewImage(3)));
                     actions.AddAttribute(59, "Color", Color.Primary);
                     actions.AddAttribute(60, "ChildContent", (RenderFragment)(text => text.AddContent(61, "View Selfie")));
                     actions.CloseComponent();
 
                     actions.OpenComponent<MudButton>(62);
-                    actions.AddAttribute(63, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(() => ViewImage(1))));
+                    actions.AddAttribute(63, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ViewImage(1)));
                     actions.AddAttribute(64, "Color", Color.Primary);
                     actions.AddAttribute(65, "ChildContent", (RenderFragment)(text => text.AddContent(66, "View Front")));
                     actions.CloseComponent();
 
                     actions.OpenComponent<MudButton>(67);
-                    actions.AddAttribute(68, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(() => ViewImage(2))));
+                    actions.AddAttribute(68, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ViewImage(2)));
                     actions.AddAttribute(69, "Color", Color.Primary);
                     actions.AddAttribute(70, "ChildContent", (RenderFragment)(text => text.AddContent(71, "View Back")));
                     actions.CloseComponent();
@@ -277,7 +277,7 @@ namespace FenvoRa.LordeLin.Shared.Dialogs
 
                 actions.OpenComponent<MudButton>(72);
                 actions.AddAttribute(73, "Color", Color.Primary);
-                actions.AddAttribute(74, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(Close)));
+                actions.AddAttribute(74, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Close));
                 actions.AddAttribute(75, "ChildContent", (RenderFragment)(text => text.AddContent(76, "Close")));
                 actions.CloseComponent();
             }));

@@ -365,8 +365,8 @@ namespace FenvoRa.LordeLin.Pages.Account.Manage
                     containerBuilder.OpenComponent<MudStack>(5);
                     containerBuilder.AddComponentParameter(6, "Row", true);
                     containerBuilder.AddComponentParameter(7, "Class", "pa-4");
-                    containerBuilder.AddComponentParameter(8, "Justify", (Justify?)Justify.Center);
-                    containerBuilder.AddComponentParameter(9, "AlignItems", (AlignItems?)AlignItems.Center);
+                    containerBuilder.AddComponentParameter(8, "Justify", Justify.Center);
+                    containerBuilder.AddComponentParameter(9, "AlignItems", AlignItems.Center);
                     containerBuilder.AddAttribute(10, "ChildContent", (RenderFragment)(stackBuilder =>
                     {
                         if (KycSettingData.IsRequiredSelfie)
@@ -460,8 +460,8 @@ namespace FenvoRa.LordeLin.Pages.Account.Manage
                 {
                     contentBuilder.OpenComponent<MudImage>(17);
                     contentBuilder.AddComponentParameter(18, "Src", string.IsNullOrWhiteSpace(imageSrc) ? PlaceholderImage : imageSrc);
-                    contentBuilder.AddComponentParameter(19, "Width", (int?)332);
-                    contentBuilder.AddComponentParameter(20, "Height", (int?)250);
+                    contentBuilder.AddComponentParameter(19, "Width", 332);
+                    contentBuilder.AddComponentParameter(20, "Height", 250);
                     contentBuilder.AddComponentParameter(21, "Alt", KycSettingData.Name);
                     contentBuilder.AddComponentParameter(22, "ObjectFit", ObjectFit.Cover);
                     contentBuilder.AddComponentParameter(23, "Elevation", 0);

@@ -202,7 +202,7 @@ public class PendingVerifications : ComponentBase
                 itemBuilder.OpenComponent<MudSelect<string>>(0);
                 itemBuilder.AddAttribute(1, "Label", "Status");
                 itemBuilder.AddAttribute(2, "Value", verificationStatus);
-                itemBuilder.AddAttribute(3, "ValueChanged", EventCallback.Factory.Create<string>(this, new Func<string, Task>(HandleStatusChange)));
+                itemBuilder.AddAttribute(3, "ValueChanged", EventCallback.Factory.Create<string>(this, HandleStatusChange));
                 itemBuilder.AddAttribute(4, "class", "pa-3");
                 itemBuilder.AddAttribute(5, "ChildContent", (RenderFragment)(selectBuilder =>
                 {
@@ -222,7 +222,7 @@ public class PendingVerifications : ComponentBase
             {
                 itemBuilder.OpenComponent<MudTextField<string>>(0);
                 itemBuilder.AddAttribute(1, "Immediate", true);
-                itemBuilder.AddAttribute(2, "ValueChanged", EventCallback.Factory.Create<string>(this, new Action<string>(FilterKYCSettings)));
+                itemBuilder.AddAttribute(2, "ValueChanged", EventCallback.Factory.Create<string>(this, FilterKYCSettings));
                 itemBuilder.AddAttribute(3, "Placeholder", Resource.Search);
                 itemBuilder.AddAttribute(4, "Adornment", Adornment.Start);
                 itemBuilder.AddAttribute(5, "AdornmentIcon", SearchIcon);

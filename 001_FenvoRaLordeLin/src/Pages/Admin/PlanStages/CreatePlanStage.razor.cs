@@ -106,7 +106,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.PlanStages
         {
             builder.OpenComponent<EditForm>(0);
             builder.AddAttribute(1, "Model", createStage);
-            builder.AddAttribute(2, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, new Func<Task>(SubmitForm)));
+            builder.AddAttribute(2, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, SubmitForm));
             builder.AddAttribute(3, "ChildContent", (RenderFragment<EditContext>)(context => RenderFormContent));
             builder.CloseComponent();
         }
@@ -196,7 +196,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.PlanStages
         {
             builder.OpenComponent<MudStack>(0);
             builder.AddAttribute(1, "Row", true);
-            builder.AddAttribute(2, "AlignItems", (AlignItems?)AlignItems.Center);
+            builder.AddAttribute(2, "AlignItems", AlignItems.Center);
             builder.AddAttribute(3, "ChildContent", (RenderFragment)(stackBuilder =>
             {
                 stackBuilder.OpenComponent<MudText>(0);
@@ -204,7 +204,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.PlanStages
                 stackBuilder.CloseComponent();
                 stackBuilder.OpenComponent<MudRadioGroup<string>>(2);
                 stackBuilder.AddAttribute(3, "Value", brokerType);
-                stackBuilder.AddAttribute(4, "ValueChanged", EventCallback.Factory.Create<string>(this, new Func<string, Task>(onTypeValueChanged)));
+                stackBuilder.AddAttribute(4, "ValueChanged", EventCallback.Factory.Create<string>(this, onTypeValueChanged));
                 stackBuilder.AddAttribute(5, "Class", "mx-2");
                 stackBuilder.AddAttribute(6, "ChildContent", (RenderFragment)(groupBuilder =>
                 {
@@ -236,7 +236,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.PlanStages
             builder.AddAttribute(4, "Variant", Variant.Outlined);
             builder.AddAttribute(5, "MaxItems", (int?)null);
             builder.AddAttribute(6, "Value", defaultBrokerServer);
-            builder.AddAttribute(7, "ValueChanged", EventCallback.Factory.Create<DropDownDTO>(this, new Action<DropDownDTO>(value => defaultBrokerServer = value)));
+            builder.AddAttribute(7, "ValueChanged", EventCallback.Factory.Create<DropDownDTO>(this, value => defaultBrokerServer = value));
             builder.CloseComponent();
         }
 
@@ -247,7 +247,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.PlanStages
             builder.AddAttribute(2, "Variant", Variant.Outlined);
             builder.AddAttribute(3, "AnchorOrigin", Origin.BottomCenter);
             builder.AddAttribute(4, "Value", createStage.DailyDrawdownType);
-            builder.AddAttribute(5, "ValueChanged", EventCallback.Factory.Create<int>(this, new Action<int>(value => createStage.DailyDrawdownType = value)));
+            builder.AddAttribute(5, "ValueChanged", EventCallback.Factory.Create<int>(this, value => createStage.DailyDrawdownType = value));
             builder.AddAttribute(6, "ChildContent", (RenderFragment)(selectBuilder =>
             {
                 RenderSelectItem(selectBuilder, 0, 0, " None");

@@ -101,7 +101,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.PlanStages
             builder.AddAttribute(1, "DialogContent", (RenderFragment)(content =>
             {
                 content.OpenComponent<MudDropContainer<CreateOrEditPlanStageDto>>(2);
-                content.AddAttribute(3, "Items", (IEnumerable<CreateOrEditPlanStageDto>)_dropzoneItems);
+                content.AddAttribute(3, "Items", _dropzoneItems);
                 content.AddAttribute(4, "ItemsSelector", new Func<CreateOrEditPlanStageDto, string, bool>((item, dropzone) => item.Selector == dropzone));
                 content.AddAttribute(5, "ItemDropped", EventCallback.Factory.Create<MudItemDropInfo<CreateOrEditPlanStageDto>>(this, ItemUpdated));
                 content.AddAttribute(6, "Class", "d-flex flex-wrap flex-grow-1");

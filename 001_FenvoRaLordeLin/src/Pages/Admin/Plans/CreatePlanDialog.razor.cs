@@ -63,7 +63,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.Plans
                 content.AddAttribute(5, "ChildContent", (RenderFragment)(paperContent =>
                 {
                     paperContent.OpenComponent<EditForm>(6);
-                    paperContent.AddAttribute(7, "Model", (object)createplan);
+                    paperContent.AddAttribute(7, "Model", createplan);
                     paperContent.AddAttribute(8, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, SubmitForm));
                     paperContent.AddAttribute(9, "ChildContent", (RenderFragment<EditContext>)(context => formContent =>
                     {

@@ -318,10 +318,10 @@ public class TradeAccounts : ComponentBase, IAsyncDisposable
     {
         AddCell(builder, 0, "UserName", cell => cell.AddContent(0, tradeAccount.UserName));
         AddCell(builder, 1, "Broker", cell => cell.AddContent(0, tradeAccount.BrokerServerName));
-        AddCell(builder, 2, "Number", cell => cell.AddContent(0, (object)tradeAccount.Number));
+        AddCell(builder, 2, "Number", cell => cell.AddContent(0, tradeAccount.Number));
         AddCell(builder, 3, "Equity", cell => cell.AddContent(0, tradeAccount.Equity.ToString("C2")));
         AddCell(builder, 4, "Balance", cell => cell.AddContent(0, tradeAccount.Balance.ToString("C2")));
-        AddCell(builder, 5, "Type", cell => cell.AddContent(0, (object)tradeAccount.Type));
+        AddCell(builder, 5, "Type", cell => cell.AddContent(0, tradeAccount.Type));
         AddCell(builder, 6, "Status", cell =>
         {
             cell.OpenComponent<MudItem>(0);
@@ -330,12 +330,12 @@ public class TradeAccounts : ComponentBase, IAsyncDisposable
             {
                 itemBuilder.OpenComponent<MudChip<string>>(0);
                 itemBuilder.AddAttribute(1, "Color", tradeAccount.Status.ToColor());
-                itemBuilder.AddAttribute(2, "ChildContent", (RenderFragment)(chipBuilder => chipBuilder.AddContent(0, (object)tradeAccount.Status)));
+                itemBuilder.AddAttribute(2, "ChildContent", (RenderFragment)(chipBuilder => chipBuilder.AddContent(0, tradeAccount.Status)));
                 itemBuilder.CloseComponent();
             }));
             cell.CloseComponent();
         });
-        AddCell(builder, 7, "CreatedOn", cell => cell.AddContent(0, (object)tradeAccount.CreatedOn));
+        AddCell(builder, 7, "CreatedOn", cell => cell.AddContent(0, tradeAccount.CreatedOn));
 
         builder.OpenComponent<MudTd>(8);
         builder.AddAttribute(9, "ChildContent", (RenderFragment)(cell =>

@@ -218,15 +218,15 @@ public class WithdrawalManagement : ComponentBase
             accountItem.OpenComponent<MudAutocomplete<DropDownDTO>>(12);
             accountItem.AddComponentParameter(13, "CoerceValue", false);
             accountItem.AddComponentParameter(14, "Clearable", true);
-            accountItem.AddComponentParameter(15, "OnClearButtonClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(onAccountClear)));
-            accountItem.AddComponentParameter(16, "ValueChanged", EventCallback.Factory.Create<DropDownDTO>(this, new Func<DropDownDTO, Task>(onAccountSelection)));
+            accountItem.AddComponentParameter(15, "OnClearButtonClick", EventCallback.Factory.Create<MouseEventArgs>(this, onAccountClear));
+            accountItem.AddComponentParameter(16, "ValueChanged", EventCallback.Factory.Create<DropDownDTO>(this, onAccountSelection));
             accountItem.AddComponentParameter(17, "ResetValueOnEmptyText", true);
             accountItem.AddComponentParameter(18, "Label", "Select Account");
             accountItem.AddComponentParameter(19, "Value", selectedTraderAccount);
             accountItem.AddComponentParameter(20, "ToStringFunc", new Func<DropDownDTO, string>(account => account?.Text ?? ""));
             accountItem.AddComponentParameter(21, "SearchFunc", new Func<string, CancellationToken, Task<IEnumerable<DropDownDTO>>>(SearchAccounts));
             accountItem.AddComponentParameter(22, "Variant", Variant.Outlined);
-            accountItem.AddComponentParameter(23, "MaxItems", (int?)null);
+            accountItem.AddComponentParameter(23, "MaxItems", null);
             accountItem.CloseComponent();
           }));
           grid.CloseComponent();
@@ -240,7 +240,7 @@ public class WithdrawalManagement : ComponentBase
             addItem.AddComponentParameter(30, "Color", Color.Primary);
             addItem.AddComponentParameter(31, "Size", Size.Small);
             addItem.AddComponentParameter(32, "StartIcon", Icons.Material.Filled.Add);
-            addItem.AddComponentParameter(33, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(OnClickAdd)));
+            addItem.AddComponentParameter(33, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnClickAdd));
             addItem.CloseComponent();
           }));
           grid.CloseComponent();
@@ -343,7 +343,7 @@ public class WithdrawalManagement : ComponentBase
               row.AddComponentParameter(104, "ChildContent", (RenderFragment)(cell =>
               {
                 cell.OpenComponent<DateTimePreview>(105);
-                cell.AddComponentParameter(106, "Date", (DateTime?)context.DateRequested);
+                cell.AddComponentParameter(106, "Date", context.DateRequested);
                 cell.CloseComponent();
               }));
               row.CloseComponent();
@@ -371,7 +371,7 @@ public class WithdrawalManagement : ComponentBase
                   editTip.AddComponentParameter(123, "Icon", Icons.Material.Filled.Edit);
                   editTip.AddComponentParameter(124, "Color", Color.Primary);
                   editTip.AddComponentParameter(125, "Size", Size.Small);
-                  editTip.AddComponentParameter(126, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(() => OnClickEdit(context.Id.ToString()))));
+                  editTip.AddComponentParameter(126, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnClickEdit(context.Id.ToString())));
                   editTip.CloseComponent();
                 }));
                 cell.CloseComponent();
@@ -384,7 +384,7 @@ public class WithdrawalManagement : ComponentBase
                   deleteTip.AddComponentParameter(132, "Icon", Icons.Material.Filled.Delete);
                   deleteTip.AddComponentParameter(133, "Color", Color.Secondary);
                   deleteTip.AddComponentParameter(134, "Size", Size.Small);
-                  deleteTip.AddComponentParameter(135, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(() => DeleteApplicant(context.Id.ToString()))));
+                  deleteTip.AddComponentParameter(135, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => DeleteApplicant(context.Id.ToString())));
                   deleteTip.CloseComponent();
                 }));
                 cell.CloseComponent();

@@ -50,7 +50,7 @@ namespace FenvoRa.Application.Shared.TradeAccounts
                 content.AddAttribute(11, "ChildContent", (RenderFragment)(container =>
                 {
                     container.OpenComponent<MudTable<CreateOrEditPlanStageDto>>(12);
-                    container.AddAttribute(13, "Items", (IEnumerable<CreateOrEditPlanStageDto>)PlanStages);
+                    container.AddAttribute(13, "Items", PlanStages);
                     container.AddAttribute(14, "Striped", true);
                     container.AddAttribute(15, "Dense", true);
                     container.AddAttribute(16, "Hover", true);
