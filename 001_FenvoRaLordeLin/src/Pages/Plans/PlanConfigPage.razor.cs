@@ -110,8 +110,7 @@ public class PlanConfigPage : ComponentBase
             return;
         }
 
-        var userId = Guid.Empty;
-        Guid.TryParse(selectedUser.Id, out userId);
+        Guid.TryParse(selectedUser.Id, out var userId);
 
         var createCommand = new CreateTradeAccountCommand
         {
@@ -137,8 +136,7 @@ public class PlanConfigPage : ComponentBase
 
     private string RepresentPlanValue(PlanDto planItem)
     {
-        var rValue = planItem.InitialBalance / 1000;
-        return "$" + rValue.ToString("N0") + "k";
+        return "$" + (planItem.InitialBalance / 1000).ToString("N0") + "k";
     }
 
     private async Task ShowUsersLookup()
@@ -175,8 +173,7 @@ public class PlanConfigPage : ComponentBase
         var response = await planStageClient.GetPlanStages(selectedPlan.Id.ToString());
         if (response.IsSuccessStatusCode)
         {
-            var firstStage = response.Payload.OrderBy(p => p.stage).FirstOrDefault();
-            return firstStage;
+            return response.Payload.OrderBy(p => p.stage).FirstOrDefault();
         }
         else
         {
@@ -190,8 +187,8 @@ public class PlanConfigPage : ComponentBase
     {
         if (firstStage != null)
         {
-            var ts = (firstStage.TrailingMaxDrawdown ? "Trailing" : "Static");
-            return $"{ts} {firstStage.MaxDrawdown:P0} Overall Drawdown";
+            var drawdownKind = firstStage.TrailingMaxDrawdown ? "Trailing" : "Static";
+            return $"{drawdownKind} {firstStage.MaxDrawdown:P0} Overall Drawdown";
         }
 
         return "";
@@ -205,8 +202,7 @@ public class PlanConfigPage : ComponentBase
             {
                 return "No Daily Loss Limit";
             }
-            var dd = firstStage.DailyDrawdown.ToString("P0");
-            return dd + " Daily Loss Limit";
+            return firstStage.DailyDrawdown.ToString("P0") + " Daily Loss Limit";
         }
 
         return "";
@@ -216,8 +212,7 @@ public class PlanConfigPage : ComponentBase
     {
         if (firstStage != null)
         {
-            var profTarget = firstStage.ProfitTarget.ToString("P0");
-            return profTarget + " Profit Target";
+            return firstStage.ProfitTarget.ToString("P0") + " Profit Target";
         }
 
         return "";

@@ -49,7 +49,7 @@ public partial class UpdateDetector : ComponentBase, IDisposable
     public async Task OnUpdateAvailable()
     {
         var dialog = await Dialog.ShowAsync<UpdateDialog>("Normevex Application Update", disableBackdropClick);
-        var result = await dialog.Result;
+        await dialog.Result;
 
         _jsRuntime.InvokeVoidAsync("location.reload");
         StateHasChanged();

@@ -68,7 +68,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.BrokerServers
 
             parameters.Add("BrokerServerId", brokerServerItem.Id);
             
-            var dialAction = await DialogService.ShowAsync<EditBrokerServerDialog>("Edit Broker Server", parameters);
+            await DialogService.ShowAsync<EditBrokerServerDialog>("Edit Broker Server", parameters);
         }
 
         private async Task<TableData<BrokerServerItem>> ServerReload(TableState state, CancellationToken cancellationToken)
