@@ -66,20 +66,20 @@ namespace FenvoRa.LordeLin.Shared
         protected override async Task OnInitializedAsync()
         {
             CultureInfo currentCulture = CultureInfo.CurrentCulture;
-            AuthStateProvider.AuthenticationStateChanged += Logout;
+            AuthStateProvider.AuthenticationStateChanged += OnAuthenticationStateChanged;
 
             IsRightToLeft = currentCulture.TextInfo.IsRightToLeft;
 
             CurrentPallete = (INormevexPallete)DefaultTheme.PaletteDark;
 
-            BreadcrumbService.BreadcrumbChanged += (object obj, EventArgs nav) =>
+            BreadcrumbService.BreadcrumbChanged += (object sender, EventArgs args) =>
             {
                 if (_disposed)
                     return;
 
                 StateHasChanged();
             };
-            AppStateManager.LoaderOverlayChanged += (object obj, EventArgs nav) =>
+            AppStateManager.LoaderOverlayChanged += (object sender, EventArgs args) =>
             {
                 if (_disposed)
                     return;
@@ -176,10 +176,10 @@ namespace FenvoRa.LordeLin.Shared
         public void Dispose()
         {
             _disposed = true;
-            AuthStateProvider.AuthenticationStateChanged -= Logout;
+            AuthStateProvider.AuthenticationStateChanged -= OnAuthenticationStateChanged;
         }
 
-        private async void Logout(Task<AuthenticationState> task)
+        private async void OnAuthenticationStateChanged(Task<AuthenticationState> task)
         {
 
             if ((await task).User.Identity.IsAuthenticated)

@@ -48,18 +48,18 @@ public partial class PlansLookupDialog
                 : $"{state.SortLabel} {state.SortDirection}"
         };
 
-        var tradingAccountResult = await PlanClient.GetPlans(getAllInput);
+        var plansResult = await PlanClient.GetPlans(getAllInput);
 
-        if (tradingAccountResult.IsSuccessStatusCode)
+        if (plansResult.IsSuccessStatusCode)
         {
-            GetPlansResponse = tradingAccountResult.Payload;
+            GetPlansResponse = plansResult.Payload;
         }
         else
         {
-            SnackbarApiExceptionProvider.ShowErrors(tradingAccountResult.ApiErrorResponse);
+            SnackbarApiExceptionProvider.ShowErrors(plansResult.ApiErrorResponse);
 
             // On a 401 the error is still shown, then the dialog is cancelled.
-            if (tradingAccountResult.ApiErrorResponse?.Status == (int)HttpStatusCode.Unauthorized) MudDialog.Cancel();
+            if (plansResult.ApiErrorResponse?.Status == (int)HttpStatusCode.Unauthorized) MudDialog.Cancel();
 
             return new TableData<PlanDto>();
         }

@@ -85,9 +85,9 @@ namespace FenvoRa.LordeLin.Shared.Dialogs
             await base.OnInitializedAsync();
         }
 
-        private Action<MouseEventArgs> ViewImage(int p0)
+        private Action<MouseEventArgs> ViewImage(int image)
         {
-            switch (p0)
+            switch (image)
             {
                 case 1:
                     if (!string.IsNullOrEmpty(FrontImageImageSrc))

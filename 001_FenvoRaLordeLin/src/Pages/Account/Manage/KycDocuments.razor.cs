@@ -72,9 +72,9 @@ public partial class KycDocuments
             { "KycSettingData",data }
         };
 
-        var dialog = await DialogService.Show<UploadKycDialog>("Upload Kyc Verification", parameter, Options).Result;
+        var result = await DialogService.Show<UploadKycDialog>("Upload Kyc Verification", parameter, Options).Result;
 
-        if (!dialog!.Canceled)
+        if (!result!.Canceled)
         {
             await LoadData();
         }

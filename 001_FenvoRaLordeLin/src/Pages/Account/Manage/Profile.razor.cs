@@ -31,15 +31,15 @@ public partial class Profile
 
     protected override async Task OnInitializedAsync()
     {
-        ApiResponseWrapper<CurrentUserForEdit> userRequest = await ManageClient.GetUser();
-        if (userRequest.IsSuccessStatusCode)
+        ApiResponseWrapper<CurrentUserForEdit> userResponse = await ManageClient.GetUser();
+        if (userResponse.IsSuccessStatusCode)
         {
-            UserForEdit = userRequest.Payload;
+            UserForEdit = userResponse.Payload;
 
         }
         else
         {
-            SnackbarApiExceptionProvider.ShowErrors(userRequest.ApiErrorResponse);
+            SnackbarApiExceptionProvider.ShowErrors(userResponse.ApiErrorResponse);
         }
     }
 

@@ -40,7 +40,7 @@ namespace FenvoRa.LordeLin.Pages.Account.Manage
         #region Other Properties
 
         [Parameter] public KycSettingDto KycSettingData { get; set; }
-        private KycFileUpload BpFileUploadReference { get; set; } = default!;
+        private KycFileUpload SelfieFileUploadReference { get; set; } = default!;
         private KycFileUpload FrontFileUploadReference { get; set; } = default!;
         private KycFileUpload BackFileUploadReference { get; set; } = default!;
         private string SelfieImageSrc { get; set; } = default!;
@@ -174,7 +174,7 @@ namespace FenvoRa.LordeLin.Pages.Account.Manage
                     streamContent, "File", streamContent.Headers.GetValues("FileName").LastOrDefault() ?? throw new ArgumentNullException(nameof(streamContent))
                 },
                 {
-                    new StringContent(BpFileUploadReference.GetFileRenameAllowed().ToString()),"FileRenameAllowed"
+                    new StringContent(SelfieFileUploadReference.GetFileRenameAllowed().ToString()),"FileRenameAllowed"
                 }
             };
 
@@ -208,11 +208,11 @@ namespace FenvoRa.LordeLin.Pages.Account.Manage
             createKycVerification.KycType = KycSettingData.Type;
             Dictionary<string, object> data = !string.IsNullOrEmpty(createKycVerification.KycData) ? JsonSerializer.Deserialize<Dictionary<string, object>>(createKycVerification.KycData) : new Dictionary<string, object>();
 
-                Dictionary<string, string> filer = new Dictionary<string, string>();
-                filer["FileName"] = streamContent.Headers.GetValues("FileName").LastOrDefault();
-                filer["FileUrl"] = responseWrapper.Payload.FileUri;
+                Dictionary<string, string> fileInfo = new Dictionary<string, string>();
+                fileInfo["FileName"] = streamContent.Headers.GetValues("FileName").LastOrDefault();
+                fileInfo["FileUrl"] = responseWrapper.Payload.FileUri;
 
-            data[type] = filer;
+            data[type] = fileInfo;
 
             var jsonData = JsonSerializer.Serialize(data);
 
@@ -333,17 +333,17 @@ namespace FenvoRa.LordeLin.Pages.Account.Manage
             FileUploadCancellationTokenSource = cancellationTokenSource;
 
    
-        private void GetBase64StringSelfieImageUrl(string selfieImageSrc)
+        private void SelfieImageSrcChanged(string selfieImageSrc)
         {
            SelfieImageSrc = selfieImageSrc;
         }
 
-        private void GetBase64StringFrontImageUrl(string frontImageSrc)
+        private void FrontImageSrcChanged(string frontImageSrc)
         {
             FrontImageImageSrc = frontImageSrc;
         }
 
-        private void GetBase64StringBackImageUrl(string backImageSrc)
+        private void BackImageSrcChanged(string backImageSrc)
         {
             BackImageImageSrc = backImageSrc;
         }
@@ -373,8 +373,8 @@ namespace FenvoRa.LordeLin.Pages.Account.Manage
                         {
                             stackBuilder.OpenRegion(11);
                             BuildKycCard(stackBuilder, "mx-2", "Selfie ", SelfieImageSrc, "selfieInput", "Selfie",
-                                SelfieSelected, SelfieUnSelected, GetBase64StringSelfieImageUrl,
-                                reference => BpFileUploadReference = reference);
+                                SelfieSelected, SelfieUnSelected, SelfieImageSrcChanged,
+                                reference => SelfieFileUploadReference = reference);
                             stackBuilder.CloseRegion();
                         }
 
@@ -382,7 +382,7 @@ namespace FenvoRa.LordeLin.Pages.Account.Manage
                         {
                             stackBuilder.OpenRegion(12);
                             BuildKycCard(stackBuilder, null, "Front Image ", FrontImageImageSrc, "frontImage", "Front Image",
-                                FrontImageSelected, FrontImageUnSelected, GetBase64StringFrontImageUrl,
+                                FrontImageSelected, FrontImageUnSelected, FrontImageSrcChanged,
                                 reference => FrontFileUploadReference = reference);
                             stackBuilder.CloseRegion();
                         }
@@ -391,7 +391,7 @@ namespace FenvoRa.LordeLin.Pages.Account.Manage
                         {
                             stackBuilder.OpenRegion(13);
                             BuildKycCard(stackBuilder, "mx-2", "Back Image ", BackImageImageSrc, "backImage", "Back Image",
-                                BackImageSelected, BackImageUnSelected, GetBase64StringBackImageUrl,
+                                BackImageSelected, BackImageUnSelected, BackImageSrcChanged,
                                 reference => BackFileUploadReference = reference);
                             stackBuilder.CloseRegion();
                         }

@@ -89,7 +89,7 @@ public class PendingVerifications : ComponentBase
         return new TableData<KycVerificationDto>() { TotalItems = GetKycVerificationsResponse?.TotalRows ?? 0, Items = GetKycVerificationsResponse?.Items ?? new List<KycVerificationDto>() };
     }
     
-    private void FilterKYCSettings(string searchString)
+    private void FilterKycVerifications(string searchString)
     {
         if (GetKycVerificationsResponse == null)
         {
@@ -99,12 +99,12 @@ public class PendingVerifications : ComponentBase
         Table.ReloadServerData();
     }
     
-    private async Task OnClickEdit(string Id)
+    private async Task OnClickView(string Id)
     { 
-        var KycData = GetKycVerificationsResponse.Items.FirstOrDefault(x => x.Id.ToString() == Id);
+        var kycVerification = GetKycVerificationsResponse.Items.FirstOrDefault(x => x.Id.ToString() == Id);
         DialogParameters parameters = new();
         parameters.Add("Id", Id);
-        parameters.Add("KycData", KycData.KycData); 
+        parameters.Add("KycData", kycVerification.KycData); 
         await DialogService.ShowAsync<ViewKycImageDialog>("View KYC Image", parameters);
     }
     
@@ -132,7 +132,7 @@ public class PendingVerifications : ComponentBase
         }
     }
     
-    private async Task OnClickDisprove(string id)
+    private async Task OnClickReject(string id)
     { 
         DialogParameters parameters = new();
         parameters.Add("ContentText", "Are you sure you want to reject this KYC?");
@@ -222,7 +222,7 @@ public class PendingVerifications : ComponentBase
             {
                 itemBuilder.OpenComponent<MudTextField<string>>(0);
                 itemBuilder.AddAttribute(1, "Immediate", true);
-                itemBuilder.AddAttribute(2, "ValueChanged", EventCallback.Factory.Create<string>(this, FilterKYCSettings));
+                itemBuilder.AddAttribute(2, "ValueChanged", EventCallback.Factory.Create<string>(this, FilterKycVerifications));
                 itemBuilder.AddAttribute(3, "Placeholder", Resource.Search);
                 itemBuilder.AddAttribute(4, "Adornment", Adornment.Start);
                 itemBuilder.AddAttribute(5, "AdornmentIcon", SearchIcon);
@@ -331,7 +331,7 @@ public class PendingVerifications : ComponentBase
                 tooltipBuilder.AddAttribute(1, "Icon", ViewIcon);
                 tooltipBuilder.AddAttribute(2, "Color", Color.Primary);
                 tooltipBuilder.AddAttribute(3, "Size", Size.Small);
-                tooltipBuilder.AddAttribute(4, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnClickEdit(context.Id.ToString())));
+                tooltipBuilder.AddAttribute(4, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnClickView(context.Id.ToString())));
                 tooltipBuilder.CloseComponent();
 
                 tooltipBuilder.OpenComponent<MudIconButton>(5);
@@ -345,7 +345,7 @@ public class PendingVerifications : ComponentBase
                 tooltipBuilder.AddAttribute(11, "Icon", RejectIcon);
                 tooltipBuilder.AddAttribute(12, "Color", Color.Error);
                 tooltipBuilder.AddAttribute(13, "Size", Size.Small);
-                tooltipBuilder.AddAttribute(14, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnClickDisprove(context.Id.ToString())));
+                tooltipBuilder.AddAttribute(14, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnClickReject(context.Id.ToString())));
                 tooltipBuilder.CloseComponent();
             }));
             tdBuilder.CloseComponent();

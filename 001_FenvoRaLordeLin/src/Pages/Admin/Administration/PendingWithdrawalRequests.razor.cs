@@ -46,16 +46,16 @@ public partial class PendingWithdrawalRequests
 
     private MudBlazor.MudTable<WithdrawalRequestDto> Table { get; set; }
 
-    private WithdrawalRequestDto transection;
+    private WithdrawalRequestDto withdrawalRequest;
 
-    private PagedList<WithdrawalRequestDto> TranscationDetail { get; set; } = new();
+    private PagedList<WithdrawalRequestDto> GetPendingWithdrawalRequestsResponse { get; set; } = new();
 
     [Parameter]
     public DateTime StartDate { get; set; }
     [Parameter]
-    public DateTime Endate { get; set; }
+    public DateTime EndDate { get; set; }
     [Parameter]
-    public int TransectionType { get; set; }
+    public int TransactionType { get; set; }
     GetAllRecordInput Input = new();
     GetAllRecordInput InputDetail { get; set; } = new();
     #region account list loading
@@ -76,11 +76,11 @@ public partial class PendingWithdrawalRequests
         }
         _loading = false;
     }
-    public async Task onAccountSelection(DropDownDTO vlaue)
+    public async Task onAccountSelection(DropDownDTO value)
     {
-        if (vlaue != null)
+        if (value != null)
         {
-            selectedTraderAccount = vlaue;
+            selectedTraderAccount = value;
             await Table.ReloadServerData();
         }
         else
@@ -110,7 +110,7 @@ public partial class PendingWithdrawalRequests
 
         if (response.IsSuccessStatusCode)
         {
-            TranscationDetail = response.Payload;
+            GetPendingWithdrawalRequestsResponse = response.Payload;
         }
         else
         {
@@ -121,8 +121,8 @@ public partial class PendingWithdrawalRequests
         _loading = false;
         return new TableData<WithdrawalRequestDto>()
         {
-            TotalItems = TranscationDetail?.TotalRows ?? 0,
-            Items = TranscationDetail.Items ?? new List<WithdrawalRequestDto>()
+            TotalItems = GetPendingWithdrawalRequestsResponse?.TotalRows ?? 0,
+            Items = GetPendingWithdrawalRequestsResponse.Items ?? new List<WithdrawalRequestDto>()
         };
     }
     private bool open;
@@ -138,9 +138,9 @@ public partial class PendingWithdrawalRequests
         {
             { x => x.WithdrawalRequestId, Id }
         };
-        var modal = await DialogService.Show<UpdateWithdrawalStatusDialog>("Approve / Reject", parameters, options)
+        var result = await DialogService.Show<UpdateWithdrawalStatusDialog>("Approve / Reject", parameters, options)
             .Result;
-        if (!modal.Canceled)
+        if (!result.Canceled)
         {
             await Table.ReloadServerData();
         }

@@ -36,17 +36,17 @@ public class UpdateWithdrawalStatusDialog : ComponentBase
         {
             // Fetch the selected withdrawal request
 
-            var fundingRequest = await WithdrawalClient.GetWithdrawalRequest(WithdrawalRequestId);
+            var response = await WithdrawalClient.GetWithdrawalRequest(WithdrawalRequestId);
 
-            if (fundingRequest.IsSuccessStatusCode)
+            if (response.IsSuccessStatusCode)
             {
-                editCommand = fundingRequest.Payload;
+                editCommand = response.Payload;
 
                 await LoadAccounts();
             }
             else
             {
-                SnackbarApiExceptionProvider.ShowErrors(fundingRequest.ApiErrorResponse);
+                SnackbarApiExceptionProvider.ShowErrors(response.ApiErrorResponse);
                 MudDialog.Close();
             }
         }

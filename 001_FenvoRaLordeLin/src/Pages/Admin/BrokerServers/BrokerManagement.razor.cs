@@ -82,16 +82,16 @@ namespace FenvoRa.LordeLin.Pages.Admin.BrokerServers
                 _ => $"{state.SortLabel} {state.SortDirection}"
             };
 
-            ApiResponseWrapper<GetBrokerServersResponse> getTransactionResponseResult =
+            ApiResponseWrapper<GetBrokerServersResponse> getBrokerServersResult =
                 await BrokerServersClient.GetBrokerServers(GetBrokerServersQuery);
 
-            if (getTransactionResponseResult.IsSuccessStatusCode)
+            if (getBrokerServersResult.IsSuccessStatusCode)
             {
-                GetBrokerServersResponse = getTransactionResponseResult.Payload;
+                GetBrokerServersResponse = getBrokerServersResult.Payload;
             }
             else
             {
-                SnackbarApiExceptionProvider.ShowErrors(getTransactionResponseResult.ApiErrorResponse!);
+                SnackbarApiExceptionProvider.ShowErrors(getBrokerServersResult.ApiErrorResponse!);
 
                 return new TableData<BrokerServerItem>();
             }
@@ -162,24 +162,24 @@ namespace FenvoRa.LordeLin.Pages.Admin.BrokerServers
             }
         }
 
-        private async Task DeleteApplicant(string id)
+        private async Task DeleteBrokerServer(string id)
         {
             var dialogResult = await (await DialogService.ShowAsync<DeleteConfirmationDialog>(Resource.Delete)).Result;
 
             if (!dialogResult.Canceled)
             {
-                ApiResponseWrapper<string> deleteApplicantResult =
+                ApiResponseWrapper<string> deleteBrokerServerResult =
                     await BrokerServersClient.DeleteBrokerServer(id);
 
-                if (deleteApplicantResult.IsSuccessStatusCode)
+                if (deleteBrokerServerResult.IsSuccessStatusCode)
                 {
-                    Snackbar.Add(deleteApplicantResult.Payload!, Severity.Success);
+                    Snackbar.Add(deleteBrokerServerResult.Payload!, Severity.Success);
 
                     await Table.ReloadServerData();
                 }
                 else
                 {
-                    SnackbarApiExceptionProvider.ShowErrors(deleteApplicantResult.ApiErrorResponse!);
+                    SnackbarApiExceptionProvider.ShowErrors(deleteBrokerServerResult.ApiErrorResponse!);
                 }
             }
         }
@@ -352,7 +352,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.BrokerServers
                         tooltip.AddAttribute(116, "Icon", Icons.Material.Filled.Delete);
                         tooltip.AddAttribute(117, "Color", Color.Secondary);
                         tooltip.AddAttribute(118, "Size", Size.Small);
-                        tooltip.AddAttribute(119, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => DeleteApplicant(context.Id.ToString())));
+                        tooltip.AddAttribute(119, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => DeleteBrokerServer(context.Id.ToString())));
                         tooltip.CloseComponent();
                     }));
                     cell.CloseComponent();

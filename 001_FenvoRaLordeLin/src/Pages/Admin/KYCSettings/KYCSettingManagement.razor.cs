@@ -91,11 +91,11 @@ public partial class KYCSettingManagement
             MaxWidth = MaxWidth.Small
         };
 
-        DialogParameters<EditKYCSettingDialog> editRoleParams = new DialogParameters<EditKYCSettingDialog>();
-        editRoleParams.Add(x => x.id, Id);
+        DialogParameters<EditKYCSettingDialog> parameters = new DialogParameters<EditKYCSettingDialog>();
+        parameters.Add(x => x.id, Id);
 
-        var dialog = await this.DialogService.Show<EditKYCSettingDialog>($"Update Kyc Settings", editRoleParams, options).Result;
-        if (!dialog.Canceled)
+        var result = await this.DialogService.Show<EditKYCSettingDialog>($"Update Kyc Settings", parameters, options).Result;
+        if (!result.Canceled)
         {
             await Table.ReloadServerData();
         }

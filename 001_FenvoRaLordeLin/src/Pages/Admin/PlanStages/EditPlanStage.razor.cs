@@ -30,14 +30,14 @@ public partial class EditPlanStage : ComponentBase
     private string brokerType { get; set; }
     protected override async Task OnInitializedAsync()
     {
-        var brokerServers = await PlanStageClient.GetBrokerServers();
-        if (brokerServers.IsSuccessStatusCode)
+        var response = await PlanStageClient.GetBrokerServers();
+        if (response.IsSuccessStatusCode)
         {
-            BrokerServers = brokerServers.Payload;
+            BrokerServers = response.Payload;
         }
         else
         {
-            SnackbarApiExceptionProvider.ShowErrors(brokerServers.ApiErrorResponse);
+            SnackbarApiExceptionProvider.ShowErrors(response.ApiErrorResponse);
         }
 
         this.brokerType = EditStageDto.BrokerType == (int)BrokerType.MT4 ? "MT4"

@@ -87,8 +87,8 @@ public partial class PlanStageManagement : ComponentBase
             }
         };
 
-        var dialog = await DialogService.Show<CreatePlanStage>("New Stage", parameters, options).Result;
-        if (!dialog.Canceled)
+        var result = await DialogService.Show<CreatePlanStage>("New Stage", parameters, options).Result;
+        if (!result.Canceled)
         {
            await RestoreStage();
 
@@ -133,9 +133,9 @@ public partial class PlanStageManagement : ComponentBase
             }
         };
 
-        var dialog = await DialogService.Show<ReorderSpotDialog>("Reorder Stages", parameters, options).Result;
+        var result = await DialogService.Show<ReorderSpotDialog>("Reorder Stages", parameters, options).Result;
 
-        if (!dialog.Canceled)
+        if (!result.Canceled)
         {
             await RestoreStage();
             StateHasChanged();
@@ -184,9 +184,9 @@ public partial class PlanStageManagement : ComponentBase
             {x => x.Id, id}
         };
 
-        var dialog = await DialogService.Show<EditPlanDialog>("Edit Plan", parameters, options).Result;
+        var result = await DialogService.Show<EditPlanDialog>("Edit Plan", parameters, options).Result;
 
-        if (!dialog.Canceled)
+        if (!result.Canceled)
         {
             await GetPlan();
 

@@ -26,7 +26,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.PlanStages
         [Inject] private IPlanStageClient PlanStageClient { get; set; } = default!;
 
         private EditContextApiExceptionFallback EditContextApiExceptionFallback { get; set; }
-        private bool SubmittedButton { get; set; } = false;
+        private bool IsSubmitting { get; set; } = false;
         MudDropContainer<CreateOrEditPlanStageDto> _container;
         List<CreateOrEditPlanStageDto> _dropzoneItems = new();
 
@@ -40,15 +40,15 @@ namespace FenvoRa.LordeLin.Pages.Admin.PlanStages
 
         private async Task LoadStages()
         {
-            var getOrderList = await PlanStageClient.GetPlanStages(planId);
-            if (getOrderList.IsSuccessStatusCode)
+            var response = await PlanStageClient.GetPlanStages(planId);
+            if (response.IsSuccessStatusCode)
             {
-                _dropzoneItems = getOrderList.Payload;
+                _dropzoneItems = response.Payload;
                 _dropzoneItems.ForEach(item => item.Selector = "Stages");
             }
             else
             {
-                SnackbarApiExceptionProvider.ShowErrors(getOrderList.ApiErrorResponse);
+                SnackbarApiExceptionProvider.ShowErrors(response.ApiErrorResponse);
             }
         }
         private void ItemUpdated(MudItemDropInfo<CreateOrEditPlanStageDto> dropItem)
@@ -69,7 +69,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.PlanStages
 
         private async Task Submit()
         {
-           SubmittedButton = true;
+           IsSubmitting = true;
 
             var orderedList = _dropzoneItems
                 .OrderBy(x => x.stage)
@@ -81,16 +81,16 @@ namespace FenvoRa.LordeLin.Pages.Admin.PlanStages
                     Selector = item.Selector
                 })
                 .ToList();
-            var keyValue = await PlanStageClient.UpdateOrder(orderedList);
-            if (keyValue.IsSuccessStatusCode)
+            var response = await PlanStageClient.UpdateOrder(orderedList);
+            if (response.IsSuccessStatusCode)
             {
-                Snackbar.Add(keyValue.Payload, Severity.Success);
+                Snackbar.Add(response.Payload, Severity.Success);
                 MudDialog.Close(DialogResult.Ok(true));
             }
             else
             {
-                SnackbarApiExceptionProvider.ShowErrors(keyValue.ApiErrorResponse);
-                SubmittedButton = false;
+                SnackbarApiExceptionProvider.ShowErrors(response.ApiErrorResponse);
+                IsSubmitting = false;
             }
 
         }
@@ -141,7 +141,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.PlanStages
                 content.AddAttribute(28, "Color", Color.Primary);
                 content.AddAttribute(29, "Variant", Variant.Filled);
                 content.AddAttribute(30, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Submit));
-                content.AddAttribute(31, "Disabled", SubmittedButton);
+                content.AddAttribute(31, "Disabled", IsSubmitting);
                 content.AddAttribute(32, "FullWidth", true);
                 content.AddAttribute(33, "Class", "mx-2");
                 content.AddAttribute(34, "Style", "width:480px");

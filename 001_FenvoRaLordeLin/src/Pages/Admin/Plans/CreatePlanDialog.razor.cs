@@ -32,15 +32,15 @@ namespace FenvoRa.LordeLin.Pages.Admin.Plans
         {
 
             
-            var getresult = await PlanClient.CreatePlan(createplan);
-            if (getresult.IsSuccessStatusCode)
+            var response = await PlanClient.CreatePlan(createplan);
+            if (response.IsSuccessStatusCode)
             {
 
                 MudDialog.Close(DialogResult.Ok(true));
             }
             else
             {
-                SnackbarApiExceptionProvider.ShowErrors(getresult.ApiErrorResponse);
+                SnackbarApiExceptionProvider.ShowErrors(response.ApiErrorResponse);
                 MudDialog.Close();
 
             }

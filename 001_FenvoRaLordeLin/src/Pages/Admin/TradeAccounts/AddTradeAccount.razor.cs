@@ -201,19 +201,19 @@ public class AddTradeAccount : ComponentBase
             CreateTradeAccountCommand.InitialBalance = 0;
         }
 
-        var tradeAccount =
+        var response =
             await TradeAccountsClient.CreateTradeAccount(CreateTradeAccountCommand);
-        if (tradeAccount.IsSuccessStatusCode)
+        if (response.IsSuccessStatusCode)
         {
-            Snackbar.Add(tradeAccount.Payload.SuccessMessage, Severity.Success);
+            Snackbar.Add(response.Payload.SuccessMessage, Severity.Success);
             NavigationManager.NavigateTo($"admin/accounts");
         }
         else
         {
             //form validation errors
-            EditContextApiExceptionFallback.PopulateFormErrors(tradeAccount.ApiErrorResponse);
+            EditContextApiExceptionFallback.PopulateFormErrors(response.ApiErrorResponse);
             //other errors
-            SnackbarApiExceptionProvider.ShowErrors(tradeAccount.ApiErrorResponse);
+            SnackbarApiExceptionProvider.ShowErrors(response.ApiErrorResponse);
         }
     }
 

@@ -78,20 +78,20 @@ public class TradeAccounts : ComponentBase, IAsyncDisposable
 
     private async Task DeleteTradeAccount(string id)
     {
-        var dialog1 = await DialogService.ShowAsync<DeleteConfirmationDialog>(AppResources.Resource.Delete);
-        var result1 = await dialog1.Result;
+        var dialog = await DialogService.ShowAsync<DeleteConfirmationDialog>(AppResources.Resource.Delete);
+        var result = await dialog.Result;
 
-        if (!result1.Canceled)
+        if (!result.Canceled)
         {
-            var result = await TradeAccountsClient.DeleteTradeAccount(id);
-            if (result.IsSuccessStatusCode)
+            var response = await TradeAccountsClient.DeleteTradeAccount(id);
+            if (response.IsSuccessStatusCode)
             {
-                Snackbar.Add(result.Payload, Severity.Success);
+                Snackbar.Add(response.Payload, Severity.Success);
                 await Table.ReloadServerData();
             }
             else
             {
-                SnackbarApiExceptionProvider.ShowErrors(result.ApiErrorResponse);
+                SnackbarApiExceptionProvider.ShowErrors(response.ApiErrorResponse);
             }
         }
     }

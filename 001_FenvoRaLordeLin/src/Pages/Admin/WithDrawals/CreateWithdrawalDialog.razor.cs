@@ -82,11 +82,11 @@ public partial class CreateWithdrawalDialog
     }
 
 
-    public async Task onAccountSelection(DropDownDTO vlaue)
+    public async Task onAccountSelection(DropDownDTO value)
     {
-        if (vlaue != null)
+        if (value != null)
         {
-            selectedTraderAccount = vlaue;
+            selectedTraderAccount = value;
             await GetAccountBalance();
         }
         else

@@ -32,7 +32,7 @@ namespace FenvoRa.LordeLin.Pages.Admin.WithDrawals
 
 
 
-        #region Diropdown
+        #region Dropdown
         DropDownDTO? selectedTraderAccount;
         List<DropDownDTO> TraderAccounts;
         #endregion
@@ -97,11 +97,11 @@ namespace FenvoRa.LordeLin.Pages.Admin.WithDrawals
         }
 
 
-        public async Task onAccountSelection(DropDownDTO vlaue)
+        public async Task onAccountSelection(DropDownDTO value)
         {
-            if (vlaue != null)
+            if (value != null)
             {
-                selectedTraderAccount = vlaue;
+                selectedTraderAccount = value;
                 await GetAccountBalance();
             }
             else

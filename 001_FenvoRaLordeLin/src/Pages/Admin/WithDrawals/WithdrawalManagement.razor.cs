@@ -54,15 +54,15 @@ public class WithdrawalManagement : ComponentBase
     public DateTime StartDate { get; set; }
 
     [Parameter]
-    public DateTime Endate { get; set; }
+    public DateTime EndDate { get; set; }
     [Parameter]
-    public int TransectionType { get; set; }
-    private PagedList<WithdrawalRequestDto> TranscationDetail { get; set; } = new PagedList<WithdrawalRequestDto>();
+    public int TransactionType { get; set; }
+    private PagedList<WithdrawalRequestDto> GetWithdrawalRequestsResponse { get; set; } = new PagedList<WithdrawalRequestDto>();
     public bool _loading;
 
 
     private GetAllRecordInput Input = new GetAllRecordInput();
-    private WithdrawalRequestDto transection;
+    private WithdrawalRequestDto withdrawalRequest;
 
     private bool open;
 
@@ -72,22 +72,22 @@ public class WithdrawalManagement : ComponentBase
     protected override async Task OnInitializedAsync()
     {
       _loading = true;
-      var tradersAccount = await TradeAccountsClient.GetWithdrawableAccounts();
-      if (tradersAccount.IsSuccessStatusCode)
+      var response = await TradeAccountsClient.GetWithdrawableAccounts();
+      if (response.IsSuccessStatusCode)
       {
-       this.  TraderAccounts = tradersAccount.Payload;
+       this.  TraderAccounts = response.Payload;
       }
       else
       {
-        SnackbarApiExceptionProvider.ShowErrors(tradersAccount.ApiErrorResponse);
+        SnackbarApiExceptionProvider.ShowErrors(response.ApiErrorResponse);
       }
        _loading = false;
     }
-    public async Task onAccountSelection(DropDownDTO vlaue)
+    public async Task onAccountSelection(DropDownDTO value)
     {
-      if (vlaue != null)
+      if (value != null)
       {
-        selectedTraderAccount = vlaue;
+        selectedTraderAccount = value;
         await Table.ReloadServerData();
       }
       else await onAccountClear();
@@ -106,22 +106,22 @@ public class WithdrawalManagement : ComponentBase
       Input.RowsPerPage = state.PageSize;
       Input.SortBy = (state.SortDirection == SortDirection.None ? string.Empty : $"{state.SortLabel} {state.SortDirection}");
       Input.TradeAccountId = selectedTraderAccount?.GuidId.ToString() ?? string.Empty;
-      var transections = await WithdrawalClient.GetWithdrawalRequests(Input);
-      if (transections.IsSuccessStatusCode)
+      var response = await WithdrawalClient.GetWithdrawalRequests(Input);
+      if (response.IsSuccessStatusCode)
       {
-        TranscationDetail = transections.Payload;
+        GetWithdrawalRequestsResponse = response.Payload;
       }
       else
       {
-        SnackbarApiExceptionProvider.ShowErrors(transections.ApiErrorResponse);
+        SnackbarApiExceptionProvider.ShowErrors(response.ApiErrorResponse);
         _loading = false;
         return new TableData<WithdrawalRequestDto>();
       }
       _loading = false;
       return new TableData<WithdrawalRequestDto>()
       {
-        TotalItems = TranscationDetail?.TotalRows ?? 0,
-        Items = TranscationDetail.Items ?? new List<WithdrawalRequestDto>()
+        TotalItems = GetWithdrawalRequestsResponse?.TotalRows ?? 0,
+        Items = GetWithdrawalRequestsResponse.Items ?? new List<WithdrawalRequestDto>()
       };
     }
 
@@ -177,7 +177,7 @@ public class WithdrawalManagement : ComponentBase
       return TraderAccounts?.Where(x => x.Text.Contains(value, StringComparison.InvariantCultureIgnoreCase));
     }
 
-    private async Task DeleteApplicant(string id)
+    private async Task DeleteWithdrawalRequest(string id)
     {
       
       var dialog = await DialogService.ShowAsync<DeleteConfirmationDialog>(AppResources.Resource.Delete);
@@ -384,7 +384,7 @@ public class WithdrawalManagement : ComponentBase
                   deleteTip.AddComponentParameter(132, "Icon", Icons.Material.Filled.Delete);
                   deleteTip.AddComponentParameter(133, "Color", Color.Secondary);
                   deleteTip.AddComponentParameter(134, "Size", Size.Small);
-                  deleteTip.AddComponentParameter(135, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => DeleteApplicant(context.Id.ToString())));
+                  deleteTip.AddComponentParameter(135, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => DeleteWithdrawalRequest(context.Id.ToString())));
                   deleteTip.CloseComponent();
                 }));
                 cell.CloseComponent();

@@ -60,12 +60,12 @@ namespace FenvoRa.LordeLin.Pages.Identity.Users
         /// </summary>
         private async Task RemoveRole(RoleItem item)
         {
-            var result = await DialogService.ShowAsync<RemoveConfirmationDialog>(Resource.Remove);
+            var dialog = await DialogService.ShowAsync<RemoveConfirmationDialog>(Resource.Remove);
             // The first await only shows the dialog. Awaiting Result waits until the user closes
             // it.
-            var resultResult = await result.Result;
+            var result = await dialog.Result;
 
-            if (!resultResult.Canceled)
+            if (!result.Canceled)
             {
                 // Removes the first element that equals the row's item. A role present twice loses
                 // only one entry per click.
@@ -82,7 +82,7 @@ namespace FenvoRa.LordeLin.Pages.Identity.Users
                 { "SelectedUserRoles", RoleItems.ToList() }
             };
 
-            var fullScreenDialogOptions = new DialogOptions()
+            var dialogOptions = new DialogOptions()
             {
                 CloseButton = true,
                 MaxWidth = MaxWidth.Large,
@@ -92,7 +92,7 @@ namespace FenvoRa.LordeLin.Pages.Identity.Users
             // The inner await opens the dialog and the outer await waits for it to close with a
             // result.
             DialogResult result = await (await DialogService
-                .ShowAsync<RolesLookupDialog>(Resource.Assign_Roles, initialParameters, fullScreenDialogOptions))
+                .ShowAsync<RolesLookupDialog>(Resource.Assign_Roles, initialParameters, dialogOptions))
                 .Result;
 
             if (!result.Canceled)

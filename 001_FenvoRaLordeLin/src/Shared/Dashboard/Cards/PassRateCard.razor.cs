@@ -31,7 +31,7 @@ namespace FenvoRa.LordeLin.Shared.Dashboard.Cards
             return base.OnInitializedAsync();
         }
 
-        private void FilterTablePRS()
+        private void FilterPassRateStatistics()
         {
             filteredPassRateStatistics = passRateStatistics
                 .Where(stat => (!_dateRange.Start.HasValue || stat.Date.Date >= _dateRange.Start.Value.Date) && (!_dateRange.End.HasValue || stat.Date.Date <= _dateRange.End.Value.Date))

@@ -24,7 +24,7 @@ namespace FenvoRa.LordeLin.Shared.Dashboard.Cards
 
         private List<PayoutsOverviewStats> filteredPayoutOverview;
 
-        private void FilterTableAO()
+        private void FilterPayoutOverview()
         {
             filteredPayoutOverview = payoutOverview
                 .Where(stat => (!_dateRange.Start.HasValue || stat.Date.Date >= _dateRange.Start.Value.Date) && (!_dateRange.End.HasValue || stat.Date.Date <= _dateRange.End.Value.Date))

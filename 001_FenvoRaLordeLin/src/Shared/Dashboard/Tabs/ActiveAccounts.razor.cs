@@ -19,7 +19,7 @@ public partial class ActiveAccounts
     {
         var skip = state.Page * state.PageSize;
         var take = state.PageSize;
-        var skipWhere = state.Page;
+        var page = state.Page;
         var maxResultCount = state.PageSize;
         var sorting = $"{(state.SortDirection == SortDirection.Ascending ? "ASC" : "DESC")} {state.SortLabel ?? "AccountNumber"}";
 
@@ -27,7 +27,7 @@ public partial class ActiveAccounts
             "GetPerformances",
             skip,
             take,
-            skipWhere,
+            page,
             maxResultCount,
             FilterString,
             sorting,

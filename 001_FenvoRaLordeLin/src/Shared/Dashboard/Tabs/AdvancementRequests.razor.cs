@@ -70,16 +70,16 @@ public partial class AdvancementRequests
    /// </summary>
    private async Task OnClickApprove(Guid advancementRequestId)
    {
-       var res= await adminHub.InvokeAsync<string>("ApproveAdvancement", advancementRequestId);
-       Snackbar.Add(res);
+       var result = await adminHub.InvokeAsync<string>("ApproveAdvancement", advancementRequestId);
+       Snackbar.Add(result);
        await AdvancementTable.ReloadServerData();
    }
 
 
    /// <summary>
-   /// Disprove Advancement
+   /// Disapprove Advancement
    /// </summary>
-   private async Task OnClickDisprove(Guid advancementRequestId)
+   private async Task OnClickDisapprove(Guid advancementRequestId)
    {
        var result = await adminHub.InvokeAsync<string>("DisapproveAdvancement", advancementRequestId,"Disapproved");
        Snackbar.Add(result);

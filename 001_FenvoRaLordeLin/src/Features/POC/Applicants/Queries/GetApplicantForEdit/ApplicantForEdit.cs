@@ -23,9 +23,9 @@ namespace FenvoRa.LordeLin.Features.POC.Applicants.Queries.GetApplicantForEdit
                 if (Height == 0)
                     return 0;
 
-                const int multiplier = 100;
+                const int centimetresPerMetre = 100;
 
-                return Weight / (Height / multiplier * (Height / multiplier));
+                return Weight / (Height / centimetresPerMetre * (Height / centimetresPerMetre));
             }
             set
             {
